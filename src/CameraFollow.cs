@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class CameraFollow : MonoBehaviour {
+    public Transform target;
+    private Vector3 distance = Vector3.zero;
+    // Use this for initialization
+    void Start () {
+        distance = transform.position - target.position;	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+        transform.position = target.position + distance;	
+	}
+}

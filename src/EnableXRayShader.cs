@@ -1,0 +1,122 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class EnableXRayShader : MonoBehaviour
+{
+    public Player me;
+    public Shader xray = Shader.Find("TheSaints/XRay");
+    private Dictionary<string, Material> oldMats = new Dictionary<string, Material>();
+    private Material xRaymat;
+    private bool enterXray;
+
+    void Start()
+    {
+        xRaymat = Resources.Load("Others/XRayMat") as Material;
+        SkinnedMeshRenderer[] smrs = me.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+        foreach (SkinnedMeshRenderer smr in smrs)
+        {
+            if (!oldMats.ContainsKey(smr.name))
+            {
+                oldMats.Add(smr.name, smr.material);
+            }
+        }
+
+        MeshRenderer[] mrs = me.GetComponentsInChildren<MeshRenderer>(true);
+        foreach (MeshRenderer mr in mrs)
+        {
+            if (!oldMats.ContainsKey(mr.name))
+            {
+                oldMats.Add(mr.name, mr.material);
+            }
+        }
+    }
+
+    void Update()
+    {
+        if (Utility.SkipTick())
+        {
+            return;
+        }
+
+        if (me != null)
+        {
+            if (IsBehind())
+            {
+                if (!this.enterXray)
+                {
+                    this.enterXray = true;
+                    SkinnedMeshRenderer[] smrs = me.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+                    foreach (SkinnedMeshRenderer smr in smrs)
+                    {
+                        if (!smr.gameObject.activeSelf)
+                            continue;
+
+                        Texture mainTexture = smr.material.mainTexture;
+                        smr.material = xRaymat;
+                        smr.material.mainTexture = mainTexture;
+                    }
+
+                    MeshRenderer[] mrs = me.GetComponentsInChildren<MeshRenderer>(true);
+                    foreach (MeshRenderer mr in mrs)
+                    {
+                        if (!mr.gameObject.activeSelf || mr.name.Contains("Shadow"))
+                            continue;
+
+                        Texture mainTexture = mr.material.mainTexture;
+                        mr.material = xRaymat;
+                        mr.material.mainTexture = mainTexture;
+                    }
+                }
+            }
+            else
+            {
+                if (this.enterXray)
+                {
+                    this.enterXray = false;
+                    SkinnedMeshRenderer[] smrs = me.GetComponentsInChildren<SkinnedMeshRenderer>(true);
+                    foreach (SkinnedMeshRenderer smr in smrs)
+                    {
+                        if (oldMats.ContainsKey(smr.name))
+                        {
+                            smr.material = oldMats[smr.name];
+                        }
+                        else
+                        {
+                            LogManager.LogError("找不到材质名：" + smr.name);
+                        }
+                    }
+
+                    MeshRenderer[] mrs = me.GetComponentsInChildren<MeshRenderer>(true);
+                    foreach (MeshRenderer mr in mrs)
+                    {
+                        if (oldMats.ContainsKey(mr.name))
+                        {
+                            mr.material = oldMats[mr.name];
+                        }
+                        else
+                        {
+                            LogManager.LogError("找不到材质名：" + mr.name);
+                        }
+                    }
+                }
+            }
+        }
+    }
+
+    bool IsBehind()
+    {
+        if (Camera.main == null)
+        {
+            return false;
+        }
+        RaycastHit hit;
+        Vector3 startpos = Camera.main.transform.position;
+        int layerMask = 1 << 0; //你所关心的layer
+        Vector3 endpos = me.transform.position + new Vector3(0f, 2f, 0f);
+        if (Physics.Linecast(startpos, endpos, out hit, layerMask)) //检测障碍物阻挡
+        {
+            return true;
+        }
+        return false;
+    }
+}

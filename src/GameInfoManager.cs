@@ -1,0 +1,628 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class GameInfoManager
+{
+    private const int MaxBuffLevel = 3;
+
+    public static readonly GameInfoManager Instance = new GameInfoManager();
+
+    public static string SaveInfoKey = "TheSaintsSaveKey";
+
+    public static string VersionKey = "Version";
+
+    private GameStats gameStats;
+
+    public int buff01 = -1;
+
+    public int buff02 = -1;
+
+    public GameInfoManager()
+    {
+        this.Infos = new GameBaseInfo();
+        this.Bags = new GameBagInfo();
+        this.gameStats = GameStats.EMPTY;
+    }
+
+    public GameBaseInfo Infos { get; set; }
+
+    public GameBagInfo Bags { get; set; }
+
+    public GameStats CurrentGameStats()
+    {
+        return this.gameStats;
+    }
+
+    public void Initial()
+    {
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, new CEventSystem.EventHandler(this.HandlerEvents));
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, new CEventSystem.EventHandler(this.HandlerEvents));
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_EXIT_LEVEL, new CEventSystem.EventHandler(this.HandlerEvents));
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_START_LEVEL, new CEventSystem.EventHandler(this.HandlerEvents));
+    }
+
+    public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
+    {
+        if (gameEventId == GAME_EVENT_ID.GE_FINISH_LEVEL)
+        {
+            SaveGameInfo();
+            Return2MainMenu();
+        }
+        else if (gameEventId == GAME_EVENT_ID.GE_EXIT_LEVEL)
+        {
+            SaveGameInfo();
+            Return2MainMenu();
+        }
+    }
+
+    public bool IsGameRuning()
+    {
+        return this.gameStats == GameStats.RUN;
+    }
+
+    public void PauseGame()
+    {
+        this.gameStats = GameStats.PAUSE;
+        if (!BulletTimeSystem.Instance.IsPlaying)
+        {
+            Time.timeScale = 0f;
+        }
+    }
+
+    public bool IsPause()
+    {
+        return this.gameStats == GameStats.PAUSE;
+    }
+
+    public void Return2MainMenu()
+    {
+        this.gameStats = GameStats.MENU;
+    }
+
+    public void ResumeGame()
+    {
+        this.gameStats = GameStats.RUN;
+        if (!BulletTimeSystem.Instance.IsPlaying)
+        {
+            Time.timeScale = 1f;
+        }
+    }
+
+    public void StartLevel()
+    {
+        this.gameStats = GameStats.RUN;
+    }
+
+    public void EnterMenu()
+    {
+        this.gameStats = GameStats.MENU;
+    }
+
+    public bool CheckSaveExist()
+    {
+        string @string = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
+        GameBaseInfo gameBaseInfo = null;
+        gameBaseInfo = GameInfoManager.Desrialize<GameBaseInfo>(gameBaseInfo, @string);
+        return !(gameBaseInfo == null);
+    }
+
+    public bool RecordLevelInfo(int levelIndex)
+    {
+        int num = levelIndex;
+        if (num < this.Infos.levelsEnable.Length)
+        {
+            if (num + 1 < this.Infos.levelsEnable.Length)
+            {
+                this.Infos.levelsEnable[num + 1] = 1;
+            }
+            if (RatingSystem.Instance.LevelStar > this.Infos.recordStar[num])
+            {
+                this.Infos.recordStar[num] = RatingSystem.Instance.LevelStar;
+                this.Infos.recordDoubleHit[num] = (int)RatingSystem.Instance.maxDoubleHit;
+                this.Infos.recordCostTime[num] = RatingSystem.Instance.costTime;
+                this.Infos.recordBehit[num] = (int)RatingSystem.Instance.maxBehitDamage;
+                this.Infos.recordTime[num] = DateTime.Now.ToString();
+                return true;
+            }
+        }
+        return false;
+    }
+
+    public int GetLevelStar(int levelId)
+    {
+        if (levelId < this.Infos.recordStar.Length)
+        {
+            return this.Infos.recordStar[levelId];
+        }
+        return 0;
+    }
+
+    public string GetLevelRecordDesc(int levelId)
+    {
+        string text = string.Empty;
+        if (levelId < this.Infos.recordStar.Length)
+        {
+            string str = Localization.instance.Get("Record_Title");
+            string format = Localization.instance.Get("Record_Time");
+            string format2 = Localization.instance.Get("Record_Behit");
+            string format3 = Localization.instance.Get("Record_DoubleHit");
+            string format4 = Localization.instance.Get("Record_AllStar");
+            string format5 = Localization.instance.Get("Record_GetRecordTime");
+            text = str + "\n\n";
+            text = text + string.Format(format, (int)this.Infos.recordCostTime[levelId] / 60) + "\n";
+            text = text + string.Format(format3, this.Infos.recordDoubleHit[levelId]) + "\n";
+            text = text + string.Format(format2, this.Infos.recordBehit[levelId]) + "\n";
+            text = text + string.Format(format4, this.Infos.recordStar[levelId]) + "\n";
+            text += string.Format(format5, this.Infos.recordTime[levelId]);
+        }
+        return text;
+    }
+
+    public bool IsLevelHaveRecord(int levelId)
+    {
+        return !string.IsNullOrEmpty(this.Infos.recordTime[levelId]);
+    }
+
+    public void StartNewGame()
+    {
+        PlayerPrefs.DeleteAll();
+        this.Infos.StartNewGame();
+        this.Bags.Clear();
+        RubbishBoxSystem.Instance.ResetData();
+        Item item = EquipManager.Instance.NewEquip(PlayerType.WARRIOR, ItemType.Clothes, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.W_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.WIZARD, ItemType.Clothes, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.Wi_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.SUMMONER, ItemType.Clothes, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.S_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.BOXER, ItemType.Clothes, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.B_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.WARRIOR, ItemType.Weapon, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.W_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.WIZARD, ItemType.Weapon, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.Wi_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.SUMMONER, ItemType.Weapon, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.S_Attribute.ChangeEquip((Equipment)item);
+        item = EquipManager.Instance.NewEquip(PlayerType.BOXER, ItemType.Weapon, EquipQuality.White, EquipManager.EquipAttrType.OnlyHalf);
+        this.Bags.AddItem(item);
+        this.Infos.B_Attribute.ChangeEquip((Equipment)item);
+        this.SaveGameInfo();
+    }
+
+    public void LoadGameInfo()
+    {
+        string @string = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
+        if (@string == string.Empty)
+        {
+            LogManager.Log("没有存档可以读取.");
+            return;
+        }
+        this.Infos = GameInfoManager.Desrialize<GameBaseInfo>(this.Infos, @string);
+        this.Bags.Load();
+        RubbishBoxSystem.Instance.LoadData();
+    }
+
+    public void SaveGameInfo()
+    {
+        this.SaveBaseInfo();
+        LogManager.Log("Finish SaveBaseInfo.");
+        this.Bags.Save();
+        LogManager.Log("Finish Save Bags.");
+        RubbishBoxSystem.Instance.SaveData();
+        LogManager.Log("Finish Save RubbishBoxSystem.");
+        PlayerPrefs.Save();
+    }
+
+    private void SaveBaseInfo()
+    {
+        string value = GameInfoManager.Serialize<GameBaseInfo>(this.Infos);
+        PlayerPrefs.SetString(GameInfoManager.SaveInfoKey, value);
+    }
+
+    public static string Serialize<T>(T obj)
+    {
+        try
+        {
+            string result = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(obj);
+            return result;
+        }
+        catch (Exception ex)
+        {
+            LogManager.LogError(string.Concat(new string[]
+            {
+                "序列化失败,原因:",
+                ex.Message,
+                "| LineNumber:",
+                Utility.ExceptionLineNum(ex)
+            }));
+        }
+        return null;
+    }
+
+    public static T Desrialize<T>(T obj, string str)
+    {
+        try
+        {
+            if (!string.IsNullOrEmpty(str))
+            {
+                obj = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(str);
+            }
+            else
+            {
+                obj = default(T);
+            }
+        }
+        catch (Exception ex)
+        {
+            obj = default(T);
+            LogManager.LogError(string.Concat(new string[]
+            {
+                "反序列化失败,原因:",
+                ex.Message,
+                "| LineNumber:",
+                Utility.ExceptionLineNum(ex)
+            }));
+        }
+        return obj;
+    }
+
+    private bool IsAlreadyShowTip(uint index)
+    {
+        if (this.Infos == null || this.Infos.Guides == null)
+        {
+            LogManager.LogError("请求引导索引错误");
+            return false;
+        }
+        return (ulong)index < (ulong)((long)this.Infos.Guides.Length) && this.Infos.Guides[(int)index];
+    }
+
+    private void SetAlreadyShowTip(uint index)
+    {
+        if ((ulong)index < (ulong)((long)this.Infos.Guides.Length))
+        {
+            this.Infos.Guides[(int)index] = true;
+        }
+    }
+
+    public bool CheckNeedGuide(GuideType guideID)
+    {
+        uint index = (uint)guideID;
+        return !this.IsAlreadyShowTip(index);
+    }
+
+    public void FinishGuide(GuideType guideID)
+    {
+        uint index = (uint)guideID;
+        this.SetAlreadyShowTip(index);
+    }
+
+    public void ResetGuide()
+    {
+        for (int i = 0; i < this.Infos.Guides.Length; i++)
+        {
+            this.Infos.Guides[i] = false;
+        }
+    }
+
+    public void FinishAllGuide()
+    {
+        for (int i = 0; i < this.Infos.Guides.Length; i++)
+        {
+            this.Infos.Guides[i] = true;
+        }
+    }
+
+    public void ToggleSelectBuff(BuffType buffType)
+    {
+        int num = Convert.ToInt32(buffType);
+        if (this.buff01 == num || this.buff02 == num)
+        {
+            this.CancelBuff(num);
+        }
+        else
+        {
+            this.AddBuff(num);
+        }
+    }
+
+    private void CancelBuff(int buffId)
+    {
+        if (this.buff01 == buffId)
+        {
+            this.buff01 = -1;
+        }
+        else if (this.buff02 == buffId)
+        {
+            this.buff02 = -1;
+        }
+    }
+
+    private void AddBuff(int buffId)
+    {
+        if (this.buff01 == -1)
+        {
+            this.buff01 = buffId;
+        }
+        else if (this.buff02 == -1)
+        {
+            this.buff02 = buffId;
+        }
+    }
+
+    internal void BuyBuff(BuffType buffType)
+    {
+        switch (buffType)
+        {
+            case BuffType.ATN:
+                if (this.Infos.BuffATNLevel < 3)
+                {
+                    this.Infos.BuffATNLevel++;
+                }
+                break;
+
+            case BuffType.DEF:
+                if (this.Infos.BuffDefLevel < 3)
+                {
+                    this.Infos.BuffDefLevel++;
+                }
+                break;
+
+            case BuffType.INT:
+                if (this.Infos.BuffINTLevel < 3)
+                {
+                    this.Infos.BuffINTLevel++;
+                }
+                break;
+
+            case BuffType.RES:
+                if (this.Infos.BuffRESLevel < 3)
+                {
+                    this.Infos.BuffRESLevel++;
+                }
+                break;
+
+            case BuffType.SuckBlood:
+                if (this.Infos.BuffBLOODLevel < 3)
+                {
+                    this.Infos.BuffBLOODLevel++;
+                }
+                break;
+
+            case BuffType.SuckMana:
+                if (this.Infos.BuffMANALevel < 3)
+                {
+                    this.Infos.BuffMANALevel++;
+                }
+                break;
+        }
+        this.SaveGameInfo();
+    }
+
+    internal int GetLevelHard(int levelIndex)
+    {
+        return this.Infos.levelsEnable[levelIndex - 1];
+    }
+
+    internal bool GetLevelEnable(int levelIndex)
+    {
+        if (this.Infos == null)
+        {
+            return false;
+        }
+        if (levelIndex < this.Infos.levelsEnable.Length && this.Infos.levelsEnable[levelIndex] == 1)
+        {
+            return true;
+        }
+        return false;
+    }
+
+    private void AddlevelHard(int levelIndex)
+    {
+        if (this.Infos.levelsEnable[levelIndex - 1] < 3)
+        {
+            this.Infos.levelsEnable[levelIndex - 1]++;
+        }
+    }
+
+    public void AddGold(int gold)
+    {
+        this.Infos.Gold += gold;
+    }
+
+    public bool ReduceGold(int gold)
+    {
+        if (this.Infos.Gold < gold)
+        {
+            return false;
+        }
+        this.Infos.Gold -= gold;
+        return true;
+    }
+
+    internal void SellItem(Item item)
+    {
+        int gold = item.Gold;
+        bool flag = this.Bags.DelItem(item);
+        if (flag)
+        {
+            this.AddGold(gold);
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_GOLD);
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_BAG);
+        }
+    }
+
+    internal int GetStoneNum(int sType)
+    {
+        return this.Infos.Stones[sType];
+    }
+
+    internal void ReduceStone(int sType, int num)
+    {
+        this.Infos.Stones[sType] -= num;
+        this.SaveBaseInfo();
+        CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_STONE);
+    }
+
+    internal void AddStone(int sType, int num)
+    {
+        this.Infos.Stones[sType] += num;
+        this.SaveBaseInfo();
+        CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_STONE);
+    }
+
+    internal int GetGoldNum()
+    {
+        return this.Infos.Gold;
+    }
+
+    internal int GetBloodBottleNum()
+    {
+        return this.Infos.BloodBottle;
+    }
+
+    internal int GetManaBottleNum()
+    {
+        return this.Infos.ManaBottle;
+    }
+
+    public bool BuyBloodBottle()
+    {
+        return this.BuyBloodBottle(DynamicDefine.Gold_Once4Bottle);
+    }
+
+    public bool BuyyManaBottle()
+    {
+        return this.BuyyManaBottle(DynamicDefine.Gold_Once4Bottle);
+    }
+
+    internal bool BuyBloodBottle(int costGold)
+    {
+        if (this.CheckAndReduceGold(costGold))
+        {
+            this.Infos.BloodBottle += DynamicDefine.Once_BottleNum;
+            this.Infos.BloodBottle = ((this.Infos.BloodBottle <= DynamicDefine.Max_BottleNum) ? this.Infos.BloodBottle : DynamicDefine.Max_BottleNum);
+            this.SaveBaseInfo();
+            return true;
+        }
+        return false;
+    }
+
+    internal bool BuyyManaBottle(int costGold)
+    {
+        if (this.CheckAndReduceGold(costGold))
+        {
+            this.Infos.ManaBottle += DynamicDefine.Once_BottleNum;
+            this.Infos.ManaBottle = ((this.Infos.ManaBottle <= DynamicDefine.Max_BottleNum) ? this.Infos.ManaBottle : DynamicDefine.Max_BottleNum);
+            this.SaveBaseInfo();
+            return true;
+        }
+        return false;
+    }
+
+    public bool CheckAndReduceGold(int goldNum)
+    {
+        if (this.Infos.Gold >= goldNum)
+        {
+            this.Infos.Gold -= goldNum;
+            this.SaveBaseInfo();
+            return true;
+        }
+        return false;
+    }
+
+    internal void ReduceBloodBottle(float needHp)
+    {
+        this.Infos.BloodBottle -= (int)needHp;
+        this.SaveBaseInfo();
+    }
+
+    internal void ReduceManaBottle(float needMana)
+    {
+        this.Infos.ManaBottle -= (int)needMana;
+        this.SaveBaseInfo();
+    }
+
+    internal bool SetEquipStone(string guid, int slotIndex, int stoneIndex)
+    {
+        int num = this.GetAddStoneGold(stoneIndex);
+        int gold = this.Infos.Gold;
+        if (num > gold)
+        {
+            return false;
+        }
+        bool flag = this.Bags.AddStone(guid, slotIndex, stoneIndex);
+        if (flag)
+        {
+            this.Infos.Gold -= num;
+            this.Infos.Stones[stoneIndex]--;
+        }
+        this.SaveBaseInfo();
+        return flag;
+    }
+
+    internal bool UnSetEquipStone(string guid, int slotIndex, int stoneIndex)
+    {
+        int num = this.GetReduceStoneGold(stoneIndex);
+        int gold = this.Infos.Gold;
+        if (num > gold)
+        {
+            return false;
+        }
+        bool flag = this.Bags.ReduceStone(guid, slotIndex);
+        if (flag)
+        {
+            this.Infos.Gold -= num;
+            this.Infos.Stones[stoneIndex]++;
+        }
+        this.SaveBaseInfo();
+        return flag;
+    }
+
+    internal int GetAddStoneGold(int stoneIndex)
+    {
+        int num = stoneIndex % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_AddStone0" + num.ToString()));
+        return num2;
+    }
+
+    internal int GetReduceStoneGold(int stoneIndex)
+    {
+        return this.GetAddStoneGold(stoneIndex) / 2;
+    }
+
+    internal int GetRubbishBoxGold(EquipQuality rQuality)
+    {
+        int num = (int)rQuality % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_RubbishBox0" + num.ToString()));
+        return num2;
+    }
+
+    internal int GetCombineStoneGold(int stoneIndex)
+    {
+        int num = stoneIndex % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_CombineStone0" + num.ToString()));
+        return num2;
+    }
+
+    internal bool CombineStone(int currIndex)
+    {
+        int addStoneGold = this.GetAddStoneGold(currIndex);
+        if (addStoneGold > this.Infos.Gold)
+        {
+            return false;
+        }
+        this.Infos.Gold -= addStoneGold;
+        this.Infos.Stones[currIndex] -= Define.CombineStoneMinNum;
+        this.Infos.Stones[currIndex + 1]++;
+        this.SaveBaseInfo();
+        return true;
+    }
+}

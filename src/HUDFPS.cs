@@ -1,0 +1,54 @@
+using UnityEngine;
+
+public class HUDFPS : MonoBehaviour
+{
+    public float updateInterval = 0.5f;
+
+    public UILabel fpsText;
+
+    private float accum;
+
+    private int frames;
+
+    private float timeleft;
+
+    private void Start()
+    {
+        if (this.fpsText == null)
+        {
+            Debug.Log("UtilityFramesPerSecond needs a UILabel component!");
+            base.enabled = false;
+            return;
+        }
+        this.timeleft = this.updateInterval;
+    }
+
+    private void Update()
+    {
+        this.timeleft -= Time.deltaTime;
+        this.accum += Time.timeScale / Time.deltaTime;
+        this.frames++;
+        if ((double)this.timeleft <= 0.0)
+        {
+            float num = this.accum / (float)this.frames;
+            string str = string.Format("{0:F2} FPS", num);
+            string text = string.Empty;
+            if (num < 10f)
+            {
+                text = "[FF0000]";
+            }
+            else if (num < 30f)
+            {
+                text = "[FFD700]";
+            }
+            else
+            {
+                text = "[00FF00]";
+            }
+            this.fpsText.text = text + str;
+            this.timeleft = this.updateInterval;
+            this.accum = 0f;
+            this.frames = 0;
+        }
+    }
+}

@@ -1,0 +1,50 @@
+using System;
+using UnityEngine;
+
+public class LifeTimeWithCombine : MonoBehaviour
+{
+    private GameObject[] allGo;
+
+    public float MaxLifeTime = 5f;
+
+    private float startTime;
+
+    private void Start()
+    {
+        try
+        {
+            this.startTime = TimeSystem.Instance.GetTimeNow();
+            MeshRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<MeshRenderer>();
+            this.allGo = new GameObject[componentsInChildren.Length];
+            for (int i = 0; i < componentsInChildren.Length; i++)
+            {
+                this.allGo[i] = componentsInChildren[i].gameObject;
+            }
+            DynamicCombineMonster.Instance.DynamicAddDeadBody(this.allGo);
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError(ex.ToString());
+        }
+    }
+
+    private void Update()
+    {
+        try
+        {
+            if (Utility.SkipTick())
+            {
+                return;
+            }
+            if (TimeSystem.Instance.GetTimeNow() - this.startTime >= this.MaxLifeTime)
+            {
+                DynamicCombineMonster.Instance.DynamicDelDeadBody(this.allGo);
+                GameObjectManager.Instance.DestroyObject(base.gameObject);
+            }
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError(ex.ToString());
+        }
+    }
+}

@@ -1,0 +1,114 @@
+/*
+ * Merges all child SkinnedMeshRenderers into one renderer on this object at start. It gathers
+ * their bones and bone weights, combines their meshes into a single submesh and packs their main
+ * textures into one atlas. It then remaps the UVs into the atlas and assigns a Diffuse material,
+ * bones, weights and bind poses. The source child objects are destroyed. Everything is collected
+ * in one pass over the meshes in the same order, so weights, bones, vertex counts and atlas rects
+ * line up by mesh index.
+ */
+using UnityEngine;
+using System.Collections.Generic;
+
+public class SkinnedMeshCombiner : MonoBehaviour {
+
+    // Use this for initialization
+    void Start() {
+
+        SkinnedMeshRenderer[] meshes = this.GetComponentsInChildren<SkinnedMeshRenderer>();
+        List<Transform> bones = new List<Transform>();
+        List<BoneWeight> weights = new List<BoneWeight>();
+        List<CombineInstance> CIs = new List<CombineInstance>();
+        List<Texture2D> textures = new List<Texture2D>();
+
+        int vertexCount = 0;
+        // This sums submesh counts, not vertices. Only one slot per mesh is used below, which fits
+        // when every mesh has at least one submesh.
+        foreach (SkinnedMeshRenderer smr in meshes)
+            vertexCount += smr.sharedMesh.subMeshCount;
+
+        int[] vertexCounts = new int[vertexCount];
+        int boneOffset = 0;
+        for (int i = 0; i < meshes.Length; i++) {
+            SkinnedMeshRenderer smr = meshes[i];
+
+            BoneWeight[] meshBoneWeight = smr.sharedMesh.boneWeights;
+
+            foreach (BoneWeight bw in meshBoneWeight) {
+                BoneWeight bwNew = bw;
+                // Offsetting by the bones already gathered makes indices point into the combined
+                // array: if the first mesh has 20 bones, the second mesh's index 3 becomes 23.
+                bwNew.boneIndex0 += boneOffset;
+                bwNew.boneIndex1 += boneOffset;
+                bwNew.boneIndex2 += boneOffset;
+                bwNew.boneIndex3 += boneOffset;
+                weights.Add(bwNew);
+            }
+            boneOffset += smr.bones.Length;
+
+            Transform[] meshBones = smr.bones;
+            foreach (Transform b in meshBones)
+                bones.Add(b);
+
+            // The UV loop picks atlas rects by mesh order, so it relies on every mesh contributing
+            // a texture here.
+            if (smr.material.mainTexture != null)
+                textures.Add(smr.renderer.material.mainTexture as Texture2D);
+
+            CombineInstance combiner = new CombineInstance();
+            combiner.mesh = smr.sharedMesh;
+            vertexCounts[i] = combiner.mesh.vertexCount;
+            combiner.transform = smr.transform.localToWorldMatrix;
+            CIs.Add(combiner);
+
+            // Destroy is deferred to the end of the frame, so smr's data stays readable for the
+            // rest of this loop.
+            Destroy(smr.gameObject);
+        }
+
+
+        List<Matrix4x4> bindposes = new List<Matrix4x4>();
+        for (int i = 0; i < bones.Count; i++)
+            bindposes.Add(bones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+
+        SkinnedMeshRenderer r = gameObject.AddComponent<SkinnedMeshRenderer>();
+        r.sharedMesh = new Mesh();
+        // mergeSubMeshes and useMatrices are true: all vertices go into one submesh, moved to
+        // world space by each instance's matrix and appended in mesh order.
+        r.sharedMesh.CombineMeshes(CIs.ToArray(), true, true);
+
+        // PackTextures resizes this texture as needed with zero padding. It returns one normalized
+        // rect per input texture, in input order.
+        Texture2D atlas = new Texture2D(128, 128);
+        Rect[] rects = atlas.PackTextures(textures.ToArray(), 0);
+
+        Vector2[] uvs = r.sharedMesh.uv;
+        Vector2[] atlasUVs = new Vector2[uvs.Length];
+
+
+        int ii = 0;
+        int iii = 0;
+        // ii is the current mesh and its atlas rect; iii counts the vertices of earlier meshes,
+        // and both advance when i reaches the end of mesh ii. Each UV is lerped into its rect:
+        // rect x 0.5 to 1 with uv x 0.2 gives 0.6.
+        for (int i = 0; i < atlasUVs.Length; i++) {
+            atlasUVs[i].x = Mathf.Lerp(rects[ii].xMin, rects[ii].xMax, uvs[i].x);
+            atlasUVs[i].y = Mathf.Lerp(rects[ii].yMin, rects[ii].yMax, uvs[i].y);
+            if (i >= (vertexCounts[ii] + iii)) {
+                iii += vertexCounts[ii];
+                ii++;
+            }
+        }
+
+        Material newMaterial = new Material(Shader.Find("Diffuse"));
+        newMaterial.mainTexture = atlas;
+
+        r.sharedMesh.uv = atlasUVs;
+        r.sharedMaterial = newMaterial;
+        r.bones = bones.ToArray();
+        // The weights list was filled in the same mesh order as CombineMeshes appends vertices, so
+        // each weight stays with its vertex.
+        r.sharedMesh.boneWeights = weights.ToArray();
+        r.sharedMesh.bindposes = bindposes.ToArray();
+        r.sharedMesh.RecalculateBounds();
+    }
+}
