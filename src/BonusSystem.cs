@@ -205,7 +205,7 @@ public class BonusSystem
     // Cloth and weapon items use their own boxes; other item types use the generic box that gold
     // also uses.
     Object prefab = BoxPrefab;
-    if (ItemType.Cloth == itemType)
+    if (ItemType.Clothes == itemType)
     {
       prefab = BoxClothPrefab;
     }

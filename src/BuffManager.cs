@@ -54,7 +54,7 @@ public class BuffManager
 	
 	public void AddBuff(int buffId)
 	{
-		DBC.COMMON_DBC db = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)TheDB.DB_BUFF);
+		DBC.COMMON_DBC db = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_BUFF);
         DBC_BUFF_CFG buffCfg = db.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
 		AddBuff(buffCfg);
 	}

@@ -19,6 +19,10 @@ public class DynamicCombineMonster : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_NEW_MONSTER, HandlerEvents);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_UPDATE_COMBINED_MONSTER, HandlerEvents);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, HandlerEvents);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_EXIT_LEVEL, HandlerEvents);
     }
 
 

@@ -73,8 +73,8 @@ public class GameBagInfo {
     private void RefreshEquipInfo(Equipment item)
     {
         GameBaseInfo info = GameInfoManager.Instance.Infos;
-        // The hero is chosen from the item's EnableRoleType; any other type changes no attributes.
-        switch (item.EnableRoleType)
+        // The hero is chosen from the item's EquipedRoleType; any other type changes no attributes.
+        switch (item.EquipedRoleType)
         {
             case PlayerType.WARRIOR:
                 info.W_Attribute.ChangeEquip(item);

@@ -241,7 +241,7 @@ public class GameInfoManager
                 "序列化失败,原因:",
                 ex.Message,
                 "| LineNumber:",
-                Utility.ExceptionLineNum(ex)
+                Utility.ExceptionLineNum(ex).ToString()
             }));
         }
         return null;
@@ -268,7 +268,7 @@ public class GameInfoManager
                 "反序列化失败,原因:",
                 ex.Message,
                 "| LineNumber:",
-                Utility.ExceptionLineNum(ex)
+                Utility.ExceptionLineNum(ex).ToString()
             }));
         }
         return obj;

@@ -58,6 +58,7 @@ public class GameProcedure
         BonusSystem.Instance.Initial();
         TempBagSystem.Instance.Initial();
         RubbishBoxSystem.Instance.Initial();
+        PurchaseSystem.Instance.Initial();
         TimeSystem.Instance.Initial();
         DynamicDefine.Initial();
         

@@ -58,6 +58,7 @@ public class LoadScene : MonoBehaviour
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_LOAD_SCENE, HandlerEvents);
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_EXIT_LEVEL, HandlerEvents);
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, HandlerEvents);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
 
     }
 
@@ -72,7 +73,7 @@ public class LoadScene : MonoBehaviour
             this.levelIndex = Convert.ToInt32(vParam[0]);
             this.levelHard = Convert.ToInt32(vParam[1]);
 
-            COMMON_DBC dbc = CDataBaseSystem.Instance.GetDataBase((int)DATABASE.DB_SCENECONFIG);
+            COMMON_DBC dbc = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENECONFIG);
             this.currentSceneCfg = dbc.Search_Index_EQU<DBC_SCENE_CONFIG>(this.levelIndex);
             if (currentSceneCfg==null)
             {
@@ -268,7 +269,7 @@ public class LoadScene : MonoBehaviour
         playerIndex = 1;
 
         List<int> monstersIds = new List<int>();
-        COMMON_DBC dbcMonsters = CDataBaseSystem.Instance.GetDataBase((int)DATABASE.DB_SCENEMONSTERS);
+        COMMON_DBC dbcMonsters = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
         for (int count = (int)dbcMonsters.Dicts.Count, i = 0; i < count; i++)
         {
             DBC_SCENE_MONSTERS_CFG iter = (DBC_SCENE_MONSTERS_CFG)dbcMonsters.Dicts[(object)i];
@@ -330,7 +331,7 @@ public class LoadScene : MonoBehaviour
         {
             if (allPreload == null)
             {
-                allPreload = CDataBaseSystem.Instance.GetDataBase((int)DATABASE.DB_PRELOAD);
+                allPreload = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_PRELOAD);
             }
             // Finished when loadCount reaches the entry count; rows that are missing or have empty
             // paths still advance loadCount.

@@ -226,7 +226,7 @@ public class Monster : Character
     void readMonsterData()
     {
         //读取身体属性数据
-        DBC.COMMON_DBC db = CDataBaseSystem.Instance.GetDataBase((int)DBTYPE.DB_MONSTER);
+        DBC.COMMON_DBC db = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER);
         MonsterConfig = db.Search_Index_EQU<DBC_MONSTER_CFG>((int) MonsterId);
         MonsterConfig.Initial(Level);
         CurrentHP = MonsterConfig.HP;
@@ -235,7 +235,7 @@ public class Monster : Character
     void readMonsterSkillData()
     {
         allSkills = new List<DBC_SKILL_CFG>();
-        DBC.COMMON_DBC dbSkill = CDataBaseSystem.Instance.GetDataBase((int)DBTYPE.DB_SKILL);
+        DBC.COMMON_DBC dbSkill = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL);
         if (MonsterConfig.skill1 != (int)SkillType.NoMove)
         {
             DBC_SKILL_CFG skill = dbSkill.Search_Index_EQU<DBC_SKILL_CFG>(MonsterConfig.skill1);

@@ -171,6 +171,7 @@ public class Player : Character
         // 0.25.
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_BLOODWARNING, Attribute.CurrentHP / Attribute.HP);
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_MPSHONE, Attribute.CurrentMP / Attribute.MP);
+        CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_ROLE);
     }
 
     private bool IsMoving()
@@ -236,6 +237,7 @@ public class Player : Character
         }
         else if (gameEventId == GAME_EVENT_ID.GE_START_ROLL)
         {
+            StartRoll();
         }
     }
 

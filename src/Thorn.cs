@@ -12,7 +12,7 @@ public class Thorn : Character {
     DBC_SKILL_CFG thornSkill;
     // Use this for initialization
     void Start() {
-        COMMON_DBC dbc = CDataBaseSystem.Instance.GetDataBase((int)COMMON_DBC.DBC_TYPE.DBC_SCENE_SKILL);
+        COMMON_DBC dbc = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL);
         if (dbc != null) {
             // If the database is absent, thornSkill stays null and is still passed on contact.
             thornSkill = dbc.Search_Index_EQU<DBC_SKILL_CFG>((int)SceneSkill.SCENE_SKILL_THORN_LEVEL_PLANE);

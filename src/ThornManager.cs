@@ -32,6 +32,7 @@ public class ThornManager : MonoBehaviour {
     int currentIndex = -1;
     // Use this for initialization
     void Start() {
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, handleLevelEnd);
         // Start positions are saved so each cycle can restore the thorn exactly, since
         // frame-stepped rise and fall distances needn't cancel.
         thornPosition = new Vector3[thorns.Length];

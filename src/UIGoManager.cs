@@ -185,6 +185,7 @@ public class UIGoManager : MonoBehaviour
         // Overwrites any inspector value with UIManager's root; bars and labels created before
         // this runs get whatever newUIRoot held earlier.
         newUIRoot = UIManager.Instance.allUIRoot.transform;
+        RegistEvent();
     }
 
 

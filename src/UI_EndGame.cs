@@ -356,7 +356,7 @@ public class UI_EndGame : MonoBehaviour
         CalcWinScore();
 
         //记录通关
-        GameInfoManager.Instance.RecordLevelInfo(LoadScene.Instance.levelIndex);
+        RatingSystem.Instance.IsNewRecord = GameInfoManager.Instance.RecordLevelInfo(LoadScene.Instance.levelIndex);
     }
 
     private void CalcWinScore()

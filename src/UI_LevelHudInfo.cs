@@ -35,7 +35,7 @@ public class UI_LevelHudInfo : MonoBehaviour
 
     private void PreLoadConfig()
     {
-        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DBC_FILE.DBC_SCENE_CONFIG);
+        DBC.COMMON_DBC dbc = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENECONFIG);
         SceneCfg = dbc.Search_Index_EQU<DBC_SCENE_CONFIG>(SceneID);
         if(SceneCfg == null )
         {

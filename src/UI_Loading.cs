@@ -109,7 +109,7 @@ public class UI_Loading : MonoBehaviour
 	private void ShowLoadingMonster()
 	{
 		modelParent.SetActive(true);
-		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase(DataBaseName.MonsterCfg);
+		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER);
 		// The integer Random.Range excludes its upper bound, so index runs from 0 to Count-1.
 		int index = Random.Range(0, dataBase.Dicts.Count);
 		DBC_MONSTER_CFG dBC_MONSTER_CFG = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(index);

@@ -69,7 +69,7 @@ public class UI_MapItem : MonoBehaviour
     /// </summary>
     void PreLoadConfig()
     {     
-        DBC.COMMON_DBC Config = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)eDataBaseType.eDBTYPE_SCENE_CONFIG);
+        DBC.COMMON_DBC Config = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENECONFIG);
         SceneCfg = Config.Search_Index_EQU<DBC_SCENE_CONFIG>(SceneID);       
         if (SceneCfg == null)
         {

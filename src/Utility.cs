@@ -366,7 +366,7 @@ public class Utility
                 break;
         }
 
-        COMMON_DBC eqDBC = CDataBaseSystem.Instance.GetDataBase((int)DATABASE.DB_EQUIP);
+        COMMON_DBC eqDBC = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP);
         DBC_EQUIP cfg = eqDBC.Search_Index_EQU<DBC_EQUIP>(defaultEquipId);
         Equipment eq = new Equipment();
         eq.EquipCfg = cfg;

@@ -1,0 +1,16 @@
+// Stand-in for NGUI's NGUITools: the two helpers the game calls.
+using UnityEngine;
+
+public static class NGUITools
+{
+    public static bool GetActive(GameObject go) { return go && go.activeInHierarchy; }
+
+    // The first enabled camera that draws the given layer.
+    public static Camera FindCameraForLayer(int layer)
+    {
+        int layerMask = 1 << layer;
+        foreach (Camera cam in Object.FindObjectsOfType<Camera>())
+            if (cam.enabled && (cam.cullingMask & layerMask) != 0) return cam;
+        return null;
+    }
+}
