@@ -14,6 +14,7 @@ public static class Program
             Engine.Frame();
         }
         Engine.Quit();
+        Debug.Log("Stopped after " + Time.time + " s of game time in " + GameProcedure.GetActiveProcedure());
         return 0;
     }
 }

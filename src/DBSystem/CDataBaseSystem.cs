@@ -21,6 +21,7 @@ namespace DBSystem
             foreach (_DATABASE_DEFINE define in defines)
             {
                 databases[define.StructEnum] = new COMMON_DBC(define.StructType, loadResource(define.FileName));
+                LogManager.Log("Loaded " + define.FileName + ": " + databases[define.StructEnum].Dicts.Count + " rows.");
             }
         }
 
