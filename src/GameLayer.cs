@@ -1,7 +1,8 @@
 /*
- * Layer indexes of the scene objects, the same numbers as in LayerManager.
+ * Layer indexes of the scene objects, the same numbers as in LayerManager. The player's attacks sit
+ * on the layer that hits monsters (13), as BoxReward and the puppets' weapons have it.
  */
 public enum GameLayer
 {
-    ATK_PLAYER = LayerManager.AttackPlayer,
+    ATK_PLAYER = LayerManager.AttackMonster,
 }
