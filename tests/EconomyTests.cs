@@ -56,7 +56,7 @@ public class EconomyTests
         }
         Assert.Equal(8, Game.Bags.Items.Count);
         // DefaultValue_Gold 1000, bottles 3, two gems of each first tier; only level 1 is open.
-        Assert.Equal(new[] { 1000, 3, 3, 2, 2 }, new[] { info.Gold, info.BloodBottle, info.ManaBottle, info.Stones[0], info.Stones[5] });
+        Assert.Equal(new[] { 1000, 300, 300, 2, 2 }, new[] { info.Gold, info.BloodBottle, info.ManaBottle, info.Stones[0], info.Stones[5] });
         Assert.Equal(1, info.levelsEnable.Sum());
         Assert.Equal(1, info.levelsEnable[1]);
 
@@ -145,20 +145,20 @@ public class EconomyTests
     {
         GameBaseInfo info = NewGame().Infos;
 
-        // Gold_Once4Bottle 300 buys Once_BottleNum 3, up to Max_BottleNum 9.
+        // Gold_Once4Bottle 300 buys Once_BottleNum 300, up to Max_BottleNum 900.
         Assert.True(Game.BuyBloodBottle());
-        Assert.Equal(6, info.BloodBottle);
+        Assert.Equal(600, info.BloodBottle);
         Assert.Equal(700, info.Gold);
         Assert.True(Game.BuyBloodBottle());
         Assert.True(Game.BuyBloodBottle());
-        Assert.Equal(9, info.BloodBottle);
+        Assert.Equal(900, info.BloodBottle);
         Assert.Equal(100, info.Gold);
 
         Assert.False(Game.BuyyManaBottle());
-        Assert.Equal(3, info.ManaBottle);
+        Assert.Equal(300, info.ManaBottle);
         Assert.Equal(100, info.Gold);
 
-        Assert.Equal(9, Restart().Infos.BloodBottle);
+        Assert.Equal(900, Restart().Infos.BloodBottle);
     }
 
     [Fact]

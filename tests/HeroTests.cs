@@ -51,6 +51,34 @@ public class HeroTests
         Assert.False(hero.MyAnimator.GetBool("Run"));
     }
 
+    static T Touch<T>(float x, float y) where T : FingerEvent, new()
+    {
+        return new T { Finger = new FingerGestures.Finger(0), Position = new Vector2(x, y) };
+    }
+
+    // On a phone FingerGestures sends the finger messages: a finger held on the left half steers the
+    // hero until it is lifted, and a second tap at once rolls.
+    [Fact]
+    public void FingerOnTheLeftHalfSteersTheHeroAndADoubleTapRolls()
+    {
+        Player hero = StartLevel(PlayerType.WARRIOR);
+        Application.platform = RuntimePlatform.Android;
+        GameObject input = GameObject.Find("InputManager");
+        Vector3 start = hero.transform.position;
+        input.SendMessage("OnFingerDown", Touch<FingerDownEvent>(100, 100));
+        input.SendMessage("OnFingerMove", Touch<FingerMotionEvent>(200, 100));
+        Engine.Frames(10);
+        Assert.True(hero.MyAnimator.GetBool("Run"));
+        Assert.True(Vector3.Distance(start, hero.transform.position) > 0.5f);
+        input.SendMessage("OnFingerUp", Touch<FingerUpEvent>(200, 100));
+        Engine.Frames(2);
+        Assert.False(hero.MyAnimator.GetBool("Run"));
+
+        input.SendMessage("OnFingerDown", Touch<FingerDownEvent>(100, 100));
+        Engine.Frames(2);
+        Assert.Equal(300, Assert.IsType<CommandSkill>(hero.aiManager.GetCurrentCmd()).Skill().id);
+    }
+
     // A monster of the first wave's kind within reach before the hero, spawned as MonsterGenerator does.
     static Monster Foe(Player hero, int monsterId = 0)
     {
