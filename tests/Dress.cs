@@ -63,6 +63,11 @@ public static class Dress
             ui.monsterHPTemplete = new GameObject("MonsterHp", true);
             ui.monsterHPTemplete.AddComponent<UISlider>();
         }
+        if (ui.labelNormal == null)
+        {
+            ui.labelNormal = new GameObject("LabelNormal", true);
+            ui.labelNormal.AddComponent<UILabel>();
+        }
         if (ui.damageNumTemplete == null)
         {
             ui.damageNumTemplete = new GameObject("DamageNum", true);

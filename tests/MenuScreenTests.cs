@@ -272,14 +272,8 @@ public class MenuScreenTests
     // panel inside the win panel, the star tween's end wired to FinishIconTweenScale.
     static (UI_EndGame, UpdateRatingStarWin) Results()
     {
-        UI_EndGame end = Screens.Add<UI_EndGame>(false);
-        end.winGems = Screens.Widgets<UILabel>(end, "winGem", 10);
-        end.failGems = Screens.Widgets<UILabel>(end, "failGem", 10);
-        end.winScoreIcon.gameObject.AddComponent<TweenRotation>();
-        TweenScale scale = end.winScoreIcon.gameObject.AddComponent<TweenScale>();
-        EventDelegate.Add(scale.onFinished, end.FinishIconTweenScale, false);
-        end.winScoreIconMove.gameObject.AddComponent<TweenScale>();
-        end.failIcon.AddComponent<TweenScale>();
+        UI_EndGame end = Screens.EndGame();
+        EventDelegate.Add(end.winScoreIcon.GetComponent<TweenScale>().onFinished, end.FinishIconTweenScale, false);
         end.WinGo.SetActive(false);
         UpdateRatingStarWin rating = Screens.Add<UpdateRatingStarWin>(true, end.WinGo.transform);
         return (end, rating);

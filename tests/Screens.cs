@@ -54,6 +54,19 @@ public static class Screens
         return (W)Make(parent, name, typeof(W));
     }
 
+    // The results screen, inactive until shown, with its gem counts and the tweens its icons carry.
+    public static UI_EndGame EndGame()
+    {
+        UI_EndGame end = Add<UI_EndGame>(false);
+        end.winGems = Widgets<UILabel>(end, "winGem", 10);
+        end.failGems = Widgets<UILabel>(end, "failGem", 10);
+        end.winScoreIcon.gameObject.AddComponent<TweenScale>();
+        end.winScoreIcon.gameObject.AddComponent<TweenRotation>();
+        end.winScoreIconMove.gameObject.AddComponent<TweenScale>();
+        end.failIcon.AddComponent<TweenScale>();
+        return end;
+    }
+
     // The curtain that screens pass through, shown once its opening fade-out has finished.
     public static UIPassing Passing()
     {

@@ -437,17 +437,11 @@ public class ShopScreenTests
     public void ReviveAskedFromTheFailedResultsIsGrantedOnlyWhenPaid()
     {
         NewGame();
-        UI_EndGame end = Screens.Add<UI_EndGame>(false);
-        end.winGems = Screens.Widgets<UILabel>(end, "winGem", 10);
-        end.failGems = Screens.Widgets<UILabel>(end, "failGem", 10);
-        end.winScoreIcon.gameObject.AddComponent<TweenScale>();
-        end.winScoreIcon.gameObject.AddComponent<TweenRotation>();
-        end.winScoreIconMove.gameObject.AddComponent<TweenScale>();
-        end.failIcon.AddComponent<TweenScale>();
+        UI_EndGame end = Screens.EndGame();
+        // The wired damage-number template holds its label, as the prefab does.
         Screens.Widget<UILabel>(UIManager.Instance.damageNumTemplete.transform, "Label");
         PlayerManager.Instance.LoadPlayerInfo();
         Dress.Hero(PlayerType.WARRIOR);
-        ((GameObject)Resources.Load("Particles/States/DirectionGuide")).AddComponent<ParticleSystem>();
         PlayerManager.Instance.RolesEnable[(int)PlayerType.WARRIOR] = true;
         TestWorld.Push(GAME_EVENT_ID.GE_LOAD_SCENE, "1", "1");
         Engine.Seconds(11f);
