@@ -99,7 +99,7 @@ public class AIManager
             nextCmd = null;
             Begin(cmd);
         }
-        else if (AutoCommand && ai != null && Me is Monster)
+        else if (AutoCommand)
         {
             CommandBase cmd = ai.NextCommand(Me as Monster);
             if (cmd != null)

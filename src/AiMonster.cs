@@ -62,7 +62,7 @@ public class AiMonster
             return target;
         }
         target = me.GetOriginalTarget();
-        if (target == null || target == me || target.IsDead())
+        if (target == null || target.IsDead())
         {
             return null;
         }

@@ -42,16 +42,8 @@ public class BrokenBody : MonoBehaviour
             return false;
         }
         bone.localScale = Vector3.zero;
-        GameObject blood = GameGoManager.Instance.GenerateEffect(bloodEffect, bone.parent, Vector3.zero, 2f);
-        if (blood != null)
-        {
-            effects.Add(blood);
-        }
-        Character character = GetComponent<Character>();
-        if (character != null)
-        {
-            character.PlayAudioByName(Define.Sound_BrokenBody);
-        }
+        effects.Add(GameGoManager.Instance.GenerateEffect(bloodEffect, bone.parent, Vector3.zero, 2f));
+        GetComponent<Character>().PlayAudioByName(Define.Sound_BrokenBody);
         return true;
     }
 

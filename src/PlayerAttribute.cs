@@ -63,11 +63,6 @@ public class PlayerAttribute
     {
         RoleType = type;
         Level = 1;
-        CurrentExp = 0;
-        Weapon = null;
-        Clothes = null;
-        Necklace = null;
-        Ring = null;
         UpdateEquips();
         CurrentHP = HP;
         CurrentMP = MP;
@@ -78,23 +73,21 @@ public class PlayerAttribute
         switch (equip.IType)
         {
             case ItemType.Weapon:
-                TakeOff(Weapon, equip);
+                TakeOff(Weapon);
                 Weapon = equip;
                 break;
             case ItemType.Clothes:
-                TakeOff(Clothes, equip);
+                TakeOff(Clothes);
                 Clothes = equip;
                 break;
             case ItemType.Necklace:
-                TakeOff(Necklace, equip);
+                TakeOff(Necklace);
                 Necklace = equip;
                 break;
             case ItemType.Ring:
-                TakeOff(Ring, equip);
+                TakeOff(Ring);
                 Ring = equip;
                 break;
-            default:
-                return;
         }
         equip.IsEquiped = true;
         equip.EquipedRoleType = RoleType;
@@ -127,9 +120,9 @@ public class PlayerAttribute
         UpdateEquips();
     }
 
-    private void TakeOff(Equipment old, Equipment equip)
+    private void TakeOff(Equipment old)
     {
-        if (old != null && old != equip)
+        if (old != null)
         {
             old.IsEquiped = false;
         }

@@ -215,10 +215,6 @@ public class PlayerManager
 
     public void PollPlayer()
     {
-        if (CurrentPlayer == null)
-        {
-            return;
-        }
         int next = NextLivingPlayer();
         if (next < 0)
         {
@@ -236,11 +232,8 @@ public class PlayerManager
         for (int i = 0; i < players.Length; i++)
         {
             PlayerAttribute attr = GetPlayerAttr(i);
-            if (attr != null)
-            {
-                attr.CurrentHP = attr.HP;
-                attr.CurrentMP = attr.MP;
-            }
+            attr.CurrentHP = attr.HP;
+            attr.CurrentMP = attr.MP;
         }
         for (int i = 0; i < players.Length; i++)
         {

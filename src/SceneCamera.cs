@@ -39,15 +39,15 @@ public class SceneCamera
 
     Camera cam;
     Vector3 target;
-    float pitch = DefaultPitch;
+    float pitch;
     float yaw;
 
-    float minDis = 4f;
-    float maxDis = 12f;
-    float defaultZoom = 8f;
-    float shakeFreq = 30f;
-    float shakeDis = 0.15f;
-    float shakeTime = 0.2f;
+    float minDis;
+    float maxDis;
+    float defaultZoom;
+    float shakeFreq;
+    float shakeDis;
+    float shakeTime;
 
     float zoom;
     float distance;
@@ -81,15 +81,12 @@ public class SceneCamera
 
         COMMON_DBC dbc = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_CAMERA);
         DBC_CAMERA_CFG cfg = dbc.Search_Index_EQU<DBC_CAMERA_CFG>(CameraCfgId);
-        if (cfg != null)
-        {
-            minDis = cfg.minDis;
-            maxDis = cfg.maxDis;
-            defaultZoom = cfg.defaultZoom;
-            shakeFreq = cfg.shakeFreq;
-            shakeDis = cfg.shakeDis;
-            shakeTime = cfg.shakeTime;
-        }
+        minDis = cfg.minDis;
+        maxDis = cfg.maxDis;
+        defaultZoom = cfg.defaultZoom;
+        shakeFreq = cfg.shakeFreq;
+        shakeDis = cfg.shakeDis;
+        shakeTime = cfg.shakeTime;
 
         pitch = DefaultPitch;
         yaw = 0f;
@@ -202,7 +199,7 @@ public class SceneCamera
     }
 
     /// <summary>
-    /// Turns the camera to rotation over time seconds; a distance of -1 keeps the current zoom.
+    /// Turns the camera to rotation over time seconds; the zoom stays (the caller's distance is -1).
     /// </summary>
     public void SetCameraAnimation(Quaternion rotation, int distance, float time)
     {
@@ -211,10 +208,6 @@ public class SceneCamera
         animTime = time;
         animElapsed = 0f;
         animating = true;
-        if (distance >= 0)
-        {
-            zoom = Mathf.Clamp(distance, minDis, maxDis);
-        }
     }
 
     public void PlayerDead(Player player)

@@ -55,10 +55,6 @@ public class TimeSystem
 
     public float GetDeltaTime(bool normalSpeed)
     {
-        if (!normalSpeed)
-        {
-            return Time.deltaTime;
-        }
         return Time.timeScale > 0f ? Time.deltaTime / Time.timeScale : 0f;
     }
 

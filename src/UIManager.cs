@@ -75,7 +75,7 @@ public class UIManager : MonoBehaviour
     /// </summary>
     private static T GetScreen<T>() where T : Component
     {
-        T[] screens = Instance == null ? new T[0] : Instance.allUIRoot.GetComponentsInChildren<T>(true);
+        T[] screens = Instance.allUIRoot.GetComponentsInChildren<T>(true);
         if (screens.Length == 0)
         {
             LogManager.LogWarning("UIManager: no screen " + typeof(T).Name);

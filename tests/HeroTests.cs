@@ -175,6 +175,9 @@ public class HeroTests
             weapon = attacker.mWeaponList.FirstOrDefault(w => w.Skill != null && w.collider.enabled);
         }
         Assert.NotNull(weapon);
+        // The blow always lands: a hero's miss rate is a random draw.
+        Player hero = target as Player;
+        if (hero != null) hero.Attribute.MissRate = 0f;
         target.ragdollRoot.SendMessage("OnTriggerEnter", weapon.collider);
     }
 

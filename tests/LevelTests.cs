@@ -141,7 +141,8 @@ public class LevelTests
     public void KilledMonsterDropsLootThatThePickupPutsInTheTempBag()
     {
         Player hero = StartLevel();
-        foreach (Monster m in EnterWave(hero)) Kill(m);
+        // Gold is certain from level 100 on (BonusSystem's gold chance is (level/100)^0.2).
+        foreach (Monster m in EnterWave(hero)) { m.Level = 100; Kill(m); }
         BonusCollider[] drops = GameObject.Find("BonusRoot").GetComponentsInChildren<BonusCollider>();
         Assert.NotEmpty(drops);
         int gold = drops.Sum(d => d.Gold);
@@ -251,6 +252,7 @@ public class LevelTests
         });
         for (int i = 0; i < 150 && thorn.transform.position.y < 1f; i++) Engine.Frame();
         Assert.True(thorn.gameObject.activeSelf && thorn.transform.position.y >= 1f);
+        hero.Attribute.MissRate = 0f;
         float hp = hero.CurrentHP;
         Touch(thorn, hero);
         Assert.True(hero.CurrentHP < hp);

@@ -17,7 +17,6 @@ namespace DBSystem
 
         public void Initial(_DATABASE_DEFINE[] defines, Func<string, string> loadResource)
         {
-            databases.Clear();
             foreach (_DATABASE_DEFINE define in defines)
             {
                 databases[define.StructEnum] = new COMMON_DBC(define.StructType, loadResource(define.FileName));

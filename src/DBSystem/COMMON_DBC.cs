@@ -17,30 +17,26 @@ namespace DBC
 
         public COMMON_DBC(Type recordType, string text)
         {
-            string[] lines = text.TrimStart('\uFEFF').Split('\n');
-            string[] names = lines[0].TrimEnd('\r').Split('\t');
+            string[] lines = text.Split('\n');
+            string[] names = lines[0].Split('\t');
             FieldInfo[] fields = new FieldInfo[names.Length];
             for (int i = 0; i < names.Length; i++)
             {
-                fields[i] = recordType.GetField(names[i].Trim(), BindingFlags.Public | BindingFlags.Instance);
+                fields[i] = recordType.GetField(names[i]);
             }
             FieldInfo keyField = recordType.GetField("id") ?? fields[0];
 
             for (int line = 1; line < lines.Length; line++)
             {
-                string row = lines[line].TrimEnd('\r');
-                if (row.Trim().Length == 0)
+                if (lines[line].Length == 0)
                 {
                     continue;
                 }
-                string[] values = row.Split('\t');
+                string[] values = lines[line].Split('\t');
                 object record = Activator.CreateInstance(recordType);
-                for (int i = 0; i < fields.Length && i < values.Length; i++)
+                for (int i = 0; i < fields.Length; i++)
                 {
-                    if (fields[i] != null)
-                    {
-                        fields[i].SetValue(record, Parse(fields[i].FieldType, values[i]));
-                    }
+                    fields[i].SetValue(record, Parse(fields[i].FieldType, values[i]));
                 }
                 Dicts[keyField.GetValue(record)] = record;
             }
@@ -55,14 +51,6 @@ namespace DBC
             if (type == typeof(string[]))
             {
                 return value.Split(',');
-            }
-            if (value.Trim().Length == 0)
-            {
-                return Activator.CreateInstance(type);
-            }
-            if (type == typeof(bool))
-            {
-                return value.Trim() == "1" || value.Trim().ToLowerInvariant() == "true";
             }
             return Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
         }

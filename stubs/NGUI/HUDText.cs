@@ -8,7 +8,6 @@ public class HUDText : MonoBehaviour
     internal class Entry
     {
         public string text;
-        public Color color;
         public float stay;
         public float time;
     }
@@ -17,7 +16,7 @@ public class HUDText : MonoBehaviour
 
     public void Add(object obj, Color c, float stayDuration)
     {
-        mList.Add(new Entry { text = obj != null ? obj.ToString() : "", color = c, stay = stayDuration, time = Time.realtimeSinceStartup });
+        mList.Add(new Entry { text = obj != null ? obj.ToString() : "", stay = stayDuration, time = Time.realtimeSinceStartup });
     }
 
     void Update()

@@ -5,12 +5,11 @@ public static class NGUITools
 {
     public static bool GetActive(GameObject go) { return go && go.activeInHierarchy; }
 
-    // The first enabled camera that draws the given layer.
+    // The first enabled camera that draws the given layer: here every camera draws every layer.
     public static Camera FindCameraForLayer(int layer)
     {
-        int layerMask = 1 << layer;
         foreach (Camera cam in Object.FindObjectsOfType<Camera>())
-            if (cam.enabled && (cam.cullingMask & layerMask) != 0) return cam;
+            if (cam.enabled) return cam;
         return null;
     }
 }

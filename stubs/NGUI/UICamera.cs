@@ -9,8 +9,6 @@ public class UICamera : MonoBehaviour
     public static Vector2 lastTouchPosition = Vector2.zero;
     public static Camera currentCamera = null;
 
-    public int eventReceiverMask = -1;
-
     public static Camera mainCamera
     {
         get { return list.Count > 0 ? list[0].GetComponent<Camera>() : null; }
@@ -33,7 +31,7 @@ public class UICamera : MonoBehaviour
             if (cam == null) continue;
             currentCamera = cam;
             Ray ray = cam.ScreenPointToRay(inPos);
-            if (Physics.Raycast(ray, out hit, Mathf.Infinity, cam.cullingMask & uc.eventReceiverMask)) return true;
+            if (Physics.Raycast(ray, out hit, Mathf.Infinity, -1)) return true;
         }
         hit = new RaycastHit();
         return false;

@@ -1,14 +1,11 @@
-// Stand-in for NGUI's UIGrid: Reposition lays its active children out in cells, in name order when sorted.
+// Stand-in for NGUI's UIGrid: Reposition lays its active children out in one row of cells, in name order when sorted.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-    public int maxPerLine = 0;
     public float cellWidth = 200f;
-    public float cellHeight = 200f;
     public bool sorted = false;
-    public bool hideInactive = true;
 
     public static int SortByName(Transform a, Transform b) { return string.Compare(a.name, b.name); }
 
@@ -18,20 +15,15 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < transform.childCount; ++i)
         {
             Transform t = transform.GetChild(i);
-            if (t && (!hideInactive || NGUITools.GetActive(t.gameObject))) list.Add(t);
+            if (t && NGUITools.GetActive(t.gameObject)) list.Add(t);
         }
         if (sorted) list.Sort(SortByName);
 
-        int x = 0, y = 0;
+        int x = 0;
         foreach (Transform t in list)
         {
             float depth = t.localPosition.z;
-            t.localPosition = new Vector3(cellWidth * x, -cellHeight * y, depth);
-            if (++x >= maxPerLine && maxPerLine > 0)
-            {
-                x = 0;
-                ++y;
-            }
+            t.localPosition = new Vector3(cellWidth * x++, 0f, depth);
         }
     }
 }

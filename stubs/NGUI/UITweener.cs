@@ -1,14 +1,10 @@
 // Stand-in for NGUI's UITweener and the tweens the game uses (TweenAlpha, TweenPosition, TweenScale, TweenRotation):
-// the factor advances each frame by the elapsed time over duration, and onFinished runs when a one-shot play ends.
+// the factor advances each frame by the elapsed real time over duration, and onFinished runs when a play ends.
 using System.Collections.Generic;
 using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-    public enum Style { Once, Loop, PingPong }
-
-    public Style style = Style.Once;
-    public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -34,8 +30,8 @@ public abstract class UITweener : MonoBehaviour
 
     void Update()
     {
-        float delta = ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime;
-        float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+        float delta = Time.unscaledDeltaTime;
+        float time = Time.realtimeSinceStartup;
 
         if (!mStarted)
         {
@@ -45,26 +41,8 @@ public abstract class UITweener : MonoBehaviour
         if (time < mStartTime) return;
 
         mFactor += amountPerDelta * delta;
-        if (style == Style.Loop)
-        {
-            if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-        }
-        else if (style == Style.PingPong)
-        {
-            if (mFactor > 1f)
-            {
-                mFactor = 1f - (mFactor - Mathf.Floor(mFactor));
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-            else if (mFactor < 0f)
-            {
-                mFactor = -mFactor;
-                mFactor -= Mathf.Floor(mFactor);
-                mAmountPerDelta = -mAmountPerDelta;
-            }
-        }
 
-        if (style == Style.Once && (duration == 0f || mFactor > 1f || mFactor < 0f))
+        if (duration == 0f || mFactor > 1f || mFactor < 0f)
         {
             mFactor = Mathf.Clamp01(mFactor);
             Sample(mFactor);
@@ -107,7 +85,6 @@ public abstract class UITweener : MonoBehaviour
         comp.duration = duration;
         comp.mFactor = 0f;
         comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
-        comp.style = Style.Once;
         comp.enabled = true;
         return comp;
     }

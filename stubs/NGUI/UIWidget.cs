@@ -22,7 +22,7 @@ public class UIWidget : UIRect
 
 public class UILabel : UIWidget
 {
-    public enum Overflow { ShrinkContent, ClampContent, ResizeFreely, ResizeHeight }
+    public enum Overflow { ShrinkContent }
 
     public string text = "";
     public Overflow overflowMethod = Overflow.ShrinkContent;

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+    public enum AnimatorCullingMode { AlwaysAnimate = 0 }
 
     public class Animator : Behaviour
     {

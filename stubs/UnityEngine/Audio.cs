@@ -14,12 +14,10 @@ namespace UnityEngine
         // Nothing ends the sound on its own: a source plays until stopped or paused.
         public bool isPlaying { get; private set; }
 
-        internal AudioClip lastOneShot;
-
         public void Play() { if (clip != null) isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+        public void PlayOneShot(AudioClip clip) { }
     }
 
     public class AudioListener : Behaviour { }

@@ -25,7 +25,5 @@ namespace UnityEngine
             Encapsulate(bounds.center - bounds.extents);
             Encapsulate(bounds.center + bounds.extents);
         }
-
-        public override string ToString() { return "Center: " + center + ", Extents: " + extents; }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's Camera: nothing is drawn, but the camera keeps its settings and
-// maps between world, screen and viewport points as a perspective (or orthographic) camera would.
+// maps between world, screen and viewport points as a perspective camera would.
 using System;
 using System.Collections.Generic;
 
@@ -12,9 +12,6 @@ namespace UnityEngine
         public Camera() { s_All.Add(this); }
 
         public float fieldOfView { get; set; } = 60f;
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
-        public int cullingMask { get; set; } = -1;
         public RenderTexture targetTexture { get; set; }
 
         // The first enabled camera tagged MainCamera on an active object.
@@ -43,10 +40,10 @@ namespace UnityEngine
 
         float Aspect { get { Rect r = pixelRect; return r.height > 0f ? r.width / r.height : 1f; } }
 
-        // Half the view's height at distance 1 (perspective) or in world units (orthographic).
+        // Half the view's height at that distance.
         float HalfHeight(float depth)
         {
-            return orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
+            return (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad) * depth;
         }
 
         Vector3 WorldToViewport(Vector3 position)
@@ -86,8 +83,6 @@ namespace UnityEngine
         public Ray ScreenPointToRay(Vector3 position)
         {
             Vector3 v = ScreenToViewport(position);
-            if (orthographic)
-                return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, 0f)), transform.rotation * Vector3.forward);
             Vector3 far = ViewportToWorldPoint(new Vector3(v.x, v.y, 1f));
             return new Ray(transform.position, far - transform.position);
         }

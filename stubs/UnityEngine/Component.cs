@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's Component: what every component reaches through its GameObject.
-using System;
-
 namespace UnityEngine
 {
     public class Component : Object
@@ -13,9 +11,7 @@ namespace UnityEngine
         public override string name { get { return m_GameObject.name; } set { m_GameObject.name = value; } }
         public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
 
-        public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
         public T GetComponent<T>() where T : Component { return m_GameObject.GetComponent<T>(); }
-        public T GetComponentInParent<T>() where T : Component { return m_GameObject.GetComponentInParent<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return m_GameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return m_GameObject.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }

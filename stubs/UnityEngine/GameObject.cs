@@ -129,18 +129,6 @@ namespace UnityEngine
 
         public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 
-        // This object or the nearest parent holding one; active objects only.
-        public T GetComponentInParent<T>() where T : Component
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (!t.gameObject.activeInHierarchy) continue;
-                Component c = t.gameObject.GetComponent(typeof(T));
-                if (c != null) return (T)c;
-            }
-            return null;
-        }
-
         public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
         {
             return ComponentsInChildren(typeof(T), includeInactive, false).ConvertAll(c => (T)c).ToArray();
@@ -177,8 +165,6 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options, false); }
 
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver, true); }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { SendMessage(methodName, value, options, true); }
 
         void SendMessage(string methodName, object value, SendMessageOptions options, bool hasValue)
         {

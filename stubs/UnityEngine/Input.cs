@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum KeyCode { None = 0, Escape = 27, LeftShift = 304 }
+    public enum KeyCode { Escape = 27, LeftShift = 304 }
 
     public static class Input
     {

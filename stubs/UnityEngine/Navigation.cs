@@ -3,16 +3,12 @@
 // toward its destination at its speed, stopping within its stopping distance.
 namespace UnityEngine
 {
-    public class NavMeshPath
-    {
-        internal Vector3[] corners = new Vector3[0];
-    }
+    public class NavMeshPath { }
 
     public static class NavMesh
     {
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int passableMask, NavMeshPath path)
         {
-            path.corners = new Vector3[] { sourcePosition, targetPosition };
             return true;
         }
     }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine's ParticleSystem, ParticleSystemRenderer and the legacy
-// ParticleEmitter and Particle: no particles are made; a system keeps its settings, whether it
-// plays and how far it was simulated.
+// ParticleEmitter and Particle: no particles are made; a system keeps its settings.
 namespace UnityEngine
 {
     public class ParticleSystem : Component
@@ -8,19 +7,10 @@ namespace UnityEngine
         public bool enableEmission { get; set; } = true;
         public float startSize { get; set; } = 1f;
 
-        internal bool isPlaying;
-        internal float time;
-
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
-
-        public void Simulate(float t) { Simulate(t, true, true); }
-
-        public void Simulate(float t, bool withChildren, bool restart)
-        {
-            time = restart ? t : time + t;
-            isPlaying = false;
-        }
+        public void Play() { }
+        public void Stop() { }
+        public void Simulate(float t) { }
+        public void Simulate(float t, bool withChildren, bool restart) { }
     }
 
     public class ParticleSystemRenderer : Renderer

@@ -31,12 +31,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            object v;
-            return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue;
-        }
-
         public static string GetString(string key, string defaultValue = "")
         {
             object v;
@@ -44,16 +38,9 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void DeleteAll()
         {
@@ -67,15 +54,14 @@ namespace UnityEngine
             Save();
         }
 
-        // One line a key: kind (i, f or s), key and value, tab-separated, escaped.
+        // One line a key: kind (i or s), key and value, tab-separated, escaped.
         public static void Save()
         {
             var sb = new StringBuilder();
             foreach (KeyValuePair<string, object> kv in Values)
             {
-                string kind = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-                string value = kv.Value is float ? ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture)
-                    : System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
+                string kind = kv.Value is int ? "i" : "s";
+                string value = System.Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
                 sb.Append(kind).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             Directory.CreateDirectory(Path.GetDirectoryName(s_File));
@@ -93,7 +79,6 @@ namespace UnityEngine
                 if (p.Length != 3) continue;
                 string key = Unescape(p[1]), value = Unescape(p[2]);
                 if (p[0] == "i") s_Values[key] = int.Parse(value, CultureInfo.InvariantCulture);
-                else if (p[0] == "f") s_Values[key] = float.Parse(value, CultureInfo.InvariantCulture);
                 else s_Values[key] = value;
             }
         }

@@ -33,7 +33,6 @@ namespace UnityEngine
         public Material[] materials
         {
             get { Instance(); return (Material[])m_Shared.Clone(); }
-            set { m_Shared = (Material[])value.Clone(); m_Instanced = true; }
         }
 
         void SetFirst(Material m)
@@ -115,12 +114,6 @@ namespace UnityEngine
             return m_Props.TryGetValue(propertyName, out v) && v is Color ? (Color)v : new Color(0f, 0f, 0f, 0f);
         }
 
-        public float GetFloat(string propertyName)
-        {
-            object v;
-            return m_Props.TryGetValue(propertyName, out v) && v is float ? (float)v : 0f;
-        }
-
         public Texture GetTexture(string propertyName)
         {
             object v;
@@ -166,7 +159,6 @@ namespace UnityEngine
 
     public class RenderTexture : Texture
     {
-        public RenderTexture() { }
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
     }
 
@@ -188,7 +180,6 @@ namespace UnityEngine
         public BoneWeight[] boneWeights { get; set; } = new BoneWeight[0];
         public Matrix4x4[] bindposes { get; set; } = new Matrix4x4[0];
         public int subMeshCount { get; set; } = 1;
-        public Bounds bounds { get; set; }
 
         public int vertexCount { get { return vertices.Length; } }
 
@@ -211,13 +202,8 @@ namespace UnityEngine
             subMeshCount = mergeSubMeshes ? 1 : subs;
         }
 
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = new Bounds(); return; }
-            Bounds b = new Bounds(vertices[0], Vector3.zero);
-            foreach (Vector3 v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
+        // Nothing reads a mesh's bounds here.
+        public void RecalculateBounds() { }
     }
 
     public class Light : Behaviour

@@ -2,9 +2,9 @@
 // runs: a force changes the velocity the body keeps, and nothing moves the body.
 namespace UnityEngine
 {
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2 }
 
-    public enum CollisionDetectionMode { Discrete = 0, Continuous = 1, ContinuousDynamic = 2 }
+    public enum CollisionDetectionMode { ContinuousDynamic = 2 }
 
     public class Rigidbody : Component
     {
@@ -14,15 +14,14 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public CollisionDetectionMode collisionDetectionMode { get; set; }
 
-        // As Unity does within one physics step: Force and Acceleration act for a fixed step,
-        // Impulse and Force are divided by the mass. A kinematic body ignores forces.
+        // As Unity does within one physics step: Force acts for a fixed step, Impulse and Force are
+        // divided by the mass. A kinematic body ignores forces.
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic) return;
             switch (mode)
             {
                 case ForceMode.Force: velocity += force * Time.fixedDeltaTime / mass; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
                 default: velocity += force; break;
             }

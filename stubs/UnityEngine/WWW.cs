@@ -22,7 +22,6 @@ namespace UnityEngine
             {
                 using (HttpResponseMessage r = await s_Client.GetAsync(url).ConfigureAwait(false))
                 {
-                    text = await r.Content.ReadAsStringAsync().ConfigureAwait(false);
                     if (!r.IsSuccessStatusCode) error = (int)r.StatusCode + " " + r.ReasonPhrase;
                 }
             }
@@ -34,6 +33,5 @@ namespace UnityEngine
 
         public bool isDone { get { return m_Task.IsCompleted; } }
         public string error { get; private set; }
-        public string text { get; private set; } = "";
     }
 }
