@@ -213,15 +213,19 @@ public class PlayerManager
         return -1;
     }
 
-    public void PollPlayer()
+    /// <summary>
+    /// Hands control to the next living hero; false when there is none.
+    /// </summary>
+    public bool PollPlayer()
     {
         int next = NextLivingPlayer();
         if (next < 0)
         {
-            return;
+            return false;
         }
         SetCurrentPlayer(next);
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_CHANGE_PLAYER, next);
+        return true;
     }
 
     /// <summary>
@@ -278,13 +282,7 @@ public class PlayerManager
         }
         deathHandled = true;
 
-        int next = NextLivingPlayer();
-        if (next >= 0)
-        {
-            SetCurrentPlayer(next);
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_CHANGE_PLAYER, next);
-        }
-        else
+        if (!PollPlayer())
         {
             UIManager.ShowEndGameUI(false);
         }
