@@ -40,6 +40,7 @@ public class GameInfoManager
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, new CEventSystem.EventHandler(this.HandlerEvents));
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_EXIT_LEVEL, new CEventSystem.EventHandler(this.HandlerEvents));
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_START_LEVEL, new CEventSystem.EventHandler(this.HandlerEvents));
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_ENTER_MENU, new CEventSystem.EventHandler(this.HandlerEvents));
     }
 
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
@@ -53,6 +54,10 @@ public class GameInfoManager
         {
             SaveGameInfo();
             Return2MainMenu();
+        }
+        else if (gameEventId == GAME_EVENT_ID.GE_ENTER_MENU)
+        {
+            EnterMenu();
         }
     }
 

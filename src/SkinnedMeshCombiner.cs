@@ -88,15 +88,15 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         int ii = 0;
         int iii = 0;
         // ii is the current mesh and its atlas rect; iii counts the vertices of earlier meshes,
-        // and both advance when i reaches the end of mesh ii. Each UV is lerped into its rect:
-        // rect x 0.5 to 1 with uv x 0.2 gives 0.6.
+        // and both advance when i passes the end of mesh ii, before its UV is lerped. Each UV is
+        // lerped into its rect: rect x 0.5 to 1 with uv x 0.2 gives 0.6.
         for (int i = 0; i < atlasUVs.Length; i++) {
-            atlasUVs[i].x = Mathf.Lerp(rects[ii].xMin, rects[ii].xMax, uvs[i].x);
-            atlasUVs[i].y = Mathf.Lerp(rects[ii].yMin, rects[ii].yMax, uvs[i].y);
             if (i >= (vertexCounts[ii] + iii)) {
                 iii += vertexCounts[ii];
                 ii++;
             }
+            atlasUVs[i].x = Mathf.Lerp(rects[ii].xMin, rects[ii].xMax, uvs[i].x);
+            atlasUVs[i].y = Mathf.Lerp(rects[ii].yMin, rects[ii].yMax, uvs[i].y);
         }
 
         Material newMaterial = new Material(Shader.Find("Diffuse"));

@@ -3,7 +3,8 @@
  * all screens (allUIRoot): each screen is an object under it holding its UI_* script, shown by
  * activating that object and hidden by deactivating it; a screen missing under the root is only
  * logged. The static Show/Hide methods reach the instance set in Awake. When a level has loaded
- * (GE_START_LEVEL) the loading screen starts its countdown to the in-game UI. A gold shortfall asks
+ * (GE_START_LEVEL) the loading screen starts its countdown to the in-game UI; when the tower falls
+ * (GE_GAME_OVER) the failed results open, once. A gold shortfall asks
  * the player through the message box and, on confirm, buys the gold pack that covers it.
  */
 using UnityEngine;
@@ -55,6 +56,7 @@ public class UIManager : MonoBehaviour
     void Start()
     {
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_START_LEVEL, HandlerEvents);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
     }
 
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
@@ -65,6 +67,16 @@ public class UIManager : MonoBehaviour
             if (loading != null)
             {
                 loading.CountDown();
+            }
+        }
+        else if (gameEventId == GAME_EVENT_ID.GE_GAME_OVER)
+        {
+            // The tower falls: the level is lost as when the last hero falls. Each further hit
+            // pushes the event again, so an open results screen is left as it is.
+            UI_EndGame endGame = GetScreen<UI_EndGame>();
+            if (endGame != null && !endGame.gameObject.activeSelf)
+            {
+                ShowEndGameUI(false);
             }
         }
     }

@@ -178,7 +178,7 @@ public class UI_ItemDetail : MonoBehaviour
 	{
 		int gold = GetUnlockGold(itemInfo);
 
-		if (gold < GameInfoManager.Instance.Infos.Gold)
+		if (gold <= GameInfoManager.Instance.Infos.Gold)
 		{
 			UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_003"),
 				string.Format(Utility.I18NText("Msg_045"  ), itemInfo.ColorName(), gold),

@@ -263,10 +263,19 @@ public class EconomyTests
         Assert.Equal(EquipQuality.Yellow, Restart().Bags.GetEquip(bought.Guid).Quality);
     }
 
+    // The bag's item card (UI_ItemDetail) for item, with the message box it asks through.
+    static UI_ItemDetail Card(Item item)
+    {
+        UI_ItemDetail card = Screens.Add<UI_ItemDetail>();
+        card.UpdateInfo(item);
+        return card;
+    }
+
     [Fact]
     public void LevelLootStaysLockedUntilItsTimeOrUntilGoldUnlocksIt()
     {
         NewGame();
+        UI_MsgBox box = Screens.Add<UI_MsgBox>();
         Equipment waited = EquipManager.Instance.NewEquip(PlayerType.WARRIOR, ItemType.Weapon, EquipQuality.White);
         Equipment paid = EquipManager.Instance.NewEquip(PlayerType.WARRIOR, ItemType.Clothes, EquipQuality.White);
         TempBagSystem.Instance.AddItem(waited);
@@ -280,16 +289,18 @@ public class EconomyTests
         Assert.True(paid.IsLocked);
         Assert.Equal("00:00:10", paid.GetLockLeftTime());
 
-        // UI_ItemDetail.AskUnlockConfirm: Gold_UnlockWhite 10.
-        Assert.True(Game.ReduceGold(System.Convert.ToInt32(Localization.instance.Get("Gold_UnlockWhite"))));
-        paid.IsLocked = false;
+        // Gold_UnlockWhite: 10, and exactly that is enough.
+        Game.Infos.Gold = 10;
+        Card(paid).AskUnlock();
+        box.S1Enter();
         Assert.False(paid.IsLocked);
-        Assert.Equal(1030, Game.Infos.Gold);
+        Assert.Equal(0, Game.Infos.Gold);
 
-        Assert.True(waited.IsLocked);
+        Card(waited);
         Engine.Seconds(10.5f);
         Assert.False(waited.IsLocked);
         Assert.Equal("00:00:00", waited.GetLockLeftTime());
+        Assert.Equal(waited.ColorName() + " is now unlocked.", box.Type3Msgs.mList.Last().text);
     }
 
     [Fact]

@@ -8,7 +8,7 @@ using Xunit;
 public class EngineTests
 {
     // Events no code of the game handles, so only the test's handlers see them.
-    const GAME_EVENT_ID A = GAME_EVENT_ID.GE_GAME_INITIAL, B = GAME_EVENT_ID.GE_ESCAPE_KEY, C = GAME_EVENT_ID.GE_ENTER_MENU;
+    const GAME_EVENT_ID A = GAME_EVENT_ID.GE_GAME_INITIAL, B = GAME_EVENT_ID.GE_ESCAPE_KEY;
 
     static CEventSystem.EventHandler Recorder(List<string> log)
     {
@@ -21,12 +21,11 @@ public class EngineTests
         TestWorld.Boot();
         var log = new List<string>();
         CEventSystem events = CEventSystem.Instance;
+        events.PushEvent(B, "dropped: nobody registered B before the push");
         events.RegisterEventHandle(A, Recorder(log));
         events.RegisterEventHandle(B, Recorder(log));
         // A handler pushing another event: dispatched in the same Tick, after the queue ahead of it.
         events.RegisterEventHandle(B, (id, args) => events.PushEvent(A, "from B"));
-        events.PushEvent(C, "dropped: nobody registered C before the push");
-        events.RegisterEventHandle(C, Recorder(log));
         events.PushEvent(A, "1", "2");
         events.PushEvent(B);
         Assert.Empty(log);
@@ -75,7 +74,7 @@ public class EngineTests
     {
         TestWorld.Reset();
         int menuEntered = 0;
-        CEventSystem.Instance.RegisterEventHandle(C, (id, args) => menuEntered++);
+        CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_ENTER_MENU, (id, args) => menuEntered++);
         BootScene.Create();
         Engine.Frames(2);
         Assert.Same(GameProcedure.s_ProcMenu, GameProcedure.GetActiveProcedure());
@@ -134,6 +133,26 @@ public class EngineTests
         Assert.False(scene.activeSelf);
         Engine.Frame();
         Assert.True(scene == null);
+    }
+
+    [Fact]
+    public void SkinnedMeshCombinerMapsEachPartsUvsIntoItsOwnAtlasRect()
+    {
+        TestWorld.Boot();
+        GameObject model = new GameObject("Model");
+        for (int i = 0; i < 2; i++)   // two one-triangle parts, each with a 1x1 texture
+        {
+            GameObject part = new GameObject("Part" + i);
+            part.transform.parent = model.transform;
+            SkinnedMeshRenderer smr = part.AddComponent<SkinnedMeshRenderer>();
+            smr.sharedMesh = new Mesh { vertices = new Vector3[3], uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1) } };
+            smr.sharedMaterial = new Material { mainTexture = new Texture2D(1, 1) };
+        }
+        model.AddComponent<SkinnedMeshCombiner>();
+        Engine.Frame();
+        // The atlas holds the parts side by side: x 0 to 0.5, then 0.5 to 1.
+        Vector2[] uv = model.GetComponent<SkinnedMeshRenderer>().sharedMesh.uv;
+        Assert.Equal(new[] { 0f, 0.5f, 0f, 0.5f, 1f, 0.5f }, Array.ConvertAll(uv, v => v.x));
     }
 
     [Fact]

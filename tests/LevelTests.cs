@@ -211,7 +211,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TowerLosesHpToHitsAndItsFallEndsTheGame()
+    public void TowerLosesHpToHitsAndItsFallLosesTheLevel()
     {
         Tower tower = null;
         Player hero = StartLevel(root =>
@@ -228,9 +228,18 @@ public class LevelTests
         Assert.True(tower.CurrentHP < 2000f);
 
         tower.ReduceHp(tower.CurrentHP);
+        tower.ReduceHp(10f);                // each further hit pushes the fall again
         Engine.Frames(2);
         Assert.True(tower.IsDead());
         Assert.Null(GameObject.Find("Scene"));
+        UI_EndGame end = UIManager.Instance.GetComponentInChildren<UI_EndGame>();
+        Assert.True(end.FailGo.activeSelf);
+        Assert.Single(end.lblFailScoreData.GetComponentsInChildren<TypewriterEffect>());   // shown once
+
+        end.ExitLevel();
+        Engine.Frame();
+        Assert.False(end.gameObject.activeSelf);
+        Assert.Equal(GameStats.MENU, GameInfoManager.Instance.CurrentGameStats());
     }
 
     [Fact]

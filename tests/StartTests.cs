@@ -13,6 +13,12 @@ public class StartTests
         Assert.Same(GameProcedure.s_ProcMenu, GameProcedure.GetActiveProcedure());
         foreach (_DATABASE_DEFINE table in DBStruct.s_dbToLoad)
             Assert.True(CDataBaseSystem.Instance.GetDataBase(table.StructEnum).Dicts.Count > 0, table.FileName);
+        // The menu's GE_ENTER_MENU: the MENU state, where the title's music plays.
+        Assert.Equal(GameStats.MENU, GameInfoManager.Instance.CurrentGameStats());
+        UI_ControlUIAudio audio = Screens.Add<UI_ControlUIAudio>();
+        audio.bgmSorce.enabled = false;
+        Engine.Frame();
+        Assert.True(audio.bgmSorce.enabled);
     }
 
     [Fact]
