@@ -35,9 +35,9 @@ public class DatabaseTests
     {
         DBC_MONSTER_CFG skeleton = Boot().GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER).Search_Index_EQU<DBC_MONSTER_CFG>(0);
         skeleton.Initial(3);
-        // Template 10: hp "60+X*20", phyAttack "8+X*2", phyDefence "2+X", missRate "0.02".
+        // Template 10: hp "60+X*20", phyAttack "20+X*5", phyDefence "2+X", missRate "0.02".
         Assert.Equal(120, skeleton.HP);
-        Assert.Equal(14f, skeleton.PhysicsAttack);
+        Assert.Equal(35f, skeleton.PhysicsAttack);
         Assert.Equal(5f, skeleton.PhysicsDefence);
         Assert.Equal(0.02f, skeleton.MissRate, 4);
         Assert.Equal(3, skeleton.Level);

@@ -273,6 +273,19 @@ public class HeroTests
     }
 
     [Fact]
+    public void WizardsRollCarriesHimForward()
+    {
+        Player wizard = StartLevel(PlayerType.WIZARD);
+        Vector3 start = wizard.transform.position;
+        Input.s_KeysUp.Add(KeyCode.LeftShift);
+        Engine.Frames(2);
+        Assert.IsType<WizardRollSkill>(wizard.aiManager.GetCurrentCmd());
+        Engine.Seconds(0.5f);
+        Assert.Equal(4f, Vector3.Distance(start, wizard.transform.position), 0.3f);
+        Assert.True(wizard.aiManager.IsFree());
+    }
+
+    [Fact]
     public void ChangeRoleHandsControlToTheNextHero()
     {
         Player warrior = StartLevel(PlayerType.WARRIOR, PlayerType.BOXER);

@@ -107,10 +107,10 @@ public class LevelTests
         Assert.Equal(3, LevelManager.Instance.AllMonsterNum);
         foreach (Monster m in first)
         {
-            // Row 0: three skeletons (attribute 10, HP 60+20X, attack 8+2X) of level 1 around (0,0,10).
+            // Row 0: three skeletons (attribute 10, HP 60+20X, attack 20+5X) of level 1 around (0,0,10).
             Assert.Equal(0, m.MonsterId);
             Assert.Equal(80f, m.CurrentHP);
-            Assert.Equal(10f, m.GetPhysicsAttack());
+            Assert.Equal(25f, m.GetPhysicsAttack());
             Assert.True(Vector3.Distance(m.transform.position, new Vector3(0, 0, 10)) <= 5.5f);
         }
         Assert.Empty(ColliderGenMonster.AllColliders);
@@ -134,7 +134,21 @@ public class LevelTests
         hero.Attribute.MissRate = 0f;
         float hp = hero.CurrentHP;
         Touch(hero.ragdollRoot.GetComponent<HitRagdoll>(), weapon);
-        Assert.True(hero.CurrentHP < hp);
+        // A few percent of the hero's HP (25 x M_Slash 1 - defence 12, or 1.5 times that on a critical).
+        Assert.Contains(hp - hero.CurrentHP, new[] { 13f, 19.5f });
+    }
+
+    [Fact]
+    public void SkeletonDiesAsARagdollOrACutBody()
+    {
+        Player hero = StartLevel();
+        Monster skeleton = EnterWave(hero)[0];
+        Kill(skeleton);
+        // Its row has no death animation: it falls as a ragdoll, or its cut body replaces it at once.
+        if (skeleton == null) Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<LifeTime>());
+        else Assert.True(skeleton.EnableRagdoll && !skeleton.MyAnimator.GetBool("Dead"));
+        Engine.Seconds(5.5f);
+        Assert.True(skeleton == null);
     }
 
     [Fact]
