@@ -263,7 +263,7 @@ public class EconomyTests
         Assert.Equal(EquipQuality.Yellow, Restart().Bags.GetEquip(bought.Guid).Quality);
     }
 
-    // The bag's item card (UI_ItemDetail) for item, with the message box it asks through.
+    // The bag's item card (UI_ItemDetail) showing item.
     static UI_ItemDetail Card(Item item)
     {
         UI_ItemDetail card = Screens.Add<UI_ItemDetail>();
