@@ -345,7 +345,7 @@ public class CommandSkill : CommandBase
                 case 4:// 生成射线
                     if (Me.ragdollRoot != null)
                     {
-                        flyDir = enemyPrePos - Me.ragdollRoot.transform.position;
+                        flyDir = (enemyPrePos - Me.ragdollRoot.transform.position).normalized;
                     }
                     string[] ss = SkillParticle.particle1Params.Split(',');
                     Int32 subRunType = Convert.ToInt32(ss[0]);

@@ -384,6 +384,25 @@ public class HeroTests
         Assert.Same(warrior, PlayerManager.Instance.CurrentPlayer);
     }
 
+    // The wizard's laser (particle 7, a ray of run type 4 with speed 20) flies at that speed
+    // toward the locked monster, however far it stands.
+    [Theory]
+    [InlineData(3f)]
+    [InlineData(8f)]
+    public void LaserFliesAtItsConfiguredSpeedAtAnyDistance(float distance)
+    {
+        Player wizard = StartLevel(PlayerType.WIZARD);
+        // The laser's art carries the body that flies it.
+        GameObject laser = (GameObject)Resources.Load("Particles/Skills/Wizard_Laser");
+        laser.AddComponent<Rigidbody>();
+        Monster monster = Foe(wizard);
+        monster.transform.position = wizard.transform.position + wizard.transform.forward * distance;
+        Press("SpellSkill02");
+        Engine.Seconds(Skill(71).readyTime + 0.1f);
+        SkillSpell spell = Object.FindObjectsOfType<SkillSpell>().First(s => s.Owner == wizard && s.SkillCfg.id == 71);
+        Assert.Equal(20f, spell.GetComponent<Rigidbody>().velocity.magnitude, 0.01f);
+    }
+
     static DBC_SKILL_CFG Skill(int id)
     {
         return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(id);
