@@ -178,11 +178,16 @@ public class Character : MonoBehaviour
     /// Each part is the attacker's attack times the skill's factor of that kind, less this
     /// character's defence of that kind and never below 0; physics and magic are added. A critical
     /// hit, at the attacker's critical rate, multiplies by its critical times. At least 1 is dealt:
-    /// attack 20 with factor 1.5 against defence 10 deals 20, or 40 as a double critical.
+    /// attack 20 with factor 1.5 against defence 10 deals 20, or 40 as a double critical. A skill
+    /// with no source (a trap's) has no attack and deals the least, 1.
     /// </summary>
     public float CalcDamage(DBC_SKILL_CFG skillCfg, Character skillSource, out DamageType dmgType)
     {
         dmgType = DamageType.Null;
+        if (skillSource == null)
+        {
+            return 1f;
+        }
         float physics = skillSource.GetPhysicsAttack() * skillCfg.dmgPhysics - GetPhysicsDefence();
         float magic = skillSource.GetMagicAttack() * skillCfg.dmgMagic - GetMagicDefence();
         float damage = Mathf.Max(physics, 0) + Mathf.Max(magic, 0);

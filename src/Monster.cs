@@ -439,7 +439,7 @@ public class Monster : Character
         }
 
         bool bIsMiss = false;
-        if (!CanHit(skillSource.GetHitRate()))
+        if (skillSource != null && !CanHit(skillSource.GetHitRate()))
         {
             bIsMiss = true;
             ShowText("Miss", Color.green);
@@ -516,7 +516,7 @@ public class Monster : Character
                 HitDown hitDown = new HitDown(this);
                 aiManager.BreakWithState(hitDown);
             }
-            else if(skillCfg.IsDelayHitDown() && skillSource.TriggerDelayHitDown())
+            else if(skillCfg.IsDelayHitDown() && skillSource != null && skillSource.TriggerDelayHitDown())
             {
                 HitDown hitDown = new HitDown(this);
                 aiManager.BreakWithState(hitDown);

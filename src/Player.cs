@@ -360,8 +360,8 @@ public class Player : Character
         }
 
         // The attacker's hit rate decides the miss; a miss shows text and skips buffs, sound and
-        // damage.
-        if (!CanHit(skillSource.GetHitRate()))
+        // damage. A skill with no source (a trap's) always hits.
+        if (skillSource != null && !CanHit(skillSource.GetHitRate()))
         {
             ShowText("Miss", Color.green);
             return;

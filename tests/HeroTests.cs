@@ -403,6 +403,25 @@ public class HeroTests
         Assert.Equal(20f, spell.GetComponent<Rigidbody>().velocity.magnitude, 0.01f);
     }
 
+    // A scene's trap applies its skill with no source: whoever stands in it is hurt, hero or
+    // monster, by the least damage as no attacker's attack counts.
+    [Fact]
+    public void TrapWithNoSourceHurtsWhoeverStandsInIt()
+    {
+        Player hero = StartLevel(PlayerType.WARRIOR);
+        Monster monster = Foe(hero);
+        hero.Attribute.MissRate = 0f;
+        float heroHp = hero.CurrentHP, monsterHp = monster.CurrentHP;
+        foreach (Character stander in new Character[] { hero, monster })
+        {
+            Trap trap = new GameObject("Trap").AddComponent<Trap>();
+            trap.skill = Skill((int)SceneSkill.SCENE_SKILL_THORN_LEVEL_PLANE);
+            trap.gameObject.SendMessage("OnTriggerStay", stander.collider);
+        }
+        Assert.Equal(heroHp - 1, hero.CurrentHP);
+        Assert.Equal(monsterHp - 1, monster.CurrentHP);
+    }
+
     static DBC_SKILL_CFG Skill(int id)
     {
         return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(id);
