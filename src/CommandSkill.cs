@@ -365,7 +365,7 @@ public class CommandSkill : CommandBase
                     break;
                 case 6:// 在敌人身上生成一个地面法阵
                     ShowWithEnemy(go, enemyPrePos);
-                    if (go.transform.GetChild(0) != null)
+                    if (go.transform.childCount > 0)
                     {
                         SkillSpell fazhen = Utility.addComponent<SkillSpell>(go.transform.GetChild(0).gameObject);
                         fazhen.SkillCfg = skillInfo;
