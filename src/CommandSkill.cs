@@ -449,8 +449,8 @@ public class CommandSkill : CommandBase
 
     private void SpellFan(string particleName, Vector3 myPos, int maxFan, int num, int speed)
     {
-        float stepAngle = maxFan / num;
-        float forwardAngle = -maxFan / 2;
+        float stepAngle = (float)maxFan / num;
+        float forwardAngle = -maxFan / 2f;
         for (int i = 0; i < num; i++)
         {
             GameObject go = GetParticleGo(particleName, myPos);
