@@ -99,7 +99,7 @@ public class CommandWizardRoll : CommandBase {
         // 4-unit move. With no hit the character moves the full 8 units.
         if (Physics.Raycast(Me.gameObject.transform.position + new Vector3(0, 0.1f, 0),
             Me.gameObject.transform.forward, out hitInfo, RollDistance, (int)Tools.SceneLayer.BlockingLayer)) {
-          Me.gameObject.transform.position = hitInfo.point - Me.gameObject.transform.forward * 1;
+          Me.gameObject.transform.position = hitInfo.point - new Vector3(0, 0.1f, 0) - Me.gameObject.transform.forward * 1;
         }
         else {
           Me.gameObject.transform.position = Me.gameObject.transform.position + Me.gameObject.transform.forward * RollDistance;
