@@ -77,7 +77,8 @@ public class Utility
         return GameObjectManager.Instance.CreateGameObject(prefabPath);
     }
     /// <summary>
-    /// Returns CalculatePath's result with area mask 1 &lt;&lt; 22; the computed path is discarded.
+    /// True when CalculatePath finds a complete path with area mask 1 &lt;&lt; 22; a partial path,
+    /// to a region not joined to the source, does not count.
     /// </summary>
     public static bool CanReach(Vector3 srcPos, Vector3 destPos)
     {
@@ -85,7 +86,7 @@ public class Utility
         Vector3 dp = destPos;
         NavMeshPath path = new NavMeshPath();
         
-        return NavMesh.CalculatePath(sp, dp, 1 << 22, path);
+        return NavMesh.CalculatePath(sp, dp, 1 << 22, path) && path.status == NavMeshPathStatus.PathComplete;
     }
 
     /// <summary>

@@ -3,7 +3,13 @@
 // toward its destination at its speed, stopping within its stopping distance.
 namespace UnityEngine
 {
-    public class NavMeshPath { }
+    public enum NavMeshPathStatus { PathComplete }
+
+    // Every path found is complete: all ground is open.
+    public class NavMeshPath
+    {
+        public NavMeshPathStatus status { get { return NavMeshPathStatus.PathComplete; } }
+    }
 
     public static class NavMesh
     {
