@@ -65,7 +65,7 @@ public class BetrayCommand : CommandSkill
         List<Monster> monsters = MonsterGenerator.Instance.getRangeMonster(Me.transform.position, betrayRange);
         monsters.Sort(new MonsterCompare());
         // num counts the conversions still allowed. If it is still 1 after this block, no monster
-        // was converted, and that includes the case where the limit branch ran.
+        // was converted; the limit branch returns after its own message.
         int num = 1;
         List<Monster> betrayed = MonsterGenerator.Instance.getBetrayed(Me);
         if (betrayed.Count < num)
@@ -89,6 +89,7 @@ public class BetrayCommand : CommandSkill
         else
         {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_051"));
+            return;
         }
         if (num == 1)
         {
