@@ -102,6 +102,7 @@ public class CommandComboSkill : CommandBase
                 }
                 if (nextCmd == null)
                 {
+                    skillCmd = null;
                     Finish = true;
                     return;
                 }
@@ -116,7 +117,10 @@ public class CommandComboSkill : CommandBase
     }
     public override void Release()
     {
-        skillCmd.Release();
+        if (skillCmd != null)
+        {
+            skillCmd.Release();
+        }
         Player player = Me as Player;
         if (player != null)
         {
