@@ -242,7 +242,7 @@ public class HitDown : BaseCharacterState
     const float PlayerHitDownTime = 2.5f;
     const float GetUpTime = 3.5f;
     float accuTime;
-    float MaxTime = GetUpTime;
+    protected float MaxTime = GetUpTime;
     bool inGetUp = false;
     float finishTime = 10;
 
@@ -306,7 +306,7 @@ public class ShowBornStyle : HitDown
 {
     public ShowBornStyle(Character chara,float maxTime):base(chara)
     {
-
+        MaxTime = maxTime;
     }
 
     public override void init()
