@@ -70,16 +70,16 @@ public class UIPassing : MonoBehaviour
             return;
         }
 
-        if (!isFadeOut)
-        {
-            FadeIn();
-			EventDelegate.Add (onFinishFadeIn, myEvent, true);
-        }
+        // A curtain still opening turns round and closes again; the callback goes in first, as a
+        // curtain already closed finishes within FadeIn.
+		EventDelegate.Add (onFinishFadeIn, myEvent, true);
+        FadeIn();
     }
 
     void FadeIn()
     {
         isFadeIn = true;
+        isFadeOut = false;
         tpLeft.PlayForward();
         tpRight.PlayForward();
     }

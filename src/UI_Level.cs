@@ -2,7 +2,7 @@
  * Runs the level-select screen: it holds the chosen scene config, shows its record with a
  * typewriter effect, counts the heroes ticked on the hero toggles and works out the gem cost.
  * StartScene checks that a level and at least one hero are chosen and that the gems cover the
- * cost, spends the gems, and then starts a transition. Only when the transition calls back are the
+ * cost, and then starts a transition. Only when the transition calls back are the gems spent, the
  * toggles copied into PlayerManager.RolesEnable and the load event pushed with the scene id and
  * difficulty.
  */
@@ -166,17 +166,15 @@ public class UI_Level : MonoBehaviour {
             // check gem cost
             if (maxCost > 0)
             {
-                // Gems are taken at once, before the transition has run.
                 if (GameInfoManager.Instance.GetStoneNum(NeedStoneType) < maxCost)
                 {
                     UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_054"));
                     return;
                 }
-
-                GameInfoManager.Instance.ReduceStone(NeedStoneType, maxCost);
             }
 
-            // SetRoleEnable and the scene load wait for the transition callback.
+            // The gems, SetRoleEnable and the scene load wait for the transition callback, so a
+            // second tap that the closing curtain drops spends nothing.
             UIPassing.Inst.Show(StartEnterScene);
         } else {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_055"));
@@ -187,6 +185,10 @@ public class UI_Level : MonoBehaviour {
 
     private void StartEnterScene()
     {
+        if (maxCost > 0)
+        {
+            GameInfoManager.Instance.ReduceStone(NeedStoneType, maxCost);
+        }
         // Heroes are enabled before the load event so the new scene sees the final selection.
         SetRoleEnable();
         EnterScene(SceneCfg.id);
@@ -272,14 +274,18 @@ public class UI_Level : MonoBehaviour {
     }
 
     public void ChangeHardType() {
-        // The first toggle that is on, in Easy, Normal, Hard order, chooses the map mode.
+        // The first toggle that is on, in Easy, Normal, Hard order, chooses the map mode and the
+        // difficulty (1, 2, 3) sent with the load event.
         if (toggleEasy.value) {
             UI_Map.Inst.ChangeToEasy();
+            levelHard = 1;
             Utility.FinishGuide(GuideType.HardTypeSelect);
         } else if (toggleNormal.value) {
             UI_Map.Inst.ChangeToNormal();
+            levelHard = 2;
         } else if (toggleHard.value) {
             UI_Map.Inst.ChangeToHard();
+            levelHard = 3;
         }
     }
 }

@@ -236,9 +236,9 @@ public class MenuScreenTests
 
         GameInfoManager.Instance.Infos.Stones[0] = 5;
         level.StartScene();
-        Assert.Equal(1, GameInfoManager.Instance.Infos.Stones[0]);
         Assert.False(loading.gameObject.activeSelf);
         Engine.Seconds(0.5f);
+        Assert.Equal(1, GameInfoManager.Instance.Infos.Stones[0]);
         Assert.Equal(new[] { true, true, true, true }, PlayerManager.Instance.RolesEnable);
         Assert.Equal(1, LoadScene.Instance.levelIndex);
         Assert.True(loading.gameObject.activeSelf);
@@ -322,5 +322,49 @@ public class MenuScreenTests
         // The same stars again are no new record.
         UIManager.ShowEndGameUI(true);
         Assert.False(RatingSystem.Instance.IsNewRecord);
+    }
+
+    // Issue 19: the curtain, the difficulty and the gems a level start sends and spends.
+    [Fact]
+    public void ATabTappedWhileTheCurtainOpensClosesItAgainAndSwitches()
+    {
+        Menu();
+        UI_Shop shop = Screens.Add<UI_Shop>(false);
+        shop.TabsButtons = Screens.Widgets<UIToggle>(shop, "Tab", 2);
+        shop.TabsContents = new[] { new GameObject("Gifts"), new GameObject("Equips") };
+        UIManager.ShowTop();
+        UIManager.ShowLevel();
+        UI_CommonTop top = UIManager.Instance.GetComponentInChildren<UI_CommonTop>();
+
+        top.ShowShop();
+        Engine.Seconds(0.9f);                 // closed at 0.3 s, opening again from 0.8 s
+        Assert.True(shop.gameObject.activeSelf);
+        top.ShowLevel();
+        Engine.Seconds(0.5f);
+        Assert.False(shop.gameObject.activeSelf);
+        Assert.True(Shown<UI_Level>());
+    }
+
+    [Fact]
+    public void StartSendsTheChosenDifficultyAndADoubleTapSpendsTheGemsOnce()
+    {
+        Menu();
+        (UI_Level level, UI_MapItem open, _) = LevelSelect();
+        foreach (UIToggle toggle in new[] { level.toggleEasy, level.toggleNormal, level.toggleHard })
+            toggle.group = 3;
+        Tick(level.toggleHard, level.ChangeHardType);
+        open.Selected();
+        Tick(level.tgWarrior, level.SetWarrior);
+        Tick(level.tgWizard, level.SetWizard);
+        Tick(level.tgSummoner, level.SetSummoner);
+        Tick(level.tgBoxer, level.SetBoxer);
+        GameInfoManager.Instance.Infos.Stones[0] = 8;
+
+        level.StartScene();
+        level.StartScene();                   // dropped while the curtain closes
+        Engine.Seconds(0.5f);
+        Assert.Equal(4, GameInfoManager.Instance.Infos.Stones[0]);
+        Assert.Equal(1, LoadScene.Instance.levelIndex);
+        Assert.Equal(3, LoadScene.Instance.levelHard);
     }
 }
