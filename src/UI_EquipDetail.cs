@@ -154,6 +154,7 @@ public class UI_EquipDetail : MonoBehaviour
 		if (!equipCurr.IsEquiped)
 		{
 			infos = GameInfoManager.Instance.Infos;
+			pAttr = null;
 
 			switch (equipCurr.EnableRoleType)
 			{

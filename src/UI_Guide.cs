@@ -152,7 +152,10 @@ public class UI_Guide : MonoBehaviour {
     {
         if (HightLightUI == null)
         {
-            HightLightMask.SetActive(false);
+            if (HightLightMask != null)
+            {
+                HightLightMask.SetActive(false);
+            }
             return;
         }
         List<UIWidget> uis=new List<UIWidget>();

@@ -18,6 +18,7 @@ public class UI_RubbishBox : MonoBehaviour{
     const float MaxTime = 2;//2s的倒计时(用于容错)
     const float cSpeed = 200;//正常帧率下的转速
     EquipQuality currQuality;
+    EquipQuality combineQuality;//确认合成时的颜色
 
     int combineCostGold;//合成一个装备消耗的金钱
     bool isCombineAll;//是否批量生成
@@ -77,6 +78,7 @@ public class UI_RubbishBox : MonoBehaviour{
         int num = GetCurrentNum();
         if (num >= 5){
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
+            combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
                 UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_017"), combineCostGold),
                     gameObject, "StartCombineConfirm");
@@ -104,6 +106,7 @@ public class UI_RubbishBox : MonoBehaviour{
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
             int totalNum = num / 5;
             combineCostGold *= totalNum;
+            combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
                 string equipName = currQuality.ToString();
                 UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_019"), 
@@ -121,9 +124,9 @@ public class UI_RubbishBox : MonoBehaviour{
     }
 
     void FinishCombine(){
-        GameInfoManager.Instance.ReduceGold(combineCostGold);
-        Equipment equip = RubbishBoxSystem.Instance.StartCombine(currQuality);
+        Equipment equip = RubbishBoxSystem.Instance.StartCombine(combineQuality);
         if (equip != null){
+            GameInfoManager.Instance.ReduceGold(combineCostGold);
             UpdateAllInfo();
             resultIcon.spriteName = equip.EquipCfg.iconName;
             UIManager.ShowEquipDetail();
@@ -131,15 +134,17 @@ public class UI_RubbishBox : MonoBehaviour{
         }
 
         UpdateAllInfo();
+        UpdateCurrRubbishs();
     }
 
     void FinishCombineAll(){
-        GameInfoManager.Instance.ReduceGold(combineCostGold);
-        int num = RubbishBoxSystem.Instance.StartCombineAll(currQuality);
+        int num = RubbishBoxSystem.Instance.StartCombineAll(combineQuality);
         if (num > 0){
+            GameInfoManager.Instance.ReduceGold(combineCostGold);
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_038"), num));
         }
         UpdateAllInfo();
+        UpdateCurrRubbishs();
     }
 
     public void HideUI(){

@@ -253,21 +253,23 @@ public class UI_SetStone : MonoBehaviour
     }
 
     int GetStoneIndex(){
+        int index = -1;
         for (int i = 0; i < toggleStones.Length; ++i){
             if (toggleStones[i].value){
-                stoneIndex = i;
+                index = i;
             }
         }
-        return stoneIndex;
+        return index;
     }
 
     int GetSlotIndex(){
+        int index = -1;
         for (int i = 0; i < toggleSlots.Length; ++i){
             if (toggleSlots[i].value && toggleSlots[i].gameObject.activeSelf){
-                slotIndex = i;
+                index = i;
             }
         }
-        return slotIndex;
+        return index;
     }
 
     public void StartProgress(){

@@ -462,4 +462,89 @@ public class ShopScreenTests
         Assert.False(hero.IsDead());
         Assert.Equal(hero.MaxHp, hero.CurrentHP);
     }
+
+    // Issue 19: the equipment detail, a guide with nothing to highlight, the rubbish box's spin and
+    // the gem screen's slots.
+    [Fact]
+    public void AnyHeroJewelleryIsNotComparedWithTheLastShownHerosWhileTheHeroViewIsClosed()
+    {
+        NewGame();
+        Equipment worn = AddEquip(PlayerType.WARRIOR, ItemType.Ring, EquipQuality.Blue);
+        Infos.W_Attribute.ChangeEquip(worn);
+        Equipment sword = AddEquip(PlayerType.WARRIOR, ItemType.Weapon, EquipQuality.Blue);
+        Equipment ring = AddEquip(PlayerType.WIZARD, ItemType.Ring, EquipQuality.Blue);
+        UI_EquipDetail detail = EquipDetail();
+        UIManager.ShowEquipDetail();
+
+        detail.ShowEquip(ref sword);
+        Assert.True(detail.equipInfoCompare.gameObject.activeSelf);
+        detail.ShowEquip(ref ring);
+        Assert.False(detail.equipInfoCompare.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AGuideWithNothingToHighlightShowsAndPausesTheLevel()
+    {
+        NewGame();
+        UI_Guide guide = Screens.Add<UI_Guide>(false);
+        guide.GuideID = GuideType.BtnCommonAttack;
+        guide.HightLightUI = null;
+        guide.HightLightMask = null;
+        guide.gameObject.SetActive(true);
+        GameInfoManager.Instance.ResumeGame();
+
+        TestWorld.Push(GAME_EVENT_ID.GE_SHOW_GUIDE, ((int)GuideType.BtnCommonAttack).ToString());
+        Assert.True(guide.GuideGo.activeSelf);
+        Assert.True(GameInfoManager.Instance.IsPause());
+    }
+
+    [Fact]
+    public void ARubbishMergeTakesTheConfirmedQualityWhenAnotherIsPickedDuringTheSpin()
+    {
+        UI_MsgBox box = NewGame();
+        for (int i = 0; i < 5; i++)
+            RubbishBoxSystem.Instance.RecvRubbish(AddEquip(PlayerType.SUMMONER, ItemType.Clothes, EquipQuality.White));
+        EquipDetail();
+        UI_RubbishBox screen = Screens.Add<UI_RubbishBox>(false);
+        screen.ExistRubbishs = Screens.Widgets<UISprite>(screen, "Rubbish", 5);
+        UIManager.ShowRubbishBox();
+
+        screen.SetWhite();
+        screen.StartCombine();
+        box.S1Enter();
+        Engine.Seconds(1f);
+        screen.SetBlue();
+        Engine.Seconds(1.2f);
+        Assert.Equal("0", screen.numWhite.text);
+        Assert.Single(GameInfoManager.Instance.Bags.Items.Values, e => e.Quality == EquipQuality.Blue);
+        Assert.Equal(1000 - 100, Infos.Gold);
+    }
+
+    [Fact]
+    public void TheGemScreenAsksForASlotWhenTheChosenOneIsHiddenOnTheNextPiece()
+    {
+        UI_MsgBox box = NewGame();
+        Equipment three = AddEquip(PlayerType.WARRIOR, ItemType.Weapon, EquipQuality.Purple);
+        three.Stones = new Stone[3];
+        Equipment one = AddEquip(PlayerType.WIZARD, ItemType.Weapon, EquipQuality.Purple);
+        one.Stones = new Stone[1];
+        UI_Bag bag = Bag();
+        UI_SetStone screen = SetStone();
+        Item(bag, three).Selected();
+        bag.AddStone();
+        Engine.Frame();
+        screen.toggleSlots[2].value = true;
+        screen.toggleStones[0].value = true;
+        screen.AddStone();
+        box.S1Cancel();
+        screen.HideUI();
+
+        Item(bag, one).Selected();
+        bag.AddStone();
+        Engine.Frame();
+        Assert.False(screen.toggleSlots[2].gameObject.activeSelf);
+        screen.AddStone();
+        Assert.Equal(Text("Msg_006"), Tip(box));
+        Assert.Null(one.Stones[0]);
+    }
 }
