@@ -34,6 +34,7 @@ public class UIDamageManager
                 uiDmg.Disable();
                 this.usedDamage.Remove(uiDmg);
                 this.unUsedDamage.Add(uiDmg);
+                i--;
             }
         }
     }

@@ -66,6 +66,13 @@ public class UI_Bag : MonoBehaviour
         CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_RUBBISH_BOX_UPDATE, HandlerEvents);
     }
 
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_UPDATE_BAG, HandlerEvents);
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_UPDATE_STONE, HandlerEvents);
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_RUBBISH_BOX_UPDATE, HandlerEvents);
+    }
+
     void OnEnable()
     {
         ClearAllItems();

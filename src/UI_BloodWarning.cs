@@ -45,6 +45,13 @@ public class UI_BloodWarning : MonoBehaviour
 		CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
 		CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_MPSHONE, HandlerEvents);
 	}
+
+	void OnDestroy()
+	{
+		CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_SHOW_BLOODWARNING, HandlerEvents);
+		CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_GAME_OVER, HandlerEvents);
+		CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_MPSHONE, HandlerEvents);
+	}
 	
 	public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
 	{
@@ -93,7 +100,9 @@ public class UI_BloodWarning : MonoBehaviour
 		{
 			startShowing = false;
 			root.SetActive(false);
-			audio.clip = null;
+			if (setHpShine != null)
+				setHpShine.SetActive(false);
+			audio.Stop();
 		}
 		else if( gameEventId == GAME_EVENT_ID.GE_MPSHONE )
 		{			

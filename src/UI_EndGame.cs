@@ -446,6 +446,7 @@ public class UI_EndGame : MonoBehaviour
         {
             Destroy(deleteObject);
         }
+        allBonusItem.Clear();
         grid.Reposition();
     }
 

@@ -29,6 +29,12 @@ public class UI_Guide : MonoBehaviour {
         GuideGo.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_SHOW_GUIDE, HandlerEvents);
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_HIDE_GUIDE, HandlerEvents);
+    }
+
     void OnEnable()
     {
         Init();

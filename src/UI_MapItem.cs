@@ -48,6 +48,11 @@ public class UI_MapItem : MonoBehaviour
      
     }
 
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, EventHandler);
+    }
+
     private void EventHandler(GAME_EVENT_ID gameEventId, List<string> vParam)
     {
         Init();
@@ -179,10 +184,10 @@ public class UI_MapItem : MonoBehaviour
         {
             InitHudInfo();
             // This auto-selects when nothing is selected yet, or when this is the furthest open
-            // stage, and only after the SelectRole1 guide is finished. With stages 1 to 6 open,
-            // stage 6 gets selected because stage 7 is not enabled.
+            // stage and not already selected, and only after the SelectRole1 guide is finished.
+            // With stages 1 to 6 open, stage 6 gets selected because stage 7 is not enabled.
             if ((lastSelectId == -1 || !GameInfoManager.Instance.GetLevelEnable(this.SceneCfg.id + 1)
-                ) && (Utility.IsFinishGuide(GuideType.SelectRole1)))                   
+                ) && lastSelectId != SceneID && (Utility.IsFinishGuide(GuideType.SelectRole1)))                   
             {
                 Selected();
             }

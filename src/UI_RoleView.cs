@@ -64,6 +64,7 @@ public class UI_RoleView : MonoBehaviour {
         if (modelParent != null)
         {
             modelParent.SetActive(true);
+            roleIndex = 0;
             ShowWarrior();
         }
     }
@@ -74,6 +75,15 @@ public class UI_RoleView : MonoBehaviour {
         {
             modelParent.SetActive(false);
         }
+    }
+
+    void OnDestroy()
+    {
+        if (modelParent != null)
+        {
+            Destroy(modelParent);
+        }
+        Destroy(modelCam.targetTexture);
     }
 
     public bool IsEnable()

@@ -27,6 +27,11 @@ public class UI_ShowMessageBox : MonoBehaviour {
         gameObject.SetActive(false);
     }
 
+    void OnDestroy() {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_SHOW_MSG_KEY, HandlerEvents);
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_SHOW_MSG_TEXT, HandlerEvents);
+    }
+
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam) {
         if (gameEventId == GAME_EVENT_ID.GE_SHOW_MSG_KEY) {
             // Events without parameters are ignored; only the first parameter is used.

@@ -21,6 +21,10 @@ public class UI_UpdateLevel : MonoBehaviour {
 		CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, HandlerEvents);
 	}
 
+	void OnDestroy () {
+		CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_FINISH_LEVEL, HandlerEvents);
+	}
+
 	public void HandlerEvents(GAME_EVENT_ID gameEventId, System.Collections.Generic.List<string> vParam)
 	{
 		if (gameEventId == GAME_EVENT_ID.GE_FINISH_LEVEL)
