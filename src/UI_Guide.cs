@@ -29,6 +29,12 @@ public class UI_Guide : MonoBehaviour {
         GuideGo.SetActive(false);
     }
 
+    void OnDestroy()
+    {
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_SHOW_GUIDE, HandlerEvents);
+        CEventSystem.Instance.UnRegistEventHandle(GAME_EVENT_ID.GE_HIDE_GUIDE, HandlerEvents);
+    }
+
     void OnEnable()
     {
         Init();
@@ -152,7 +158,10 @@ public class UI_Guide : MonoBehaviour {
     {
         if (HightLightUI == null)
         {
-            HightLightMask.SetActive(false);
+            if (HightLightMask != null)
+            {
+                HightLightMask.SetActive(false);
+            }
             return;
         }
         List<UIWidget> uis=new List<UIWidget>();
