@@ -49,15 +49,17 @@ public class SkinnedMeshCombiner : MonoBehaviour {
             foreach (Transform b in meshBones)
                 bones.Add(b);
 
-            // The UV loop picks atlas rects by mesh order, so it relies on every mesh contributing
-            // a texture here.
+            // The UV loop picks atlas rects by mesh order, so every mesh contributes a texture here:
+            // one without a main texture takes a white one, as its material shows.
             if (smr.material.mainTexture != null)
                 textures.Add(smr.renderer.material.mainTexture as Texture2D);
+            else
+                textures.Add(Texture2D.whiteTexture);
 
             CombineInstance combiner = new CombineInstance();
             combiner.mesh = smr.sharedMesh;
             vertexCounts[i] = combiner.mesh.vertexCount;
-            combiner.transform = smr.transform.localToWorldMatrix;
+            combiner.transform = transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
             CIs.Add(combiner);
 
             // Destroy is deferred to the end of the frame, so smr's data stays readable for the
@@ -68,12 +70,12 @@ public class SkinnedMeshCombiner : MonoBehaviour {
 
         List<Matrix4x4> bindposes = new List<Matrix4x4>();
         for (int i = 0; i < bones.Count; i++)
-            bindposes.Add(bones[i].worldToLocalMatrix * transform.worldToLocalMatrix);
+            bindposes.Add(bones[i].worldToLocalMatrix * transform.localToWorldMatrix);
 
         SkinnedMeshRenderer r = gameObject.AddComponent<SkinnedMeshRenderer>();
         r.sharedMesh = new Mesh();
-        // mergeSubMeshes and useMatrices are true: all vertices go into one submesh, moved to
-        // world space by each instance's matrix and appended in mesh order.
+        // mergeSubMeshes and useMatrices are true: all vertices go into one submesh, moved into
+        // this object's space by each instance's matrix and appended in mesh order.
         r.sharedMesh.CombineMeshes(CIs.ToArray(), true, true);
 
         // PackTextures resizes this texture as needed with zero padding. It returns one normalized

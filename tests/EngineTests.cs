@@ -155,6 +155,63 @@ public class EngineTests
         Assert.Equal(new[] { 0f, 0.5f, 0f, 0.5f, 1f, 0.5f }, Array.ConvertAll(uv, v => v.x));
     }
 
+    // A one-triangle part of model, skinned to its own bone beside it, with the given main texture.
+    static SkinnedMeshRenderer CombinedPart(GameObject model, int i, Texture texture)
+    {
+        Transform bone = new GameObject("Bone" + i).transform;
+        bone.parent = model.transform;
+        bone.localPosition = new Vector3(0, i, 0);
+        GameObject part = new GameObject("Part" + i);
+        part.transform.parent = model.transform;
+        part.transform.localPosition = new Vector3(i, 0, 1);
+        SkinnedMeshRenderer smr = part.AddComponent<SkinnedMeshRenderer>();
+        smr.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.up }, boneWeights = new BoneWeight[3],
+                                    uv = new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1) } };
+        smr.bones = new[] { bone };
+        smr.sharedMaterial = new Material { mainTexture = texture };
+        return smr;
+    }
+
+    [Fact]
+    public void SkinnedMeshCombinerGivesAPartWithoutATextureItsOwnAtlasRect()
+    {
+        TestWorld.Boot();
+        GameObject model = new GameObject("Model");
+        CombinedPart(model, 0, new Texture2D(4, 4));
+        CombinedPart(model, 1, null);
+        model.AddComponent<SkinnedMeshCombiner>();
+        Engine.Frame();
+        SkinnedMeshRenderer r = model.GetComponent<SkinnedMeshRenderer>();
+        Assert.Equal(new[] { 0f, 0.5f, 0f, 0.5f, 1f, 0.5f }, Array.ConvertAll(r.sharedMesh.uv, v => v.x));
+        Assert.NotNull(r.sharedMaterial.mainTexture);
+    }
+
+    [Fact]
+    public void SkinnedMeshCombinerKeepsThePartsInPlaceOnAMovedAndTurnedModel()
+    {
+        TestWorld.Boot();
+        GameObject model = new GameObject("Model");
+        model.transform.position = new Vector3(5, 0, 2);
+        model.transform.rotation = Quaternion.Euler(0, 90, 0);
+        var world = new List<Vector3>();
+        for (int i = 0; i < 2; i++)
+        {
+            SkinnedMeshRenderer part = CombinedPart(model, i, new Texture2D(1, 1));
+            foreach (Vector3 v in part.sharedMesh.vertices) world.Add(part.transform.localToWorldMatrix.MultiplyPoint3x4(v));
+        }
+        model.AddComponent<SkinnedMeshCombiner>();
+        Engine.Frame();
+        // Skinned at rest as the engine does: each vertex by its bone's bind pose, then the bone to world.
+        SkinnedMeshRenderer r = model.GetComponent<SkinnedMeshRenderer>();
+        Mesh mesh = r.sharedMesh;
+        for (int k = 0; k < world.Count; k++)
+        {
+            int b = mesh.boneWeights[k].boneIndex0;
+            Vector3 skinned = (r.bones[b].localToWorldMatrix * mesh.bindposes[b]).MultiplyPoint3x4(mesh.vertices[k]);
+            Assert.True((skinned - world[k]).magnitude < 1e-4f, k + ": " + skinned + " is not " + world[k]);
+        }
+    }
+
     [Fact]
     public void SaveKeptInPlayerPrefsComesBackAfterARestart()
     {

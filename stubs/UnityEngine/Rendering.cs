@@ -132,6 +132,10 @@ namespace UnityEngine
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
+        // The engine's small all-white texture, one object.
+        static Texture2D s_White;
+        public static Texture2D whiteTexture { get { if (s_White == null) s_White = new Texture2D(4, 4); return s_White; } }
+
         // Lays the textures side by side in one row, resizes this texture to hold them and returns
         // each one's rect in 0..1 atlas coordinates, in input order.
         public Rect[] PackTextures(Texture2D[] textures, int padding)
