@@ -82,8 +82,12 @@ public class DynamicCombineMonster : MonoBehaviour
     internal void DelMonster(Monster npc)
     {
         npc.IsCombined = false;
-        SkinnedMeshRenderer comp = npc.GetComponentInChildren<SkinnedMeshRenderer>();
-        GameObject[] objs = new GameObject[] { comp.gameObject };
+        SkinnedMeshRenderer[] comps = npc.GetComponentsInChildren<SkinnedMeshRenderer>();
+        GameObject[] objs = new GameObject[comps.Length];
+        for (int i = 0; i < comps.Length; i++)
+        {
+            objs[i] = comps[i].gameObject;
+        }
         DelGo(objs);
     }
 

@@ -371,4 +371,29 @@ public class LevelTests
         TestWorld.Push(GAME_EVENT_ID.GE_FINISH_LEVEL);
         Assert.Empty(combine.meshbakerMonster.meshCombiner.GetBones());
     }
+
+    [Fact]
+    public void KilledMonsterLeavesTheCombinedMeshWithAllItsParts()
+    {
+        DynamicCombineMonster combine = null;
+        Player hero = StartLevel(root =>
+        {
+            foreach (string name in new[] { "Body", "Head" })
+            {
+                GameObject skin = new GameObject(name, true);
+                skin.transform.parent = Art("Monster/Skeleton").transform;
+                skin.AddComponent<SkinnedMeshRenderer>();
+            }
+            combine = root.AddComponent<DynamicCombineMonster>();
+            combine.meshbakerMonster = new GameObject("MonsterBaker").AddComponent<MB2_MeshBaker>();
+            combine.meshbakerDeadbody = new GameObject("DeadBaker").AddComponent<MB2_MeshBaker>();
+        });
+        List<Monster> monsters = EnterWave(hero);
+        Thread.Sleep(600);
+        Engine.Frame();
+        Assert.Equal(6, combine.meshbakerMonster.meshCombiner.GetBones().Length);
+
+        Kill(monsters[0]);
+        Assert.Equal(4, combine.meshbakerMonster.meshCombiner.GetBones().Length);
+    }
 }
