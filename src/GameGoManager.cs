@@ -55,8 +55,8 @@ public class GameGoManager
         if (Time.realtimeSinceStartup - this.lastBloodTime > 0.2f)
         {
             this.GenerateEffect("BeHitEffect2", null, srcTrans.position, 0.8f);
+            this.lastBloodTime = Time.realtimeSinceStartup;
         }
-        this.lastBloodTime = Time.realtimeSinceStartup;
     }
 
     internal void GenerateLandedEffect(Transform srcTrans)
