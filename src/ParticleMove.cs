@@ -13,10 +13,10 @@ public class ParticleMove : MonoBehaviour {
     BoxCollider boxCollider;
     SphereCollider sphereCollider;
     /// <summary>
-    /// Both update methods add to this single timer, so with both colliders moving it advances
-    /// twice per frame and startTime is reached in half the time.
+    /// Time since start, one timer per collider, so each reaches startTime after startTime seconds.
     /// </summary>
     float initTime = 0;
+    float sphereInitTime = 0;
     // Use this for initialization
     void Start() {
         // Either collider may be missing; its update method then returns at once.
@@ -73,8 +73,8 @@ public class ParticleMove : MonoBehaviour {
 
 
     /// <summary>
-    /// Applies the same bound test, disabling and movement to the sphere's center, and advances the
-    /// same shared initTime.
+    /// Applies the same bound test, disabling and movement to the sphere's center, and advances its
+    /// own sphereInitTime.
     /// </summary>
     void UpdateSphereCollider() {
         if (!sphereCollider) {
@@ -97,12 +97,12 @@ public class ParticleMove : MonoBehaviour {
         if (result) {
             sphereCollider.enabled = false;
         } else {
-            if (initTime > startTime) {
+            if (sphereInitTime > startTime) {
                 sphereCollider.center = sphereCollider.center + speed * TimeSystem.Instance.GetDeltaTime(true);
 
             }
 
-            initTime += TimeSystem.Instance.GetDeltaTime(true);
+            sphereInitTime += TimeSystem.Instance.GetDeltaTime(true);
         }
     }
 }

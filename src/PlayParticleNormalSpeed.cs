@@ -29,9 +29,10 @@ public class PlayParticleNormalSpeed : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // The early return skips updating lastInterval, so the first frame after the game resumes
-        // simulates the whole paused span at once.
+        // While paused lastInterval still follows the clock, so the first frame after the game
+        // resumes simulates one frame, not the whole paused span.
         if (!GameInfoManager.Instance.IsGameRuning()) {
+            lastInterval = Time.realtimeSinceStartup;
             return;
         }
 
