@@ -4,29 +4,30 @@ using System.Collections.Generic;
 public class EnableXRayShader : MonoBehaviour
 {
     public Player me;
-    public Shader xray = Shader.Find("TheSaints/XRay");
-    private Dictionary<string, Material> oldMats = new Dictionary<string, Material>();
+    public Shader xray;
+    private Dictionary<Renderer, Material> oldMats = new Dictionary<Renderer, Material>();
     private Material xRaymat;
     private bool enterXray;
 
     void Start()
     {
+        xray = Shader.Find("TheSaints/XRay");
         xRaymat = Resources.Load("Others/XRayMat") as Material;
         SkinnedMeshRenderer[] smrs = me.GetComponentsInChildren<SkinnedMeshRenderer>(true);
         foreach (SkinnedMeshRenderer smr in smrs)
         {
-            if (!oldMats.ContainsKey(smr.name))
+            if (!oldMats.ContainsKey(smr))
             {
-                oldMats.Add(smr.name, smr.material);
+                oldMats.Add(smr, smr.material);
             }
         }
 
         MeshRenderer[] mrs = me.GetComponentsInChildren<MeshRenderer>(true);
         foreach (MeshRenderer mr in mrs)
         {
-            if (!oldMats.ContainsKey(mr.name))
+            if (!oldMats.ContainsKey(mr))
             {
-                oldMats.Add(mr.name, mr.material);
+                oldMats.Add(mr, mr.material);
             }
         }
     }
@@ -76,9 +77,9 @@ public class EnableXRayShader : MonoBehaviour
                     SkinnedMeshRenderer[] smrs = me.GetComponentsInChildren<SkinnedMeshRenderer>(true);
                     foreach (SkinnedMeshRenderer smr in smrs)
                     {
-                        if (oldMats.ContainsKey(smr.name))
+                        if (oldMats.ContainsKey(smr))
                         {
-                            smr.material = oldMats[smr.name];
+                            smr.material = oldMats[smr];
                         }
                         else
                         {
@@ -89,9 +90,9 @@ public class EnableXRayShader : MonoBehaviour
                     MeshRenderer[] mrs = me.GetComponentsInChildren<MeshRenderer>(true);
                     foreach (MeshRenderer mr in mrs)
                     {
-                        if (oldMats.ContainsKey(mr.name))
+                        if (oldMats.ContainsKey(mr))
                         {
-                            mr.material = oldMats[mr.name];
+                            mr.material = oldMats[mr];
                         }
                         else
                         {
