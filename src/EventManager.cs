@@ -33,14 +33,15 @@ public class CEventSystem
         if (delayEvtList.Count != 0)
         {
             uint dwCur = GameProcedure.s_pTimeSystem.GetTickCount();
-            uint dwPass = m_dwLastTickCount - dwCur;
+            uint dwPass = dwCur - m_dwLastTickCount;
             // 间隔
             if (dwPass >= WORK_STEP)
             {
                 m_dwLastTickCount = dwCur;
                 try
                 {
-                    // Only the head of the delayed queue is dispatched on a given call.
+                    // Only the head of the delayed queue is dispatched on a given call; it is then
+                    // removed, whether its handler succeeds or throws.
                     EVENT evt = delayEvtList[0];
                     if (evt.eventDefine.FuncNotify == null)
                     {
@@ -48,6 +49,7 @@ public class CEventSystem
                     }
                     else
                         evt.eventDefine.FuncNotify(evt.eventDefine.idEvent, evt.Params);
+                    delayEvtList.RemoveAt(0);
                 }
                 catch (Exception ex)
                 {

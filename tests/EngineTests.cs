@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -180,5 +181,21 @@ public class EngineTests
         Assert.Equal(8, items);
         Assert.Equal(items, game.Bags.Items.Count);
         Assert.Equal(100, game.Infos.W_Attribute.Clothes.EquipCfg.id);
+    }
+
+    // Issue 17: a delayed definition's events.
+    [Fact]
+    public void DelayedEventsRunOnceEachInPushOrder()
+    {
+        TestWorld.Boot();
+        var log = new List<string>();
+        CEventSystem events = CEventSystem.Instance;
+        events.RegisterEventHandle(A, Recorder(log));
+        var defines = (Dictionary<GAME_EVENT_ID, EVENT_DEFINE>)typeof(CEventSystem).GetField("allEventHandlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(events);
+        defines[A].delayProcess = true;
+        events.PushEvent(A, "1");
+        events.PushEvent(A, "2");
+        Engine.Frames(5);
+        Assert.Equal(new[] { "GE_GAME_INITIAL:1", "GE_GAME_INITIAL:2" }, log);
     }
 }
