@@ -145,7 +145,7 @@ public class GameBaseInfo
         B_Skill_Common01 = 120;
         B_Skill_Common02 = 121;
         B_Skill_Common03 = 122;
-        B_Roll = 304;
+        B_Roll = 302;
 
         ///   Buff
         BuffATNLevel = 0;

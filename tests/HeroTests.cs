@@ -388,4 +388,16 @@ public class HeroTests
     {
         return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(id);
     }
+
+    // Issue 17: the boxer's roll.
+    [Fact]
+    public void BoxersRollIsHisOwnSkill()
+    {
+        Player boxer = StartLevel(PlayerType.BOXER);
+        Input.s_KeysUp.Add(KeyCode.LeftShift);
+        Engine.Frames(2);
+        CommandSkill roll = Assert.IsType<CommandSkill>(boxer.aiManager.GetCurrentCmd());
+        Assert.Equal("B_Roll", roll.Skill().name);
+        Assert.NotSame(PlayerManager.Instance.wiRoll2, roll.Skill());
+    }
 }
