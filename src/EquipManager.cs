@@ -58,7 +58,8 @@ public class EquipManager {
     {
         Equipment equip = null;
         bool isSuccess = BaseEquip(pType, iType, quality, out equip);
-        GenEquipAttr(ref equip, iType, quality, EquipAttrType.Normal);
+        if (isSuccess)
+            GenEquipAttr(ref equip, iType, quality, EquipAttrType.Normal);
         return equip;
     }
 
@@ -66,7 +67,8 @@ public class EquipManager {
     {
         Equipment equip = null;
         bool isSuccess = BaseEquip(pType, iType, quality, out equip);
-        GenEquipAttr(ref equip, iType, quality, aType);
+        if (isSuccess)
+            GenEquipAttr(ref equip, iType, quality, aType);
         return equip;
     }
 
@@ -172,7 +174,7 @@ public class EquipManager {
         int intQ = Convert.ToInt32(qualityNum);
         DBC_EQUIP_QUALITY quaCfg = AllQualityCfg[intIType, intQ];
 
-        int numBaseAttr = GetRandomValue(quaCfg.baseNumMin, quaCfg.baseNumMax + 1, aType);
+        int numBaseAttr = GetRandomValue(quaCfg.baseNumMin, quaCfg.baseNumMax, aType);
         numBaseAttr = numBaseAttr <= 0 ? 1 : numBaseAttr;
         List<int> baseTypeList = new List<int>();
         if (quaCfg.criHitMax > 0)

@@ -205,7 +205,7 @@ public class GameInfoManager
     public void LoadGameInfo()
     {
         string @string = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
-        if (@string == string.Empty)
+        if (!this.CheckSaveExist())
         {
             LogManager.Log("没有存档可以读取.");
             return;
@@ -619,7 +619,7 @@ public class GameInfoManager
 
     internal bool CombineStone(int currIndex)
     {
-        int addStoneGold = this.GetAddStoneGold(currIndex);
+        int addStoneGold = this.GetCombineStoneGold(currIndex);
         if (addStoneGold > this.Infos.Gold)
         {
             return false;

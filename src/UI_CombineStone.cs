@@ -63,7 +63,7 @@ public class UI_CombineStone : MonoBehaviour
 
 		if (enable)
 		{
-			int needGold = GameInfoManager.Instance.GetAddStoneGold(currIndex);
+			int needGold = GameInfoManager.Instance.GetCombineStoneGold(currIndex);
 
 			if (Utility.CheckGoldEnough(needGold))
 			{

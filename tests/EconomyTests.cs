@@ -1,4 +1,6 @@
+using System.Collections;
 using System.Linq;
+using DBSystem;
 using UnityEngine;
 using Xunit;
 
@@ -203,7 +205,7 @@ public class EconomyTests
         Assert.True(Game.CombineStone(0));
         Assert.Equal(1, info.Stones[0]);
         Assert.Equal(1, info.Stones[1]);
-        Assert.Equal(900, info.Gold);
+        Assert.Equal(800, info.Gold);    // Gold_CombineStone01
 
         info.Gold = 0;
         info.Stones[2] = 3;
@@ -347,5 +349,31 @@ public class EconomyTests
         Assert.True(Game.CheckNeedGuide(GuideType.SelectLevel));
         Game.FinishAllGuide();
         Assert.False(Game.CheckNeedGuide(GuideType.StartGame));
+    }
+
+    // Issue 17: equipment the table has no row for, a corrupt save loaded.
+    [Fact]
+    public void AHeroAndSlotWithoutTableRowsGiveNoEquipment()
+    {
+        NewGame();
+        Hashtable rows = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP).Dicts;
+        foreach (DBC_EQUIP row in rows.Values.Cast<DBC_EQUIP>().Where(r => r.roleType == (int)PlayerType.BOXER && r.itemType == (int)ItemType.Weapon).ToList())
+            rows.Remove(row.id);
+        EquipManager equips = new EquipManager();
+        equips.Initial();
+        Assert.Null(equips.NewEquip(PlayerType.BOXER, ItemType.Weapon, EquipQuality.White));
+        Assert.Null(equips.NewEquip(PlayerType.BOXER, ItemType.Weapon, EquipQuality.Blue, EquipManager.EquipAttrType.HalfBase));
+        Assert.Equal(ItemType.Weapon, equips.NewEquip(PlayerType.WARRIOR, ItemType.Weapon, EquipQuality.White).IType);
+    }
+
+    [Fact]
+    public void LoadingACorruptSaveKeepsTheGameInfoAsNoSaveDoes()
+    {
+        GameBaseInfo info = NewGame().Infos;
+        PlayerPrefs.SetString(GameInfoManager.SaveInfoKey, "{\"Gold\":");
+        Game.LoadGameInfo();
+        Assert.Same(info, Game.Infos);
+        Game.AddGold(5);
+        Assert.Equal(1005, Game.Infos.Gold);
     }
 }

@@ -247,6 +247,7 @@ public class ShopScreenTests
         screen.toggleStones[0].value = true;
         Assert.Equal("SA01", screen.stoneSources[2].spriteName);
         screen.StartCombine();
+        Assert.Equal(string.Format(Text("Msg_018"), 200), box.Type1Content.text);
         box.S1Enter();
         Engine.Seconds(1f);
         Assert.Equal(4, Infos.Stones[0]);
@@ -257,7 +258,7 @@ public class ShopScreenTests
         Engine.Seconds(1.2f);
         Assert.Equal(1, Infos.Stones[0]);
         Assert.Equal(1, Infos.Stones[1]);
-        Assert.Equal(900, Infos.Gold);
+        Assert.Equal(800, Infos.Gold);
         Assert.Equal("SA02", screen.stoneResult.spriteName);
         Assert.Equal("1", screen.lblNums[1].text);
         Assert.Equal("1", bag.attackStone2.text);
