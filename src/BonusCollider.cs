@@ -12,6 +12,7 @@ public class BonusCollider : MonoBehaviour
     public bool finishCountDown = true;
     float maxTime = 4f;
     UILabel labelInfo;
+    GameObject hud;
 
     #region MonoBehaviours
     void Awake()
@@ -66,6 +67,7 @@ public class BonusCollider : MonoBehaviour
         {
             gameObject.SetActive(false);
             Destroy(HudTarget);
+            Destroy(hud);
             Destroy(gameObject);
         }
     }
@@ -80,7 +82,7 @@ public class BonusCollider : MonoBehaviour
         HudTarget.transform.localPosition = new Vector3(0, 0.5f, 0);
         HudTarget.transform.localScale = Vector3.one;
 
-        GameObject hud = Instantiate(UIManager.Instance.GetLabelNormal()) as GameObject;
+        hud = Instantiate(UIManager.Instance.GetLabelNormal()) as GameObject;
         hud.SetActive(true);
         labelInfo = hud.GetComponentInChildren<UILabel>();
         hud.AddComponent<UIFollowTarget>().target = HudTarget.transform;

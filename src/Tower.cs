@@ -152,9 +152,10 @@ public class Tower : Character
 
     public override void OnDamage(float damage, DamageType dmgType)
     {
+        // A fallen tower takes no further hits, so its fall is pushed once.
+        if (IsDead())
+            return;
         CurrentHP -= damage;
-        // The check runs on every hit, so each further hit at or below zero pushes the event
-        // again.
         if (CurrentHP <= 0)
         {
             //对玩家发送决定事件

@@ -36,7 +36,8 @@ public class Trap : MonoBehaviour
         if(accumlateTime >= attackRate) {
             accumlateTime = 0;
             Character character = other.GetComponent<Character>();
-            character.OnSkillEnter(skill, null, this.transform.position);
+            if (character != null)
+                character.OnSkillEnter(skill, null, this.transform.position);
         }
     }
 }

@@ -71,8 +71,8 @@ public class UIManager : MonoBehaviour
         }
         else if (gameEventId == GAME_EVENT_ID.GE_GAME_OVER)
         {
-            // The tower falls: the level is lost as when the last hero falls. Each further hit
-            // pushes the event again, so an open results screen is left as it is.
+            // The tower falls: the level is lost as when the last hero falls. A results screen
+            // already open is left as it is.
             UI_EndGame endGame = GetScreen<UI_EndGame>();
             if (endGame != null && !endGame.gameObject.activeSelf)
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -242,7 +243,7 @@ public class LevelTests
         Assert.True(tower.CurrentHP < 2000f);
 
         tower.ReduceHp(tower.CurrentHP);
-        tower.ReduceHp(10f);                // each further hit pushes the fall again
+        tower.ReduceHp(10f);                // a further hit pushes no second fall
         Engine.Frames(2);
         Assert.True(tower.IsDead());
         Assert.Null(GameObject.Find("Scene"));
@@ -370,5 +371,37 @@ public class LevelTests
         Assert.Equal(2, combine.meshbakerMonster.meshCombiner.GetBones().Length);
         TestWorld.Push(GAME_EVENT_ID.GE_FINISH_LEVEL);
         Assert.Empty(combine.meshbakerMonster.meshCombiner.GetBones());
+    }
+
+    // Issue 17: a trap with a wall in it, the drops' labels.
+    [Fact]
+    public void TrapPassesOverAColliderThatIsNoCharacter()
+    {
+        Trap trap = null;
+        StartLevel(root => trap = Place<Trap>(root, Vector3.zero));
+        Collider wall = new GameObject("Wall").AddComponent<BoxCollider>();
+        TextWriter console = Console.Error;
+        StringWriter errors = new StringWriter();
+        Console.SetError(errors);
+        try { trap.gameObject.SendMessage("OnTriggerStay", wall); }
+        finally { Console.SetError(console); }
+        Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
+    public void ADropsLabelGoesWithItWhenPickedUpOrClearedByTheLevel()
+    {
+        Player hero = StartLevel();
+        int labels = UnityEngine.Object.FindObjectsOfType<UIFollowTarget>().Length;
+        BonusSystem.Instance.RewardGold(hero.transform.position + new Vector3(20, 0, 0), 5);
+        BonusSystem.Instance.RewardGold(hero.transform.position + new Vector3(-20, 0, 0), 5);
+        Assert.Equal(labels + 2, UnityEngine.Object.FindObjectsOfType<UIFollowTarget>().Length);
+        hero.transform.position = GameObject.Find("BonusRoot").GetComponentInChildren<BonusCollider>().transform.position;
+        Engine.Frames(2);
+        Assert.Equal(5, TempBagSystem.Instance.Gold);
+        Assert.Equal(labels + 1, UnityEngine.Object.FindObjectsOfType<UIFollowTarget>().Length);
+        TestWorld.Push(GAME_EVENT_ID.GE_DESTROY_BONUS);
+        Engine.Frame();
+        Assert.Equal(labels, UnityEngine.Object.FindObjectsOfType<UIFollowTarget>().Length);
     }
 }
