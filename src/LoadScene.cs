@@ -208,10 +208,10 @@ public class LoadScene : MonoBehaviour
     }
 
     //玩家角色是个特殊情况，因为完成动态改变装备后需要预加载装备资源
-    int playerIndex = 1;
+    int playerIndex = 0;
     /// <summary>
     /// Loads one class's clothes model per call and advances playerIndex; past 4 it does nothing
-    /// until InitPreLoadConfig resets it to 1. Empty paths are skipped.
+    /// until InitPreLoadConfig resets it to 0. Empty paths are skipped.
     /// </summary>
     private void PreLoadPlayers()
     {
@@ -266,7 +266,7 @@ public class LoadScene : MonoBehaviour
     {
         monstersResPath.Clear();
         mLoadIndex = 0;
-        playerIndex = 1;
+        playerIndex = 0;
 
         List<int> monstersIds = new List<int>();
         COMMON_DBC dbcMonsters = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
