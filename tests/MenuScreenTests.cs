@@ -324,7 +324,7 @@ public class MenuScreenTests
         Assert.False(RatingSystem.Instance.IsNewRecord);
     }
 
-    // Issue 19: the curtain, the difficulty and the gems a level start sends and spends.
+    // The curtain, the difficulty and the gems a level start sends and spends.
     [Fact]
     public void ATabTappedWhileTheCurtainOpensClosesItAgainAndSwitches()
     {
