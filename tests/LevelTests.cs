@@ -347,15 +347,19 @@ public class LevelTests
         Assert.Equal(gold + coin.goldNum, GameInfoManager.Instance.Infos.Gold);
     }
 
-    [Fact]
-    public void NewMonstersAreCombinedIntoOneMeshUntilTheyDieOrTheLevelEnds()
+    // A level with a monster combiner whose skeletons wear the given skinned parts, its first
+    // wave entered and given the combiner's wall-clock wait.
+    static (DynamicCombineMonster, List<Monster>) CombinedWave(params string[] parts)
     {
         DynamicCombineMonster combine = null;
         Player hero = StartLevel(root =>
         {
-            GameObject skin = new GameObject("Skin", true);
-            skin.transform.parent = Art("Monster/Skeleton").transform;
-            skin.AddComponent<SkinnedMeshRenderer>();
+            foreach (string name in parts)
+            {
+                GameObject skin = new GameObject(name, true);
+                skin.transform.parent = Art("Monster/Skeleton").transform;
+                skin.AddComponent<SkinnedMeshRenderer>();
+            }
             combine = root.AddComponent<DynamicCombineMonster>();
             combine.meshbakerMonster = new GameObject("MonsterBaker").AddComponent<MB2_MeshBaker>();
             combine.meshbakerDeadbody = new GameObject("DeadBaker").AddComponent<MB2_MeshBaker>();
@@ -363,6 +367,13 @@ public class LevelTests
         List<Monster> monsters = EnterWave(hero);
         Thread.Sleep(600);
         Engine.Frame();
+        return (combine, monsters);
+    }
+
+    [Fact]
+    public void NewMonstersAreCombinedIntoOneMeshUntilTheyDieOrTheLevelEnds()
+    {
+        (DynamicCombineMonster combine, List<Monster> monsters) = CombinedWave("Skin");
         Assert.All(monsters, m => Assert.True(m.IsCombined));
         Assert.Equal(3, combine.meshbakerMonster.meshCombiner.GetBones().Length);
 
@@ -376,22 +387,7 @@ public class LevelTests
     [Fact]
     public void KilledMonsterLeavesTheCombinedMeshWithAllItsParts()
     {
-        DynamicCombineMonster combine = null;
-        Player hero = StartLevel(root =>
-        {
-            foreach (string name in new[] { "Body", "Head" })
-            {
-                GameObject skin = new GameObject(name, true);
-                skin.transform.parent = Art("Monster/Skeleton").transform;
-                skin.AddComponent<SkinnedMeshRenderer>();
-            }
-            combine = root.AddComponent<DynamicCombineMonster>();
-            combine.meshbakerMonster = new GameObject("MonsterBaker").AddComponent<MB2_MeshBaker>();
-            combine.meshbakerDeadbody = new GameObject("DeadBaker").AddComponent<MB2_MeshBaker>();
-        });
-        List<Monster> monsters = EnterWave(hero);
-        Thread.Sleep(600);
-        Engine.Frame();
+        (DynamicCombineMonster combine, List<Monster> monsters) = CombinedWave("Body", "Head");
         Assert.Equal(6, combine.meshbakerMonster.meshCombiner.GetBones().Length);
 
         Kill(monsters[0]);

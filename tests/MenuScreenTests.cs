@@ -117,8 +117,8 @@ public class MenuScreenTests
         Assert.Equal("Chinese", Localization.instance.currentLanguage);
     }
 
-    [Fact]
-    public void MainMenuTabsSwitchScreensOnceTheCurtainHasClosed()
+    // The menu with the top bar's tabs over the level screen and a hidden shop.
+    static (UI_Shop, UI_CommonTop) ShopBehindTheTabs()
     {
         Menu();
         UI_Shop shop = Screens.Add<UI_Shop>(false);
@@ -127,6 +127,13 @@ public class MenuScreenTests
         UIManager.ShowTop();
         UIManager.ShowLevel();
         UI_CommonTop top = UIManager.Instance.GetComponentInChildren<UI_CommonTop>();
+        return (shop, top);
+    }
+
+    [Fact]
+    public void MainMenuTabsSwitchScreensOnceTheCurtainHasClosed()
+    {
+        (UI_Shop shop, UI_CommonTop top) = ShopBehindTheTabs();
 
         top.ShowShop();
         top.ShowLevel();                      // a second tap while the curtain closes is dropped
@@ -328,13 +335,7 @@ public class MenuScreenTests
     [Fact]
     public void ATabTappedWhileTheCurtainOpensClosesItAgainAndSwitches()
     {
-        Menu();
-        UI_Shop shop = Screens.Add<UI_Shop>(false);
-        shop.TabsButtons = Screens.Widgets<UIToggle>(shop, "Tab", 2);
-        shop.TabsContents = new[] { new GameObject("Gifts"), new GameObject("Equips") };
-        UIManager.ShowTop();
-        UIManager.ShowLevel();
-        UI_CommonTop top = UIManager.Instance.GetComponentInChildren<UI_CommonTop>();
+        (UI_Shop shop, UI_CommonTop top) = ShopBehindTheTabs();
 
         top.ShowShop();
         Engine.Seconds(0.9f);                 // closed at 0.3 s, opening again from 0.8 s
