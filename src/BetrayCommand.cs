@@ -64,11 +64,11 @@ public class BetrayCommand : CommandSkill
     {
         List<Monster> monsters = MonsterGenerator.Instance.getRangeMonster(Me.transform.position, betrayRange);
         monsters.Sort(new MonsterCompare());
-        // num counts the conversions still allowed. If it is still 1 after this block, no monster
+        // betrayLeft counts the conversions still allowed. If it is still 1 after this block, no monster
         // was converted; the limit branch returns after its own message.
-        int num = 1;
+        int betrayLeft = 1;
         List<Monster> betrayed = MonsterGenerator.Instance.getBetrayed(Me);
-        if (betrayed.Count < num)
+        if (betrayed.Count < betrayLeft)
         {
             foreach (Monster monster in monsters)
             {
@@ -78,8 +78,8 @@ public class BetrayCommand : CommandSkill
                     monster.PuppetOwner = Me;
 					monster.MonsterConfig.MagicDefence /= 2;
 					monster.MonsterConfig.PhysicsDefence /= 2;
-                    num--;
-                    if (num <= 0)
+                    betrayLeft--;
+                    if (betrayLeft <= 0)
                     {
                         break;
                     }
@@ -91,7 +91,7 @@ public class BetrayCommand : CommandSkill
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_051"));
             return;
         }
-        if (num == 1)
+        if (betrayLeft == 1)
         {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_052"));
         }

@@ -108,9 +108,9 @@ public class BonusSystem
     if (Utility.Probability(goldProb))
     {
       // The int overload of Range excludes its upper bound, so gold runs from 1 to goldMax−1.
-      int num = UnityEngine.Random.Range(1, goldMax);
+      int gold = UnityEngine.Random.Range(1, goldMax);
 
-      RewardGold(pos, num);
+      RewardGold(pos, gold);
     }
 
     #region 装备
@@ -149,47 +149,47 @@ public class BonusSystem
     if (Utility.Probability(stoneType1))
     {
       pos = RandPos(start);
-      int num = 0 + (Utility.Probability(0.5f) ? 0 : 5);
-      RewardStone(pos, num);
+      int stoneType = 0 + (Utility.Probability(0.5f) ? 0 : 5);
+      RewardStone(pos, stoneType);
     }
 
     if (Utility.Probability(stoneType2))
     {
       pos = RandPos(start);
-      int num = 1 + (Utility.Probability(0.5f) ? 0 : 5);
-      RewardStone(pos, num);
+      int stoneType = 1 + (Utility.Probability(0.5f) ? 0 : 5);
+      RewardStone(pos, stoneType);
     }
 
     if (Utility.Probability(stoneType3))
     {
       pos = RandPos(start);
-      int num = 2 + (Utility.Probability(0.5f) ? 0 : 5);
-      RewardStone(pos, num);
+      int stoneType = 2 + (Utility.Probability(0.5f) ? 0 : 5);
+      RewardStone(pos, stoneType);
     }
 
     if (Utility.Probability(stoneType4))
     {
       pos = RandPos(start);
-      int num = 3 + (Utility.Probability(0.5f) ? 0 : 5);
-      RewardStone(pos, num);
+      int stoneType = 3 + (Utility.Probability(0.5f) ? 0 : 5);
+      RewardStone(pos, stoneType);
     }
 
     if (Utility.Probability(stoneType5))
     {
       pos = RandPos(start);
-      int num = 4 + (Utility.Probability(0.5f) ? 0 : 5);
-      RewardStone(pos, num);
+      int stoneType = 4 + (Utility.Probability(0.5f) ? 0 : 5);
+      RewardStone(pos, stoneType);
     }
 
     #endregion
   }
 
-  private Vector3 RandPos(Vector3 vector3)
+  private Vector3 RandPos(Vector3 center)
   {
     // Drops appear 5 to 7 units above the monster, with one shared jitter on x and z.
     float y = UnityEngine.Random.Range(0f, 2f) + 5;
     float rand = UnityEngine.Random.Range(-0.1f, 0.1f);
-    Vector3 pos = new Vector3(vector3.x + rand, vector3.y + y, vector3.z + rand);
+    Vector3 pos = new Vector3(center.x + rand, center.y + y, center.z + rand);
     return pos;
   }
 
@@ -223,14 +223,14 @@ public class BonusSystem
     bc.Initial();
   }
 
-  public void RewardGold(Vector3 pos, int num)
+  public void RewardGold(Vector3 pos, int gold)
   {
     GameObject go = Object.Instantiate(BoxPrefab) as GameObject;
     go.transform.parent = allRoot.transform;
     go.transform.position = pos;
 
     BonusCollider bc = go.AddComponent<BonusCollider>();
-    bc.Gold = num;
+    bc.Gold = gold;
     bc.Initial();
   }
 

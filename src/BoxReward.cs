@@ -3,7 +3,7 @@ using UnityEngine;
 public class BoxReward : MonoBehaviour
 {
     #region 成员
-    const float lifeTime = 10f;
+    const float brokenImpulse = 10f;
 
     const int MinHitNum = 0;
 
@@ -61,7 +61,7 @@ public class BoxReward : MonoBehaviour
         foreach (Rigidbody rb in rbArray)
         {
             rb.useGravity = true;
-            rb.AddForce(dir.normalized * lifeTime, ForceMode.Impulse);
+            rb.AddForce(dir.normalized * brokenImpulse, ForceMode.Impulse);
         }
         //add life time script
         brokenGo.AddComponent<LifeTime>();

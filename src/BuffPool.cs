@@ -68,20 +68,20 @@ public class BuffPool : MonoBehaviour {
         {
             //清除其他buff
             cp.buffManager.Clear();
-            // The integer Random.Range excludes its upper bound, so id is 0 to Count-1 and each
+            // The integer Random.Range excludes its upper bound, so index is 0 to Count-1 and each
             // list entry can be chosen.
-            int id = Random.Range(0, allBuff.Count);
-            int bId = allBuff[id];
-            cp.buffManager.AddBuff(bId);
+            int index = Random.Range(0, allBuff.Count);
+            int buffId = allBuff[index];
+            cp.buffManager.AddBuff(buffId);
 
-            showBuffMessage(bId);
+            showBuffMessage(buffId);
         }
     }
 
     private void showBuffMessage(int buffId)
     {
-        COMMON_DBC pBuff = CDataBaseSystem.Instance.GetDataBase(5);
-        DBC_BUFF_CFG buff = pBuff.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
+        COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase(5);
+        DBC_BUFF_CFG buff = buffTable.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_MSG_KEY, buff.buffName);
     }
 

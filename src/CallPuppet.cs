@@ -23,8 +23,8 @@ public class CallPuppet : CommandSkill {
     this (skill, me, npcID, callTime, attackTargetType, "zhs_zhao_huan_KuiLei", 1) {
   }
   private bool enablePuppet = true;
-  public CallPuppet (DBC_SKILL_CFG skill, Character me, int npcID, float callTime, AttackTargetType attackTargetType, string particle, int num) : base (skill, me) {
-    numPuppet = num;
+  public CallPuppet (DBC_SKILL_CFG skill, Character me, int npcID, float callTime, AttackTargetType attackTargetType, string particle, int count) : base (skill, me) {
+    numPuppet = count;
     this.npcID = npcID;
     this.attackType = attackTargetType;
     this.callTime = callTime;
@@ -69,9 +69,9 @@ public class CallPuppet : CommandSkill {
   {
     //先销毁当前玩家的傀儡
     List<Monster> puppets = MonsterGenerator.Instance.getPuppets (Me);
-    foreach (Monster tmp in puppets) {
-      tmp.Destroy ();
-      MonsterGenerator.Instance.DestroyNPC (tmp);
+    foreach (Monster oldPuppet in puppets) {
+      oldPuppet.Destroy ();
+      MonsterGenerator.Instance.DestroyNPC (oldPuppet);
     }
 
     Color[] colors = new Color[]{
@@ -88,21 +88,21 @@ public class CallPuppet : CommandSkill {
     for (int i = 0; i < numPuppet; i++) {
       Vector3 dir = Utility.getRandomHorizonDir ();
       Vector3 newPos = Me.transform.position + dir * length;
-      Monster prob = MonsterGenerator.Instance.newNPC (npcID, newPos, attackType, Me.Level);
+      Monster puppet = MonsterGenerator.Instance.newNPC (npcID, newPos, attackType, Me.Level);
 
       // Against monsters the NPC is converted through TurnPuppet; otherwise only its belong type
       // is set.
       if (attackType == AttackTargetType.MONSTER) {
-        prob.TurnPuppet ();
+        puppet.TurnPuppet ();
       }
       else {
-        prob.BelongType = Monster.M_BelongType.Puppet;
+        puppet.BelongType = Monster.M_BelongType.Puppet;
       }
 
-      prob.PuppetOwner = Me;
+      puppet.PuppetOwner = Me;
 
       if (NeedRandomColor) {
-        SkinnedMeshRenderer[] meshRenderers = prob.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
+        SkinnedMeshRenderer[] meshRenderers = puppet.gameObject.GetComponentsInChildren<SkinnedMeshRenderer>();
         // Only the first skinned mesh renderer is tinted, with one of the six colours picked at
         // random.
         meshRenderers[0].material.SetColor("_OrginalColor", colors[Random.Range(0, colors.Length)]);

@@ -31,7 +31,7 @@ public class CommandComboSkill : CommandBase
         {
             return null;
         }
-        CommandSkill syCmd = null;
+        CommandSkill cmd = null;
         if (skillCmd != null)
         {
             DBC_SKILL_CFG nextSkill = null;
@@ -49,12 +49,12 @@ public class CommandComboSkill : CommandBase
             }
             if (nextSkill != null)
             {
-                syCmd = new CommandSkill(nextSkill, Me);
+                cmd = new CommandSkill(nextSkill, Me);
             }
         }
         else
         {
-            syCmd = new CommandSkill(comboAttack01, Me);
+            cmd = new CommandSkill(comboAttack01, Me);
         }
         maxComboNum--;
         Player player = Me as Player;
@@ -62,7 +62,7 @@ public class CommandComboSkill : CommandBase
         {
             player.faceBestMonster();
         }
-        return syCmd;
+        return cmd;
     }
 
     public override void Init()

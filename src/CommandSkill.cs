@@ -100,8 +100,8 @@ public class CommandSkill : CommandBase
 
         if (skillInfo.selfBufferIndex >= 0)
         {
-            DBC.COMMON_DBC common = CDataBaseSystem.Instance.GetDataBase(5);
-            DBC_BUFF_CFG buff = common.Search_Index_EQU<DBC_BUFF_CFG>(skillInfo.selfBufferIndex);
+            DBC.COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase(5);
+            DBC_BUFF_CFG buff = buffTable.Search_Index_EQU<DBC_BUFF_CFG>(skillInfo.selfBufferIndex);
             Me.buffManager.AddBuff(buff);
         }
 
@@ -347,9 +347,9 @@ public class CommandSkill : CommandBase
                     {
                         flyDir = (enemyPrePos - Me.ragdollRoot.transform.position).normalized;
                     }
-                    string[] ss = SkillParticle.particle1Params.Split(',');
-                    Int32 subRunType = Convert.ToInt32(ss[0]);
-                    Int32 speed = Convert.ToInt32(ss[1]);
+                    string[] rayParam = SkillParticle.particle1Params.Split(',');
+                    Int32 subRunType = Convert.ToInt32(rayParam[0]);
+                    Int32 speed = Convert.ToInt32(rayParam[1]);
                     if (subRunType == 1)
                     {
                         go.transform.position = Me.root_LeftHand.transform.position;
@@ -404,9 +404,9 @@ public class CommandSkill : CommandBase
                 case 12:
                     string[] fanParam = SkillParticle.particle1Params.Split(',');
                     int maxFan = Convert.ToInt32(fanParam[0]);
-                    int num = Convert.ToInt32(fanParam[1]);
+                    int count = Convert.ToInt32(fanParam[1]);
                     int flySpeed = Convert.ToInt32(fanParam[2]);
-                    SpellFan(SkillParticle.particle1Name, myPos, maxFan, num, flySpeed);
+                    SpellFan(SkillParticle.particle1Name, myPos, maxFan, count, flySpeed);
                     GameObject.Destroy(go);
                     break;
                 case 13:
@@ -447,11 +447,11 @@ public class CommandSkill : CommandBase
         return go;
     }
 
-    private void SpellFan(string particleName, Vector3 myPos, int maxFan, int num, int speed)
+    private void SpellFan(string particleName, Vector3 myPos, int maxFan, int count, int speed)
     {
-        float stepAngle = (float)maxFan / num;
+        float stepAngle = (float)maxFan / count;
         float forwardAngle = -maxFan / 2f;
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < count; i++)
         {
             GameObject go = GetParticleGo(particleName, myPos);
             Vector3 dir = Me.transform.forward;

@@ -135,10 +135,10 @@ public class DBC_SCENE_MONSTERS_CFG {
         // Convert.ToInt32 throw, and a null enemyId throws before Split runs. The cached array
         // itself is returned, so a caller that changes it changes later random picks.
         if (enemyIds == null || enemyIds.Length == 0) {
-            string[] str = enemyId.Split(',');
-            enemyIds = new int[str.Length];
-            for (int i = 0; i < str.Length; i++) {
-                enemyIds[i] = Convert.ToInt32(str[i]);
+            string[] ids = enemyId.Split(',');
+            enemyIds = new int[ids.Length];
+            for (int i = 0; i < ids.Length; i++) {
+                enemyIds[i] = Convert.ToInt32(ids[i]);
             }
         }
         return enemyIds;
