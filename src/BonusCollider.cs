@@ -76,7 +76,6 @@ public class BonusCollider : MonoBehaviour
     #region labelInfo
     void initHudTarget()
     {
-        CapsuleCollider cp = gameObject.collider as CapsuleCollider;
         HudTarget = new GameObject("HudTarget");
         HudTarget.transform.parent = gameObject.transform;
         HudTarget.transform.localPosition = new Vector3(0, 0.5f, 0);

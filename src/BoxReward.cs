@@ -41,7 +41,7 @@ public class BoxReward : MonoBehaviour
     {
         //instant new instance
         string goName = gameObject.name;
-        GameObject brokenGo = (GameObject)GameGoManager.Instance.InstantGo("Model/" + goName);
+        GameObject brokenGo = GameGoManager.Instance.InstantGo("Model/" + goName);
         brokenGo.transform.position = transform.position;
         brokenGo.name = goName;
 

@@ -22,8 +22,7 @@ public class CommandDefence : CommandBase
     {
         startTime = TimeSystem.Instance.GetTimeNow();
         startMoveTime = -1f;
-        bool res = Me.StartDefence();
-        Finish = !res;
+        Finish = !Me.StartDefence();
     }
     public override void Tick()
     {

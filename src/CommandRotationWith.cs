@@ -24,8 +24,7 @@ public class CommandRotationWith : CommandBase
 
     public override void Init()
     {
-        bool res = Me.PlayYouZou();
-        Finish = !res;
+        Finish = !Me.PlayYouZou();
         startTime = DateTime.Now;
     }
 

@@ -298,13 +298,12 @@ public class CommandSkill : CommandBase
     internal void Spell(DBC_SKILL_CFG skillInfo, Vector3 flyDir, Vector3 myPos)
     {
         {
-            GameObject particleGo = GameGoManager.Instance.GetParticleByName(SkillParticle.particle1Name, myPos);
-            if (particleGo == null)
+            GameObject go = GameGoManager.Instance.GetParticleByName(SkillParticle.particle1Name, myPos);
+            if (go == null)
             {
                 LogManager.LogWarning("找不到特效：" + SkillParticle.particle1Name);
                 return;
             }
-            GameObject go = particleGo;
             go.SetActive(false);
             go.transform.position = myPos + new Vector3(0, 0.1f, 0);
             flyDir.y = 0;
@@ -463,8 +462,7 @@ public class CommandSkill : CommandBase
             if (rb)
             {
                 rb.useGravity = false;
-                Vector3 force = go.transform.forward * speed;
-                rb.velocity = force;
+                rb.velocity = go.transform.forward * speed;
             }
         }
     }
@@ -540,8 +538,7 @@ public class CommandSkill : CommandBase
         if (rb)
         {
             rb.useGravity = false;
-            Vector3 force = flyDir * speed;
-            rb.velocity = force;
+            rb.velocity = flyDir * speed;
         }
     }
 

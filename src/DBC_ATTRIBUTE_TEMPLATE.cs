@@ -23,14 +23,12 @@ public class DBC_ATTRIBUTE_TEMPLATE
 
     public int GetLevelUpExp(int level)
     {
-        int levelUpExpNum = GetCalcValueInt(level, levelUpExp);
-        return levelUpExpNum;
+        return GetCalcValueInt(level, levelUpExp);
     }
 
     internal float GetHp(int level)
     {
-        float hpNum = GetCalcValueFloat(level,hp);
-        return hpNum;
+        return GetCalcValueFloat(level,hp);
     }
 
     internal float GetMp(int level)
@@ -96,8 +94,7 @@ public class DBC_ATTRIBUTE_TEMPLATE
     private float GetCalcValueFloat(int level,string expre)
     {
         string newExpre = expre.Replace("X",level.ToString());
-        float value =  MExpress.runExpress(newExpre);
-        return value;
+        return MExpress.runExpress(newExpre);
     }
 
     private int GetCalcValueInt(int level, string expre)

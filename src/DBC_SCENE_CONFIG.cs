@@ -15,9 +15,7 @@ public class DBC_SCENE_CONFIG
     {
         string[] posParams = playerBornPos.Split(',');
 
-        Vector3 pos = new Vector3(Convert.ToSingle(posParams[0]),Convert.ToSingle(posParams[1]),  Convert.ToSingle(posParams[2]));
-
-        return pos;
+        return new Vector3(Convert.ToSingle(posParams[0]),Convert.ToSingle(posParams[1]),  Convert.ToSingle(posParams[2]));
     }
 
 }

@@ -129,9 +129,7 @@ public class DBC_SKILL_CFG
 
         DBC.COMMON_DBC thisDB = DBSystem.CDataBaseSystem.Instance.GetDataBase(10);
 
-        DBC_PARTICLE activeTable = thisDB.Search_Index_EQU<DBC_PARTICLE>(particleId);
-
-        return activeTable;
+        return thisDB.Search_Index_EQU<DBC_PARTICLE>(particleId);
     }
 
     internal bool EnableWaveCamera()

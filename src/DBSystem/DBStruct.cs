@@ -125,9 +125,7 @@ public class DBC_SCENE_MONSTERS_CFG {
     /// </summary>
     public int GetRandomEnemyId() {
         GetAllEnemyIds();
-        int randomEnemyId = enemyIds[UnityEngine.Random.Range(0, enemyIds.Length)];
-        return randomEnemyId;
-
+        return enemyIds[UnityEngine.Random.Range(0, enemyIds.Length)];
     }
 
     public int[] GetAllEnemyIds() {
