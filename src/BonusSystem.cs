@@ -197,8 +197,8 @@ public class BonusSystem
   {
     // Player type and item type are each drawn from the enum values 0–3, since the int Range
     // excludes 4.
-    PlayerType pt = (PlayerType)UnityEngine.Random.Range(0, 4);
-    ItemType itemType = (ItemType)UnityEngine.Random.Range(0, 4);
+    PlayerType pt = (PlayerType)UnityEngine.Random.Range(0, Define.MaxPlayerType);
+    ItemType itemType = (ItemType)UnityEngine.Random.Range(0, Define.MaxItemType);
 
     Item item = EquipManager.Instance.NewEquip(pt, itemType, quality);
 

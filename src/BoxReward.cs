@@ -83,7 +83,7 @@ public class BoxReward : MonoBehaviour
     {
         if (isBroken) return;
         // check it's player weapon
-        if (other.gameObject.layer == 13)
+        if (other.gameObject.layer == LayerManager.AttackMonster)
         {
             GenHitEffect();
 

@@ -80,7 +80,7 @@ public class BuffPool : MonoBehaviour {
 
     private void showBuffMessage(int buffId)
     {
-        COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase(5);
+        COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_BUFF);
         DBC_BUFF_CFG buff = buffTable.Search_Index_EQU<DBC_BUFF_CFG>(buffId);
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_SHOW_MSG_KEY, buff.buffName);
     }

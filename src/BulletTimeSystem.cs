@@ -32,7 +32,7 @@ public class BulletTimeSystem
   public void Play()
   {
     // Needs at least 15 energy, which Reset grants.
-    if (TimeEnergy < 15 || SceneCamera.Instance.IsPlayingBulletTimeAnim())
+    if (TimeEnergy < Define.BulletTimeMaxEnergy || SceneCamera.Instance.IsPlayingBulletTimeAnim())
       return;
 
     startTime = Time.realtimeSinceStartup;
@@ -59,12 +59,12 @@ public class BulletTimeSystem
 
   public float GetNormalDeltaTime()
   {
-    return Time.deltaTime * 9;
+    return Time.deltaTime * InverBulletTimeScale;
   }
 
   public void Reset()
   {
-    TimeEnergy = 15;
+    TimeEnergy = Define.BulletTimeMaxEnergy;
     startTime = 0;
     IsPlaying = false;
     Time.timeScale = NormalTimeScale;
@@ -111,10 +111,10 @@ public class BulletTimeSystem
   public void AddPercentEnergy(float percent)
   {
     // The cap is checked before adding, so energy can pass 15: at 14.5, a 5% gain gives 15.25.
-    if (TimeEnergy >= 15)
+    if (TimeEnergy >= Define.BulletTimeMaxEnergy)
       return;
 
-    TimeEnergy += 15f * percent;
+    TimeEnergy += Define.BulletTimeMaxEnergy * percent;
   }
 
   public void Stop()

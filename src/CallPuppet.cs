@@ -20,7 +20,7 @@ public class CallPuppet : CommandSkill {
   /// Defaults to the built-in summon particle and a single puppet.
   /// </summary>
   public CallPuppet (DBC_SKILL_CFG skill, Character me, int npcID, float callTime, AttackTargetType attackTargetType) :
-    this (skill, me, npcID, callTime, attackTargetType, "zhs_zhao_huan_KuiLei", 1) {
+    this (skill, me, npcID, callTime, attackTargetType, "zhs_zhao_huan_KuiLei", Define.PuppetNum) {
   }
   private bool enablePuppet = true;
   public CallPuppet (DBC_SKILL_CFG skill, Character me, int npcID, float callTime, AttackTargetType attackTargetType, string particle, int count) : base (skill, me) {

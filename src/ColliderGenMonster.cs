@@ -9,7 +9,7 @@ public class ColliderGenMonster : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        this.gameObject.layer = 16;
+        this.gameObject.layer = LayerManager.InteractivePlayer;
         SphereCollider BaseCollider = this.gameObject.GetComponent<SphereCollider>();
         if (BaseCollider == null)
         {

@@ -100,7 +100,7 @@ public class CommandSkill : CommandBase
 
         if (skillInfo.selfBufferIndex >= 0)
         {
-            DBC.COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase(5);
+            DBC.COMMON_DBC buffTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_BUFF);
             DBC_BUFF_CFG buff = buffTable.Search_Index_EQU<DBC_BUFF_CFG>(skillInfo.selfBufferIndex);
             Me.buffManager.AddBuff(buff);
         }
@@ -308,15 +308,15 @@ public class CommandSkill : CommandBase
             go.transform.position = myPos + new Vector3(0, 0.1f, 0);
             flyDir.y = 0;
             go.transform.rotation = Quaternion.LookRotation(flyDir);
-            if (go.layer != 14)
+            if (go.layer != LayerManager.AttackAll)
             {
-                if (Me.gameObject.layer == 9)
+                if (Me.gameObject.layer == LayerManager.PlayerLayer)
                 {
-                    go.layer = 13;
+                    go.layer = LayerManager.AttackMonster;
                 }
-                else if (Me.gameObject.layer == 10)
+                else if (Me.gameObject.layer == LayerManager.MonsterLayer)
                 {
-                    go.layer = 12;
+                    go.layer = LayerManager.AttackPlayer;
                 }
             }
             if (BulletTimeSystem.Instance.IsPlaying)

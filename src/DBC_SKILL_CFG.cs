@@ -127,9 +127,9 @@ public class DBC_SKILL_CFG
             return null;
         }
 
-        DBC.COMMON_DBC thisDB = DBSystem.CDataBaseSystem.Instance.GetDataBase(10);
+        DBC.COMMON_DBC particleTable = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_PARTICLE);
 
-        return thisDB.Search_Index_EQU<DBC_PARTICLE>(particleId);
+        return particleTable.Search_Index_EQU<DBC_PARTICLE>(particleId);
     }
 
     internal bool EnableWaveCamera()
