@@ -2,14 +2,14 @@ using UnityEngine;
 
 public class CameraFollow : MonoBehaviour {
     public Transform target;
-    private Vector3 distance = Vector3.zero;
+    private Vector3 offset = Vector3.zero;
     // Use this for initialization
     void Start () {
-        distance = transform.position - target.position;	
+        offset = transform.position - target.position;	
 	}
 	
 	// Update is called once per frame
 	void Update () {
-        transform.position = target.position + distance;	
+        transform.position = target.position + offset;	
 	}
 }
