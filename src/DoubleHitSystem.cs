@@ -81,7 +81,7 @@ public class DoubleHitSystem
         // E.g. a last hit at 12.0 resets the combo on the first Tick at 17.0 or later.
         float dtTime = TimeSystem.Instance.GetTimeNow() - lastHitTime;
         // 状态超时
-        if (dtTime >= 5)
+        if (dtTime >= Define.DoubleHitKeepTime)
         {
             ReSet();
         }

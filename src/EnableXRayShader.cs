@@ -112,7 +112,7 @@ public class EnableXRayShader : MonoBehaviour
         }
         RaycastHit hit;
         Vector3 startpos = Camera.main.transform.position;
-        int layerMask = 1 << 0; //你所关心的layer
+        int layerMask = LayerManager.DefaultLayerMask; //你所关心的layer
         Vector3 endpos = me.transform.position + new Vector3(0f, 2f, 0f);
         if (Physics.Linecast(startpos, endpos, out hit, layerMask)) //检测障碍物阻挡
         {

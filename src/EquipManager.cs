@@ -19,7 +19,7 @@ public class EquipManager {
 
     public void Initial()
     {
-        var DBC = CDataBaseSystem.Instance.GetDataBase(11);
+        var DBC = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP);
         foreach (var item in DBC.Dicts.Values)
         {
             DBC_EQUIP equip = item as DBC_EQUIP;
@@ -36,7 +36,7 @@ public class EquipManager {
             }
         }
 
-        var DBCQuality = CDataBaseSystem.Instance.GetDataBase(15);
+        var DBCQuality = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP_QUALITH);
         foreach (var item in DBCQuality.Dicts.Values)
         {
             DBC_EQUIP_QUALITY quality = item as DBC_EQUIP_QUALITY;
@@ -106,8 +106,8 @@ public class EquipManager {
 
     public Equipment NewEquip(EquipQuality quality)
     {
-        PlayerType pType = (PlayerType)UnityEngine.Random.Range(0, 4);
-        ItemType iType = (ItemType)UnityEngine.Random.Range(0, 4);
+        PlayerType pType = (PlayerType)UnityEngine.Random.Range(0, MaxRoleType);
+        ItemType iType = (ItemType)UnityEngine.Random.Range(0, MaxEquipType);
         Equipment equip = NewEquip(pType, iType, quality);
         return equip;
     }

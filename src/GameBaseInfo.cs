@@ -95,7 +95,7 @@ public class GameBaseInfo
     }
 
     // 镶嵌在装备上的宝石
-    public int[] Stones = new int[10];
+    public int[] Stones = new int[Define.MaxStoneType];
 
     // 重置游戏状态
     public void StartNewGame()
@@ -155,7 +155,7 @@ public class GameBaseInfo
         BuffBLOODLevel = 0;
         BuffMANALevel = 0;
 
-        levelsEnable = new int[100];
+        levelsEnable = new int[Define.MaxSceneNum];
         // Index 0 stays 0, so index 1 is the only entry unlocked by default.
         levelsEnable[1] = 1;
 
@@ -164,7 +164,7 @@ public class GameBaseInfo
         {
             // When the IsOpenAllScenes string is "1", all 100 entries are unlocked, overriding the
             // single default.
-            for (int i = 0; i < 100; i++)
+            for (int i = 0; i < Define.MaxSceneNum; i++)
             {
                 levelsEnable[i] = 1;
             }
@@ -175,20 +175,20 @@ public class GameBaseInfo
         Gold = System.Convert.ToInt32(Localization.instance.Get("DefaultValue_Gold"));
         BloodBottle = System.Convert.ToInt32(Localization.instance.Get("DefaultValue_BloodBottle"));
         ManaBottle = System.Convert.ToInt32(Localization.instance.Get("DefaultValue_ManaBottle"));
-        recordStar = new int[100];
-        recordCostTime = new float[100];
-        recordDoubleHit = new int[100];
-        recordBehit = new int[100];
-        recordTime = new string[100];
+        recordStar = new int[Define.MaxSceneNum];
+        recordCostTime = new float[Define.MaxSceneNum];
+        recordDoubleHit = new int[Define.MaxSceneNum];
+        recordBehit = new int[Define.MaxSceneNum];
+        recordTime = new string[Define.MaxSceneNum];
         // Stones is rebuilt, then slots 0 and 5 both get the same DefaultValue_Stone number while
         // the other eight stay 0.
-        Stones = new int[10];
+        Stones = new int[Define.MaxStoneType];
         // 默认镶嵌两个宝石
         Stones[0] = System.Convert.ToInt32(Localization.instance.Get("DefaultValue_Stone"));
         Stones[5] = System.Convert.ToInt32(Localization.instance.Get("DefaultValue_Stone"));
-        Guides = new bool[100];
+        Guides = new bool[Define.MaxGuideTips];
 
-        for (int i = 0; i < 100; ++i)
+        for (int i = 0; i < Define.MaxGuideTips; ++i)
         {
             Guides[i] = false;
         }

@@ -52,7 +52,7 @@ public class GameGoManager
 
     internal void GenerateBeHitEffect(Transform srcTrans)
     {
-        if (Time.realtimeSinceStartup - this.lastBloodTime > 0.2f)
+        if (Time.realtimeSinceStartup - this.lastBloodTime > MinBloodDeltaTime)
         {
             this.GenerateEffect("BeHitEffect2", null, srcTrans.position, 0.8f);
             this.lastBloodTime = Time.realtimeSinceStartup;
@@ -100,7 +100,7 @@ public class GameGoManager
         Rigidbody[] componentsInChildren = gameObject2.GetComponentsInChildren<Rigidbody>();
         foreach (Rigidbody rigidbody in componentsInChildren)
         {
-            rigidbody.gameObject.layer = 15;
+            rigidbody.gameObject.layer = LayerManager.DeadBody;
             rigidbody.gameObject.AddComponent<GenerateBlood>();
             rigidbody.AddForce(force, ForceMode.Impulse);
         }
@@ -130,7 +130,7 @@ public class GameGoManager
     {
         if (this.shadowPrefab == null)
         {
-            this.shadowPrefab = (this.GetGoByPath("Others/Shadow") as GameObject);
+            this.shadowPrefab = (this.GetGoByPath(shadowPrefabPath) as GameObject);
         }
         GameObject gameObject = UnityEngine.Object.Instantiate(this.shadowPrefab) as GameObject;
         gameObject.SetActive(true);
@@ -139,7 +139,7 @@ public class GameGoManager
 
     internal GameObject GetPlayerShadow()
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.GetGoByPath("Others/PlayerShadow")) as GameObject;
+        GameObject gameObject = UnityEngine.Object.Instantiate(this.GetGoByPath(playerShadowPath)) as GameObject;
         gameObject.SetActive(true);
         return gameObject;
     }

@@ -367,42 +367,42 @@ public class GameInfoManager
         switch (buffType)
         {
             case BuffType.ATN:
-                if (this.Infos.BuffATNLevel < 3)
+                if (this.Infos.BuffATNLevel < MaxBuffLevel)
                 {
                     this.Infos.BuffATNLevel++;
                 }
                 break;
 
             case BuffType.DEF:
-                if (this.Infos.BuffDefLevel < 3)
+                if (this.Infos.BuffDefLevel < MaxBuffLevel)
                 {
                     this.Infos.BuffDefLevel++;
                 }
                 break;
 
             case BuffType.INT:
-                if (this.Infos.BuffINTLevel < 3)
+                if (this.Infos.BuffINTLevel < MaxBuffLevel)
                 {
                     this.Infos.BuffINTLevel++;
                 }
                 break;
 
             case BuffType.RES:
-                if (this.Infos.BuffRESLevel < 3)
+                if (this.Infos.BuffRESLevel < MaxBuffLevel)
                 {
                     this.Infos.BuffRESLevel++;
                 }
                 break;
 
             case BuffType.SuckBlood:
-                if (this.Infos.BuffBLOODLevel < 3)
+                if (this.Infos.BuffBLOODLevel < MaxBuffLevel)
                 {
                     this.Infos.BuffBLOODLevel++;
                 }
                 break;
 
             case BuffType.SuckMana:
-                if (this.Infos.BuffMANALevel < 3)
+                if (this.Infos.BuffMANALevel < MaxBuffLevel)
                 {
                     this.Infos.BuffMANALevel++;
                 }

@@ -67,7 +67,7 @@ public class HitRagdoll : MonoBehaviour
         bool onTheGround = false;
         foreach (ContactPoint cp in collision.contacts)
         {
-            if (cp.otherCollider.gameObject.layer == 0)
+            if (cp.otherCollider.gameObject.layer == LayerManager.DefaultLayer)
             {
                 onTheGround = true;
 

@@ -131,7 +131,7 @@ public class DeathState:BaseCharacterState
         hitBehavior = pHitBehavior;
         m = mCharacter as Monster;
         mCutBody = BulletTimeSystem.Instance.IsPlaying;
-        mCutBody |= hitBehavior == 2;
+        mCutBody |= hitBehavior == Define.BehaviorHitBroken;
         mCutBody |= (chara.EnableRagdoll && Utility.Probability(0.3f));
         mCutBody |= Utility.Probability(0.05f);
        
@@ -223,7 +223,7 @@ public class DeathState:BaseCharacterState
             Utility.SetSkinnedMeshDissolve(m.gameObject, Color.white);
 
             m.DissolveBrokenBody();
-            GameGoManager.Instance.GenerateEffect("DeadBodyBats", m.getEffectParentTransform(),
+            GameGoManager.Instance.GenerateEffect(Define.Particle_DeadBats, m.getEffectParentTransform(),
                 Vector3.zero, 2f);
 
 		}
@@ -353,7 +353,7 @@ public class Floating : BaseCharacterState
 		Ray ray = new Ray() { direction = -Vector3.up, origin = pos };
 		RaycastHit rhit;
 
-		if (!Physics.Raycast(ray, out rhit, Mathf.Infinity, (1 << 22)))
+		if (!Physics.Raycast(ray, out rhit, Mathf.Infinity, LayerManager.GroundLayerMask))
 		{
 			Finish = true;
 			return;
@@ -383,7 +383,7 @@ public class StunState : BaseCharacterState
 	public StunState (Character ch, float stopTime):base(ch)
 	{
 		this.stopTime = stopTime;
-		ch.buffManager.AddBuff (2003);
+		ch.buffManager.AddBuff (Define.BuffStun);
 	}
 
 	public override bool EnableBreak ()
@@ -434,7 +434,7 @@ public class FearState : BaseCharacterState
 	{
 		this.stopTime = stopTime;
         enemy = pEnemy;
-        me.buffManager.AddBuff(2004);
+        me.buffManager.AddBuff(Define.BuffFear);
         RunAway();
 	}
 

@@ -109,7 +109,7 @@ public class LevelManager
 
     public void loadLevelConfig()
     {
-        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase(0);
+        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
         if (levelConfigs == null)
         {
             LogManager.Log("找不到关卡配置文件...");
