@@ -102,9 +102,9 @@ public class DynamicCombineMonster : MonoBehaviour
 
     private void UpdateAttr(MB2_MeshBaker meshbaker)
     {
-        SkinnedMeshRenderer smrv = meshbaker.resultSceneObject.GetComponentInChildren<SkinnedMeshRenderer>();
-        smrv.updateWhenOffscreen = true;
-        smrv.useLightProbes = true;
+        SkinnedMeshRenderer combinedRenderer = meshbaker.resultSceneObject.GetComponentInChildren<SkinnedMeshRenderer>();
+        combinedRenderer.updateWhenOffscreen = true;
+        combinedRenderer.useLightProbes = true;
     }
 
     void Update()

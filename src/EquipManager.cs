@@ -19,8 +19,8 @@ public class EquipManager {
 
     public void Initial()
     {
-        var DBC = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP);
-        foreach (var item in DBC.Dicts.Values)
+        var equipTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP);
+        foreach (var item in equipTable.Dicts.Values)
         {
             DBC_EQUIP equip = item as DBC_EQUIP;
             if (equip.roleType == -1)
@@ -36,8 +36,8 @@ public class EquipManager {
             }
         }
 
-        var DBCQuality = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP_QUALITH);
-        foreach (var item in DBCQuality.Dicts.Values)
+        var qualityTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP_QUALITH);
+        foreach (var item in qualityTable.Dicts.Values)
         {
             DBC_EQUIP_QUALITY quality = item as DBC_EQUIP_QUALITY;
 
@@ -227,8 +227,8 @@ public class EquipManager {
             {
                 break;
             }
-            int atti = GetRandomValue(0, baseTypeList.Count - 1,aType);
-            int baseAttrType = baseTypeList[atti];
+            int index = GetRandomValue(0, baseTypeList.Count - 1,aType);
+            int baseAttrType = baseTypeList[index];
 
             baseTypeList.Remove(baseAttrType);
 
@@ -270,8 +270,8 @@ public class EquipManager {
         };
         for (int i = 0; i < numExtraAttr; i++)
         {
-            int atti = GetRandomValue(0, extraTypeList.Count - 1, aType);
-            int extraAttrType = extraTypeList[atti];
+            int index = GetRandomValue(0, extraTypeList.Count - 1, aType);
+            int extraAttrType = extraTypeList[index];
             extraTypeList.Remove(extraAttrType);
             switch (extraAttrType)
             {

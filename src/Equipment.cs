@@ -241,13 +241,13 @@ public class Equipment : Item
             default:
                 break;
         }
-        int flag = isAdd ? 1 : -1;
-        pAttr.PhysicsDefence += flag * stone.Defence;
-        pAttr.MagicDefence += flag * stone.Defence;
-        pAttr.PhysicsAttackMin += flag * stone.Attack;
-        pAttr.PhysicsAttackMax += flag * stone.Attack;
-        pAttr.MagicAttackMin += flag * stone.Attack;
-        pAttr.MagicAttackMax += flag * stone.Attack;
+        int sign = isAdd ? 1 : -1;
+        pAttr.PhysicsDefence += sign * stone.Defence;
+        pAttr.MagicDefence += sign * stone.Defence;
+        pAttr.PhysicsAttackMin += sign * stone.Attack;
+        pAttr.PhysicsAttackMax += sign * stone.Attack;
+        pAttr.MagicAttackMin += sign * stone.Attack;
+        pAttr.MagicAttackMax += sign * stone.Attack;
     }
 
     internal string GetAddStoneCount()

@@ -140,44 +140,44 @@ public class CEventSystem
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, string param)
     {
-        List<string> p = new List<string>();
-        p.Add(param);
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(param);
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, string param1, string param2)
     {
-        List<string> p = new List<string>();
-        p.Add(param1);
-        p.Add(param2);
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(param1);
+        vParam.Add(param2);
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, int param)
     {
-        List<string> p = new List<string>();
-        p.Add(Convert.ToString(param));
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(Convert.ToString(param));
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, float param)
     {
-        List<string> p = new List<string>();
+        List<string> vParam = new List<string>();
         // Convert.ToString uses the current culture, so handlers must parse with the same culture;
         // it decides whether 1.5 is written with a dot or a comma.
-        p.Add(Convert.ToString(param));
-        PushEvent(eventEvent, p);
+        vParam.Add(Convert.ToString(param));
+        PushEvent(eventEvent, vParam);
     }
 
     public void PushEvent(GAME_EVENT_ID eventEvent, float param1, float param2, float param3)
     {
-        List<string> p = new List<string>();
-        p.Add(Convert.ToString(param1));
-        p.Add(Convert.ToString(param2));
-        p.Add(Convert.ToString(param3));
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(Convert.ToString(param1));
+        vParam.Add(Convert.ToString(param2));
+        vParam.Add(Convert.ToString(param3));
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent)
     {
-        List<string> p = new List<string>();
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        PushEvent(eventEvent, vParam);
     }
 }
 

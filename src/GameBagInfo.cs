@@ -49,8 +49,8 @@ public class GameBagInfo {
         string itemNum = PlayerPrefs.GetString(ItemNumSaveKey);
         if (!string.IsNullOrEmpty(itemNum))
         {
-            int num = System.Convert.ToInt32(itemNum);
-            for (int i = 0; i < num; i++)
+            int count = System.Convert.ToInt32(itemNum);
+            for (int i = 0; i < count; i++)
             {
                 Equipment item = null;
                 string itemInfo = PlayerPrefs.GetString(ItemSaveKey + i);

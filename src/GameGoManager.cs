@@ -40,14 +40,14 @@ public class GameGoManager
 
     internal GameObject InstantGo(string path)
     {
-        GameObject gameObject = this.GetGoByPath(path) as GameObject;
-        if (gameObject == null)
+        GameObject prefab = this.GetGoByPath(path) as GameObject;
+        if (prefab == null)
         {
             Debug.LogError("找不到模型：" + path);
             return null;
         }
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject) as GameObject;
-        return gameObject2;
+        GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
+        return instance;
     }
 
     internal void GenerateBeHitEffect(Transform srcTrans)
@@ -66,39 +66,39 @@ public class GameGoManager
 
     internal GameObject GenerateEffect(string effectName, Transform srcTransform, Vector3 addPos, float maxLife)
     {
-        GameObject gameObject = Resources.Load("Particles/" + effectName) as GameObject;
-        if (gameObject == null)
+        GameObject prefab = Resources.Load("Particles/" + effectName) as GameObject;
+        if (prefab == null)
         {
             return null;
         }
-        Vector3 vector = (!(srcTransform != null)) ? addPos : srcTransform.position;
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, vector, Quaternion.identity) as GameObject;
-        gameObject2.transform.position = vector;
-        gameObject2.SetActive(true);
-        LifeTime lifeTime = gameObject2.AddComponent<LifeTime>();
+        Vector3 position = (!(srcTransform != null)) ? addPos : srcTransform.position;
+        GameObject effect = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity) as GameObject;
+        effect.transform.position = position;
+        effect.SetActive(true);
+        LifeTime lifeTime = effect.AddComponent<LifeTime>();
         lifeTime.MaxLifeTime = maxLife;
         if (srcTransform != null)
         {
-            gameObject2.transform.parent = srcTransform;
-            gameObject2.transform.localRotation = Quaternion.identity;
-            gameObject2.transform.localPosition = addPos;
+            effect.transform.parent = srcTransform;
+            effect.transform.localRotation = Quaternion.identity;
+            effect.transform.localPosition = addPos;
         }
-        return gameObject2;
+        return effect;
     }
 
     internal void GenerateDeadBody(Vector3 orgPos, Quaternion rot, Vector3 force, string deadBodyPath)
     {
-        GameObject gameObject = this.GetGoByPath(deadBodyPath) as GameObject;
-        if (gameObject == null)
+        GameObject prefab = this.GetGoByPath(deadBodyPath) as GameObject;
+        if (prefab == null)
         {
             Debug.LogError("找不到模型：" + deadBodyPath);
             return;
         }
-        GameObject gameObject2 = UnityEngine.Object.Instantiate(gameObject, orgPos + this.defaultBodyHeight, rot) as GameObject;
-        gameObject2.SetActive(true);
-        Utility.addComponent<LifeTime>(gameObject2);
-        Rigidbody[] componentsInChildren = gameObject2.GetComponentsInChildren<Rigidbody>();
-        foreach (Rigidbody rigidbody in componentsInChildren)
+        GameObject deadBody = UnityEngine.Object.Instantiate(prefab, orgPos + this.defaultBodyHeight, rot) as GameObject;
+        deadBody.SetActive(true);
+        Utility.addComponent<LifeTime>(deadBody);
+        Rigidbody[] rigidbodies = deadBody.GetComponentsInChildren<Rigidbody>();
+        foreach (Rigidbody rigidbody in rigidbodies)
         {
             rigidbody.gameObject.layer = LayerManager.DeadBody;
             rigidbody.gameObject.AddComponent<GenerateBlood>();
@@ -107,15 +107,15 @@ public class GameGoManager
         this.GenerateEffect(Define.Particle_DeadBody, null, orgPos, 1.5f);
         if (AudioManager.IsEnableSound())
         {
-            AudioSource audioSource = gameObject2.GetComponent<AudioSource>();
+            AudioSource audioSource = deadBody.GetComponent<AudioSource>();
             if (audioSource == null)
             {
-                audioSource = gameObject2.AddComponent<AudioSource>();
+                audioSource = deadBody.AddComponent<AudioSource>();
             }
-            AudioClip audioByName = GameGoManager.Instance.GetAudioByName(Define.Sound_BrokenAllBody);
-            if (audioByName != null)
+            AudioClip clip = GameGoManager.Instance.GetAudioByName(Define.Sound_BrokenAllBody);
+            if (clip != null)
             {
-                audioSource.clip = audioByName;
+                audioSource.clip = clip;
                 audioSource.Play();
             }
         }
@@ -132,15 +132,15 @@ public class GameGoManager
         {
             this.shadowPrefab = (this.GetGoByPath(shadowPrefabPath) as GameObject);
         }
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.shadowPrefab) as GameObject;
-        gameObject.SetActive(true);
-        return gameObject;
+        GameObject shadow = UnityEngine.Object.Instantiate(this.shadowPrefab) as GameObject;
+        shadow.SetActive(true);
+        return shadow;
     }
 
     internal GameObject GetPlayerShadow()
     {
-        GameObject gameObject = UnityEngine.Object.Instantiate(this.GetGoByPath(playerShadowPath)) as GameObject;
-        gameObject.SetActive(true);
-        return gameObject;
+        GameObject shadow = UnityEngine.Object.Instantiate(this.GetGoByPath(playerShadowPath)) as GameObject;
+        shadow.SetActive(true);
+        return shadow;
     }
 }

@@ -106,9 +106,9 @@ public class GameInfoManager
 
     public bool CheckSaveExist()
     {
-        string @string = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
+        string savedInfo = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
         GameBaseInfo gameBaseInfo = null;
-        gameBaseInfo = GameInfoManager.Desrialize<GameBaseInfo>(gameBaseInfo, @string);
+        gameBaseInfo = GameInfoManager.Desrialize<GameBaseInfo>(gameBaseInfo, savedInfo);
         return !(gameBaseInfo == null);
     }
 
@@ -145,23 +145,23 @@ public class GameInfoManager
 
     public string GetLevelRecordDesc(int levelId)
     {
-        string text = string.Empty;
+        string desc = string.Empty;
         if (levelId < this.Infos.recordStar.Length)
         {
-            string str = Localization.instance.Get("Record_Title");
-            string format = Localization.instance.Get("Record_Time");
-            string format2 = Localization.instance.Get("Record_Behit");
-            string format3 = Localization.instance.Get("Record_DoubleHit");
-            string format4 = Localization.instance.Get("Record_AllStar");
-            string format5 = Localization.instance.Get("Record_GetRecordTime");
-            text = str + "\n\n";
-            text = text + string.Format(format, (int)this.Infos.recordCostTime[levelId] / 60) + "\n";
-            text = text + string.Format(format3, this.Infos.recordDoubleHit[levelId]) + "\n";
-            text = text + string.Format(format2, this.Infos.recordBehit[levelId]) + "\n";
-            text = text + string.Format(format4, this.Infos.recordStar[levelId]) + "\n";
-            text += string.Format(format5, this.Infos.recordTime[levelId]);
+            string title = Localization.instance.Get("Record_Title");
+            string timeFormat = Localization.instance.Get("Record_Time");
+            string behitFormat = Localization.instance.Get("Record_Behit");
+            string doubleHitFormat = Localization.instance.Get("Record_DoubleHit");
+            string starFormat = Localization.instance.Get("Record_AllStar");
+            string recordTimeFormat = Localization.instance.Get("Record_GetRecordTime");
+            desc = title + "\n\n";
+            desc = desc + string.Format(timeFormat, (int)this.Infos.recordCostTime[levelId] / 60) + "\n";
+            desc = desc + string.Format(doubleHitFormat, this.Infos.recordDoubleHit[levelId]) + "\n";
+            desc = desc + string.Format(behitFormat, this.Infos.recordBehit[levelId]) + "\n";
+            desc = desc + string.Format(starFormat, this.Infos.recordStar[levelId]) + "\n";
+            desc += string.Format(recordTimeFormat, this.Infos.recordTime[levelId]);
         }
-        return text;
+        return desc;
     }
 
     public bool IsLevelHaveRecord(int levelId)
@@ -204,13 +204,13 @@ public class GameInfoManager
 
     public void LoadGameInfo()
     {
-        string @string = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
+        string savedInfo = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
         if (!this.CheckSaveExist())
         {
             LogManager.Log("没有存档可以读取.");
             return;
         }
-        this.Infos = GameInfoManager.Desrialize<GameBaseInfo>(this.Infos, @string);
+        this.Infos = GameInfoManager.Desrialize<GameBaseInfo>(this.Infos, savedInfo);
         this.Bags.Load();
         RubbishBoxSystem.Instance.LoadData();
     }
@@ -327,14 +327,14 @@ public class GameInfoManager
 
     public void ToggleSelectBuff(BuffType buffType)
     {
-        int num = Convert.ToInt32(buffType);
-        if (this.buff01 == num || this.buff02 == num)
+        int buffId = Convert.ToInt32(buffType);
+        if (this.buff01 == buffId || this.buff02 == buffId)
         {
-            this.CancelBuff(num);
+            this.CancelBuff(buffId);
         }
         else
         {
-            this.AddBuff(num);
+            this.AddBuff(buffId);
         }
     }
 
@@ -455,8 +455,8 @@ public class GameInfoManager
     internal void SellItem(Item item)
     {
         int gold = item.Gold;
-        bool flag = this.Bags.DelItem(item);
-        if (flag)
+        bool removed = this.Bags.DelItem(item);
+        if (removed)
         {
             this.AddGold(gold);
             CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_GOLD);
@@ -469,16 +469,16 @@ public class GameInfoManager
         return this.Infos.Stones[sType];
     }
 
-    internal void ReduceStone(int sType, int num)
+    internal void ReduceStone(int sType, int count)
     {
-        this.Infos.Stones[sType] -= num;
+        this.Infos.Stones[sType] -= count;
         this.SaveBaseInfo();
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_STONE);
     }
 
-    internal void AddStone(int sType, int num)
+    internal void AddStone(int sType, int count)
     {
-        this.Infos.Stones[sType] += num;
+        this.Infos.Stones[sType] += count;
         this.SaveBaseInfo();
         CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_UPDATE_STONE);
     }
@@ -557,44 +557,44 @@ public class GameInfoManager
 
     internal bool SetEquipStone(string guid, int slotIndex, int stoneIndex)
     {
-        int num = this.GetAddStoneGold(stoneIndex);
+        int cost = this.GetAddStoneGold(stoneIndex);
         int gold = this.Infos.Gold;
-        if (num > gold)
+        if (cost > gold)
         {
             return false;
         }
-        bool flag = this.Bags.AddStone(guid, slotIndex, stoneIndex);
-        if (flag)
+        bool added = this.Bags.AddStone(guid, slotIndex, stoneIndex);
+        if (added)
         {
-            this.Infos.Gold -= num;
+            this.Infos.Gold -= cost;
             this.Infos.Stones[stoneIndex]--;
         }
         this.SaveBaseInfo();
-        return flag;
+        return added;
     }
 
     internal bool UnSetEquipStone(string guid, int slotIndex, int stoneIndex)
     {
-        int num = this.GetReduceStoneGold(stoneIndex);
+        int cost = this.GetReduceStoneGold(stoneIndex);
         int gold = this.Infos.Gold;
-        if (num > gold)
+        if (cost > gold)
         {
             return false;
         }
-        bool flag = this.Bags.ReduceStone(guid, slotIndex);
-        if (flag)
+        bool removed = this.Bags.ReduceStone(guid, slotIndex);
+        if (removed)
         {
-            this.Infos.Gold -= num;
+            this.Infos.Gold -= cost;
             this.Infos.Stones[stoneIndex]++;
         }
         this.SaveBaseInfo();
-        return flag;
+        return removed;
     }
 
     internal int GetAddStoneGold(int stoneIndex)
     {
-        int num = stoneIndex % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_AddStone0" + num.ToString()));
+        int grade = stoneIndex % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_AddStone0" + grade.ToString()));
         return num2;
     }
 
@@ -605,15 +605,15 @@ public class GameInfoManager
 
     internal int GetRubbishBoxGold(EquipQuality rQuality)
     {
-        int num = (int)rQuality % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_RubbishBox0" + num.ToString()));
+        int grade = (int)rQuality % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_RubbishBox0" + grade.ToString()));
         return num2;
     }
 
     internal int GetCombineStoneGold(int stoneIndex)
     {
-        int num = stoneIndex % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_CombineStone0" + num.ToString()));
+        int grade = stoneIndex % 5 + 1;
+        int num2 = Convert.ToInt32(Utility.I18NText("Gold_CombineStone0" + grade.ToString()));
         return num2;
     }
 

@@ -21,10 +21,10 @@ public class Ghost : MonoBehaviour
             return;
         }
         this.timeElapsed += TimeSystem.Instance.GetDeltaTime();
-        Vector3 a = PlayerManager.Instance.CurrentPlayer.ragdollRoot.transform.position - base.transform.position;
-        float magnitude = a.magnitude;
-        a.Normalize();
-        if (magnitude < 0.1f)
+        Vector3 toPlayer = PlayerManager.Instance.CurrentPlayer.ragdollRoot.transform.position - base.transform.position;
+        float distance = toPlayer.magnitude;
+        toPlayer.Normalize();
+        if (distance < 0.1f)
         {
             if (this.RedGhost)
             {
@@ -38,7 +38,7 @@ public class Ghost : MonoBehaviour
         }
         else
         {
-            base.transform.position += a * TimeSystem.Instance.GetDeltaTime() * this.speed;
+            base.transform.position += toPlayer * TimeSystem.Instance.GetDeltaTime() * this.speed;
         }
     }
 }

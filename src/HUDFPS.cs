@@ -30,22 +30,22 @@ public class HUDFPS : MonoBehaviour
         this.frames++;
         if ((double)this.timeleft <= 0.0)
         {
-            float num = this.accum / (float)this.frames;
-            string str = string.Format("{0:F2} FPS", num);
-            string text = string.Empty;
-            if (num < 10f)
+            float fps = this.accum / (float)this.frames;
+            string fpsLine = string.Format("{0:F2} FPS", fps);
+            string color = string.Empty;
+            if (fps < 10f)
             {
-                text = "[FF0000]";
+                color = "[FF0000]";
             }
-            else if (num < 30f)
+            else if (fps < 30f)
             {
-                text = "[FFD700]";
+                color = "[FFD700]";
             }
             else
             {
-                text = "[00FF00]";
+                color = "[00FF00]";
             }
-            this.fpsText.text = text + str;
+            this.fpsText.text = color + fpsLine;
             this.timeleft = this.updateInterval;
             this.accum = 0f;
             this.frames = 0;

@@ -11,7 +11,7 @@ public class HitBright : MonoBehaviour
     private float warningColorDelta = defaultWarningDelta;
     private float warningColorMax = 0.5f;
 
-    private Monster m;
+    private Monster monster;
 
     private SkinnedMeshRenderer[] allRenders;
     private Material[] oldMaterials;
@@ -32,9 +32,9 @@ public class HitBright : MonoBehaviour
 
     public void Initial()
     {
-        if (m == null)
+        if (monster == null)
         {
-            m = this.GetComponent<Monster>();
+            monster = this.GetComponent<Monster>();
         }
 
         hitBrightStartTime = System.DateTime.Now;

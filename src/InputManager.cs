@@ -81,10 +81,10 @@ public class InputManager : MonoBehaviour
 
         if (Mathf.Abs(h) >= dur || Mathf.Abs(v) >= dur)
         {
-            List<string> ls = new List<string>();
-            ls.Add(h.ToString());
-            ls.Add(v.ToString());
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, ls);
+            List<string> eventParams = new List<string>();
+            eventParams.Add(h.ToString());
+            eventParams.Add(v.ToString());
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, eventParams);
         }
         else
         {
@@ -105,8 +105,8 @@ public class InputManager : MonoBehaviour
         if (ClickInUI(fingerPos))
             return;
 
-        System.TimeSpan tsF = System.DateTime.Now - lastFingerDownTime;
-        if (tsF.TotalMilliseconds < DoubleClickTime)
+        System.TimeSpan sinceLastDown = System.DateTime.Now - lastFingerDownTime;
+        if (sinceLastDown.TotalMilliseconds < DoubleClickTime)
         {
             //双击
             CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_ROLL);
@@ -121,10 +121,10 @@ public class InputManager : MonoBehaviour
                 isInTouch = true;
                 touchStartTime = TimeSystem.Instance.GetTimeNow();
 
-                List<string> ls = new List<string>();
-                ls.Add(fingerPos.x.ToString());
-                ls.Add(fingerPos.y.ToString());
-                CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_FINGER_DOWN, ls);
+                List<string> eventParams = new List<string>();
+                eventParams.Add(fingerPos.x.ToString());
+                eventParams.Add(fingerPos.y.ToString());
+                CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_FINGER_DOWN, eventParams);
             }
             else if (IsInCameraRange(fingerPos) && cameraFingerIndex == -1)
             {
@@ -220,11 +220,11 @@ public class InputManager : MonoBehaviour
                 return;
             }
 
-            List<string> ls = new List<string>();
-            ls.Add(diff.x.ToString());
-            ls.Add(diff.y.ToString());
+            List<string> eventParams = new List<string>();
+            eventParams.Add(diff.x.ToString());
+            eventParams.Add(diff.y.ToString());
 
-            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, ls);
+            CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_START_MOVE, eventParams);
         }
     }
 

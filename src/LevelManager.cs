@@ -242,8 +242,8 @@ public class LevelManager
 
     public bool NextWave(int waveIndex)
     {
-        bool res = ReadWaveInfo(waveIndex);
-        if (res == false) //当前关卡所有波次刷新完毕，等待所有怪物死亡
+        bool waveFound = ReadWaveInfo(waveIndex);
+        if (waveFound == false) //当前关卡所有波次刷新完毕，等待所有怪物死亡
         {
             // CurrentWaveIndex was already advanced and is not rolled back, so later calls keep
             // moving past the last wave.
