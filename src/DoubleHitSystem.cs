@@ -10,7 +10,7 @@ public class DoubleHitSystem
 {
     public static readonly DoubleHitSystem Instance = new DoubleHitSystem();
 
-    int maxHitTime = 0;                 // 连击数
+    int hitCount = 0;                   // 连击数
     float lastHitTime = 0;              // 上一次击中时间
 
     // 判定连击次数分级
@@ -34,14 +34,14 @@ public class DoubleHitSystem
     public void NewHit()
     {
         lastHitTime = TimeSystem.Instance.GetTimeNow();
-        maxHitTime++;
+        hitCount++;
 
         BulletTimeReward();
 
         UIManager.ShowDoubleHit();
-        UI_DoubleHit.Instance.ChangeHitNum(maxHitTime);
+        UI_DoubleHit.Instance.ChangeHitNum(hitCount);
 
-        RatingSystem.Instance.ChangeMaxDoubleHit((uint)maxHitTime);
+        RatingSystem.Instance.ChangeMaxDoubleHit((uint)hitCount);
     }
 
     void BulletTimeReward()
@@ -51,15 +51,15 @@ public class DoubleHitSystem
 
         // The count is raised before this runs, so hits 1 to 9 give 0.005, hits 10 to 19 give
         // 0.01, hits 20 to 39 give 0.05, and hits from 40 on give nothing.
-        if (maxHitTime < BTimeLevel1)
+        if (hitCount < BTimeLevel1)
         {
             BulletTimeSystem.Instance.AddPercentEnergy(0.005f);
         }
-        else if (maxHitTime < BTimeLevel2)
+        else if (hitCount < BTimeLevel2)
         {
             BulletTimeSystem.Instance.AddPercentEnergy(0.01f);
         }
-        else if (maxHitTime < BTimeLevel3)
+        else if (hitCount < BTimeLevel3)
         {
             BulletTimeSystem.Instance.AddPercentEnergy(0.05f);
         }
@@ -68,7 +68,7 @@ public class DoubleHitSystem
     // 获取连击数
     public int MaxHit()
     {
-        return maxHitTime;
+        return hitCount;
     }
 
     // 更新连击状态
@@ -89,7 +89,7 @@ public class DoubleHitSystem
 
     public void ReSet()
     {
-        maxHitTime = 0;
+        hitCount = 0;
         lastHitTime = 0;
 
         UIManager.HideDoubleHit();

@@ -166,12 +166,12 @@ public class EquipManager {
         return value;
     }
 
-    private void GenEquipAttr(ref Equipment equip, ItemType iType, EquipQuality qualityNum, EquipAttrType aType)
+    private void GenEquipAttr(ref Equipment equip, ItemType iType, EquipQuality quality, EquipAttrType aType)
     {
-        equip.Quality = qualityNum;
+        equip.Quality = quality;
 
         int intIType = Convert.ToInt32(iType);
-        int intQ = Convert.ToInt32(qualityNum);
+        int intQ = Convert.ToInt32(quality);
         DBC_EQUIP_QUALITY quaCfg = AllQualityCfg[intIType, intQ];
 
         int numBaseAttr = GetRandomValue(quaCfg.baseNumMin, quaCfg.baseNumMax, aType);

@@ -202,9 +202,9 @@ public class EVENT_DEFINE
     public GAME_EVENT_ID idEvent;         // 事件ID
     public bool delayProcess;           // 延迟加载
     /// <summary>
-    /// funcNotify mirrors the handlers combined into funcHandler and is used to detect duplicates.
+    /// handlerList mirrors the handlers combined into funcHandler and is used to detect duplicates.
     /// </summary>
-    List<CEventSystem.EventHandler> funcNotify;
+    List<CEventSystem.EventHandler> handlerList;
     CEventSystem.EventHandler funcHandler;
 
     public EVENT_DEFINE(GAME_EVENT_ID id)
@@ -223,36 +223,36 @@ public class EVENT_DEFINE
     //注册事件处理
     public void RegistEvent(CEventSystem.EventHandler evtHandler )
     {
-        if (funcNotify != null)
+        if (handlerList != null)
         {
             // Delegate equality compares target and method, so the same method of the same object
             // is ignored on a second registration, even through a new delegate instance.
-            if (!funcNotify.Contains(evtHandler))
+            if (!handlerList.Contains(evtHandler))
             {
-                funcNotify.Add(evtHandler);
+                handlerList.Add(evtHandler);
                 funcHandler += evtHandler;
             }
         }
         else
         {
-            funcNotify = new List<CEventSystem.EventHandler>();
-            funcNotify.Add(evtHandler);
+            handlerList = new List<CEventSystem.EventHandler>();
+            handlerList.Add(evtHandler);
             funcHandler += evtHandler;
         }
     }
 
     //取消注册事件处理
-    public void UnRegistEvent(CEventSystem.EventHandler evtHanlder )
+    public void UnRegistEvent(CEventSystem.EventHandler evtHandler )
     {
-        if (funcNotify != null)
+        if (handlerList != null)
         {
-            if (funcNotify.Contains(evtHanlder))
+            if (handlerList.Contains(evtHandler))
             {
-                funcNotify.Remove(evtHanlder);
+                handlerList.Remove(evtHandler);
             }
             // Subtracting a delegate that was never combined leaves funcHandler unchanged;
             // removing the last handler makes it null, which Tick checks before invoking.
-            funcHandler -= evtHanlder;
+            funcHandler -= evtHandler;
         }
     }
 }

@@ -312,8 +312,8 @@ public class ShowBornStyle : HitDown
     public override void init()
     {
         base.init();
-        Vector3 Up = Vector3.down * 100f * mCharacter.ragdollRoot.rigidbody.mass;
-        mCharacter.ragdollRoot.rigidbody.AddForce(Up, ForceMode.Force);
+        Vector3 force = Vector3.down * 100f * mCharacter.ragdollRoot.rigidbody.mass;
+        mCharacter.ragdollRoot.rigidbody.AddForce(force, ForceMode.Force);
     }
 
     public override void tick()
@@ -464,9 +464,9 @@ public class FearState : BaseCharacterState
 
     void RunAway()
     {
-        Vector3 ME2Enemy = mCharacter.getRealPosition() - enemy.getRealPosition();
+        Vector3 awayFromEnemy = mCharacter.getRealPosition() - enemy.getRealPosition();
 
-        Vector3 pathPos = ME2Enemy + mCharacter.getRealPosition();
+        Vector3 pathPos = awayFromEnemy + mCharacter.getRealPosition();
 
         mCharacter.RePath(pathPos);
     }

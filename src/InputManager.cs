@@ -16,7 +16,7 @@ public class InputManager : MonoBehaviour
 
     float HALF_SCREEN_WIDTH;
 
-    float btnWith = 300;
+    float btnWidth = 300;
     float btnHeight = 300;
     bool isInTouch;
     float touchStartTime;
@@ -73,13 +73,13 @@ public class InputManager : MonoBehaviour
         float h = Input.GetAxis("Horizontal");
         float v = Input.GetAxis("Vertical");
 
-        float dur = 0.1f;
+        float deadZone = 0.1f;
         if (BulletTimeSystem.Instance.IsPlaying)
         {
-            dur *= 0.1f;
+            deadZone *= 0.1f;
         }
 
-        if (Mathf.Abs(h) >= dur || Mathf.Abs(v) >= dur)
+        if (Mathf.Abs(h) >= deadZone || Mathf.Abs(v) >= deadZone)
         {
             List<string> eventParams = new List<string>();
             eventParams.Add(h.ToString());
@@ -285,7 +285,7 @@ public class InputManager : MonoBehaviour
 
     bool IsInBtnRange(Vector2 fingerPos)
     {
-        if (fingerPos.y <= btnHeight && (Screen.width - fingerPos.x) <= btnWith)
+        if (fingerPos.y <= btnHeight && (Screen.width - fingerPos.x) <= btnWidth)
         {
             return true;
         }
