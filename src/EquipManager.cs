@@ -108,8 +108,7 @@ public class EquipManager {
     {
         PlayerType pType = (PlayerType)UnityEngine.Random.Range(0, MaxRoleType);
         ItemType iType = (ItemType)UnityEngine.Random.Range(0, MaxEquipType);
-        Equipment equip = NewEquip(pType, iType, quality);
-        return equip;
+        return NewEquip(pType, iType, quality);
     }
 
 
@@ -208,8 +207,8 @@ public class EquipManager {
         if (equip.IType == ItemType.Weapon)
         {
             int baseAttack = GetRandomValue(quaCfg.attackMin, quaCfg.attackMax, aType);
-            equip.AttackMin = Convert.ToInt32((float)baseAttack * 0.7f);
-            equip.AttackMax = Mathf.Min(Convert.ToInt32((float)baseAttack * 1.3f), quaCfg.attackMax);
+            equip.AttackMin = Convert.ToInt32(baseAttack * 0.7f);
+            equip.AttackMax = Mathf.Min(Convert.ToInt32(baseAttack * 1.3f), quaCfg.attackMax);
             baseTypeList.Remove(4);
             numBaseAttr = numBaseAttr + 1;
         }
@@ -248,8 +247,8 @@ public class EquipManager {
                     break;
                 case 4:
                     int baseAttack = GetRandomValue(quaCfg.attackMin, quaCfg.attackMax, aType);
-                    equip.AttackMin = Convert.ToInt32((float)baseAttack * 0.7f);
-                    equip.AttackMax = Mathf.Min(Convert.ToInt32((float)baseAttack * 1.3f), quaCfg.attackMax);
+                    equip.AttackMin = Convert.ToInt32(baseAttack * 0.7f);
+                    equip.AttackMax = Mathf.Min(Convert.ToInt32(baseAttack * 1.3f), quaCfg.attackMax);
                     break;
                 case 5:
                     equip.Defence = GetRandomValue(quaCfg.defenceMin, quaCfg.defenceMax, aType);
@@ -346,8 +345,7 @@ public class EquipManager {
     {
         string prefix = PrefixByQuality(quality);
         string midName = RandomMidName();
-        string fullName = prefix + midName + Utility.I18NText(baseName);
-        return fullName;
+        return prefix + midName + Utility.I18NText(baseName);
     }
 
     private string RandomMidName()

@@ -34,8 +34,7 @@ public class GameGoManager
 
     public UnityEngine.Object GetGoByPath(string path)
     {
-        UnityEngine.Object obj = Resources.Load(path);
-        return obj;
+        return Resources.Load(path);
     }
 
     internal GameObject InstantGo(string path)
@@ -46,8 +45,7 @@ public class GameGoManager
             Debug.LogError("找不到模型：" + path);
             return null;
         }
-        GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
-        return instance;
+        return UnityEngine.Object.Instantiate(prefab) as GameObject;
     }
 
     internal void GenerateBeHitEffect(Transform srcTrans)
@@ -71,7 +69,7 @@ public class GameGoManager
         {
             return null;
         }
-        Vector3 position = (!(srcTransform != null)) ? addPos : srcTransform.position;
+        Vector3 position = (srcTransform == null) ? addPos : srcTransform.position;
         GameObject effect = UnityEngine.Object.Instantiate(prefab, position, Quaternion.identity) as GameObject;
         effect.transform.position = position;
         effect.SetActive(true);

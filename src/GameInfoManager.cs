@@ -109,25 +109,24 @@ public class GameInfoManager
         string savedInfo = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
         GameBaseInfo gameBaseInfo = null;
         gameBaseInfo = GameInfoManager.Desrialize<GameBaseInfo>(gameBaseInfo, savedInfo);
-        return !(gameBaseInfo == null);
+        return gameBaseInfo != null;
     }
 
     public bool RecordLevelInfo(int levelIndex)
     {
-        int num = levelIndex;
-        if (num < this.Infos.levelsEnable.Length)
+        if (levelIndex < this.Infos.levelsEnable.Length)
         {
-            if (num + 1 < this.Infos.levelsEnable.Length)
+            if (levelIndex + 1 < this.Infos.levelsEnable.Length)
             {
-                this.Infos.levelsEnable[num + 1] = 1;
+                this.Infos.levelsEnable[levelIndex + 1] = 1;
             }
-            if (RatingSystem.Instance.LevelStar > this.Infos.recordStar[num])
+            if (RatingSystem.Instance.LevelStar > this.Infos.recordStar[levelIndex])
             {
-                this.Infos.recordStar[num] = RatingSystem.Instance.LevelStar;
-                this.Infos.recordDoubleHit[num] = (int)RatingSystem.Instance.maxDoubleHit;
-                this.Infos.recordCostTime[num] = RatingSystem.Instance.costTime;
-                this.Infos.recordBehit[num] = (int)RatingSystem.Instance.maxBehitDamage;
-                this.Infos.recordTime[num] = DateTime.Now.ToString();
+                this.Infos.recordStar[levelIndex] = RatingSystem.Instance.LevelStar;
+                this.Infos.recordDoubleHit[levelIndex] = (int)RatingSystem.Instance.maxDoubleHit;
+                this.Infos.recordCostTime[levelIndex] = RatingSystem.Instance.costTime;
+                this.Infos.recordBehit[levelIndex] = (int)RatingSystem.Instance.maxBehitDamage;
+                this.Infos.recordTime[levelIndex] = DateTime.Now.ToString();
                 return true;
             }
         }
@@ -236,8 +235,7 @@ public class GameInfoManager
     {
         try
         {
-            string result = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(obj);
-            return result;
+            return Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(obj);
         }
         catch (Exception ex)
         {
@@ -286,12 +284,12 @@ public class GameInfoManager
             LogManager.LogError("请求引导索引错误");
             return false;
         }
-        return (ulong)index < (ulong)((long)this.Infos.Guides.Length) && this.Infos.Guides[(int)index];
+        return index < this.Infos.Guides.Length && this.Infos.Guides[(int)index];
     }
 
     private void SetAlreadyShowTip(uint index)
     {
-        if ((ulong)index < (ulong)((long)this.Infos.Guides.Length))
+        if (index < this.Infos.Guides.Length)
         {
             this.Infos.Guides[(int)index] = true;
         }
@@ -594,8 +592,7 @@ public class GameInfoManager
     internal int GetAddStoneGold(int stoneIndex)
     {
         int grade = stoneIndex % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_AddStone0" + grade.ToString()));
-        return num2;
+        return Convert.ToInt32(Utility.I18NText("Gold_AddStone0" + grade.ToString()));
     }
 
     internal int GetReduceStoneGold(int stoneIndex)
@@ -606,15 +603,13 @@ public class GameInfoManager
     internal int GetRubbishBoxGold(EquipQuality rQuality)
     {
         int grade = (int)rQuality % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_RubbishBox0" + grade.ToString()));
-        return num2;
+        return Convert.ToInt32(Utility.I18NText("Gold_RubbishBox0" + grade.ToString()));
     }
 
     internal int GetCombineStoneGold(int stoneIndex)
     {
         int grade = stoneIndex % 5 + 1;
-        int num2 = Convert.ToInt32(Utility.I18NText("Gold_CombineStone0" + grade.ToString()));
-        return num2;
+        return Convert.ToInt32(Utility.I18NText("Gold_CombineStone0" + grade.ToString()));
     }
 
     internal bool CombineStone(int currIndex)

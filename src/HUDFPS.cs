@@ -28,9 +28,9 @@ public class HUDFPS : MonoBehaviour
         this.timeleft -= Time.deltaTime;
         this.accum += Time.timeScale / Time.deltaTime;
         this.frames++;
-        if ((double)this.timeleft <= 0.0)
+        if (this.timeleft <= 0.0)
         {
-            float fps = this.accum / (float)this.frames;
+            float fps = this.accum / this.frames;
             string fpsLine = string.Format("{0:F2} FPS", fps);
             string color = string.Empty;
             if (fps < 10f)

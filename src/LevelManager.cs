@@ -310,13 +310,11 @@ public class LevelManager
         }
         // The list is replaced on every call, so GenCollider sees only this wave's rows.
         CurrentWaveInfo = new List<DBC_SCENE_MONSTERS_CFG>();
-        foreach (var levelRaw in LevelWaves)
+        foreach (var cfg in LevelWaves)
         {
-            DBC_SCENE_MONSTERS_CFG level = levelRaw;
-
-            if (level.waveId == waveIndex)
+            if (cfg.waveId == waveIndex)
             {
-                CurrentWaveInfo.Add(level);
+                CurrentWaveInfo.Add(cfg);
             }
         }
 
