@@ -19,8 +19,8 @@ public class EquipManager {
 
     public void Initial()
     {
-        var DBC = CDataBaseSystem.Instance.GetDataBase(11);
-        foreach (var item in DBC.Dicts.Values)
+        var equipTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP);
+        foreach (var item in equipTable.Dicts.Values)
         {
             DBC_EQUIP equip = item as DBC_EQUIP;
             if (equip.roleType == -1)
@@ -36,8 +36,8 @@ public class EquipManager {
             }
         }
 
-        var DBCQuality = CDataBaseSystem.Instance.GetDataBase(15);
-        foreach (var item in DBCQuality.Dicts.Values)
+        var qualityTable = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP_QUALITH);
+        foreach (var item in qualityTable.Dicts.Values)
         {
             DBC_EQUIP_QUALITY quality = item as DBC_EQUIP_QUALITY;
 
@@ -106,10 +106,9 @@ public class EquipManager {
 
     public Equipment NewEquip(EquipQuality quality)
     {
-        PlayerType pType = (PlayerType)UnityEngine.Random.Range(0, 4);
-        ItemType iType = (ItemType)UnityEngine.Random.Range(0, 4);
-        Equipment equip = NewEquip(pType, iType, quality);
-        return equip;
+        PlayerType pType = (PlayerType)UnityEngine.Random.Range(0, MaxRoleType);
+        ItemType iType = (ItemType)UnityEngine.Random.Range(0, MaxEquipType);
+        return NewEquip(pType, iType, quality);
     }
 
 
@@ -166,12 +165,12 @@ public class EquipManager {
         return value;
     }
 
-    private void GenEquipAttr(ref Equipment equip, ItemType iType, EquipQuality qualityNum, EquipAttrType aType)
+    private void GenEquipAttr(ref Equipment equip, ItemType iType, EquipQuality quality, EquipAttrType aType)
     {
-        equip.Quality = qualityNum;
+        equip.Quality = quality;
 
         int intIType = Convert.ToInt32(iType);
-        int intQ = Convert.ToInt32(qualityNum);
+        int intQ = Convert.ToInt32(quality);
         DBC_EQUIP_QUALITY quaCfg = AllQualityCfg[intIType, intQ];
 
         int numBaseAttr = GetRandomValue(quaCfg.baseNumMin, quaCfg.baseNumMax, aType);
@@ -208,8 +207,8 @@ public class EquipManager {
         if (equip.IType == ItemType.Weapon)
         {
             int baseAttack = GetRandomValue(quaCfg.attackMin, quaCfg.attackMax, aType);
-            equip.AttackMin = Convert.ToInt32((float)baseAttack * 0.7f);
-            equip.AttackMax = Mathf.Min(Convert.ToInt32((float)baseAttack * 1.3f), quaCfg.attackMax);
+            equip.AttackMin = Convert.ToInt32(baseAttack * 0.7f);
+            equip.AttackMax = Mathf.Min(Convert.ToInt32(baseAttack * 1.3f), quaCfg.attackMax);
             baseTypeList.Remove(4);
             numBaseAttr = numBaseAttr + 1;
         }
@@ -227,8 +226,8 @@ public class EquipManager {
             {
                 break;
             }
-            int atti = GetRandomValue(0, baseTypeList.Count - 1,aType);
-            int baseAttrType = baseTypeList[atti];
+            int index = GetRandomValue(0, baseTypeList.Count - 1,aType);
+            int baseAttrType = baseTypeList[index];
 
             baseTypeList.Remove(baseAttrType);
 
@@ -248,8 +247,8 @@ public class EquipManager {
                     break;
                 case 4:
                     int baseAttack = GetRandomValue(quaCfg.attackMin, quaCfg.attackMax, aType);
-                    equip.AttackMin = Convert.ToInt32((float)baseAttack * 0.7f);
-                    equip.AttackMax = Mathf.Min(Convert.ToInt32((float)baseAttack * 1.3f), quaCfg.attackMax);
+                    equip.AttackMin = Convert.ToInt32(baseAttack * 0.7f);
+                    equip.AttackMax = Mathf.Min(Convert.ToInt32(baseAttack * 1.3f), quaCfg.attackMax);
                     break;
                 case 5:
                     equip.Defence = GetRandomValue(quaCfg.defenceMin, quaCfg.defenceMax, aType);
@@ -270,8 +269,8 @@ public class EquipManager {
         };
         for (int i = 0; i < numExtraAttr; i++)
         {
-            int atti = GetRandomValue(0, extraTypeList.Count - 1, aType);
-            int extraAttrType = extraTypeList[atti];
+            int index = GetRandomValue(0, extraTypeList.Count - 1, aType);
+            int extraAttrType = extraTypeList[index];
             extraTypeList.Remove(extraAttrType);
             switch (extraAttrType)
             {
@@ -346,8 +345,7 @@ public class EquipManager {
     {
         string prefix = PrefixByQuality(quality);
         string midName = RandomMidName();
-        string fullName = prefix + midName + Utility.I18NText(baseName);
-        return fullName;
+        return prefix + midName + Utility.I18NText(baseName);
     }
 
     private string RandomMidName()

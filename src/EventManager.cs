@@ -140,44 +140,44 @@ public class CEventSystem
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, string param)
     {
-        List<string> p = new List<string>();
-        p.Add(param);
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(param);
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, string param1, string param2)
     {
-        List<string> p = new List<string>();
-        p.Add(param1);
-        p.Add(param2);
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(param1);
+        vParam.Add(param2);
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, int param)
     {
-        List<string> p = new List<string>();
-        p.Add(Convert.ToString(param));
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(Convert.ToString(param));
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent, float param)
     {
-        List<string> p = new List<string>();
+        List<string> vParam = new List<string>();
         // Convert.ToString uses the current culture, so handlers must parse with the same culture;
         // it decides whether 1.5 is written with a dot or a comma.
-        p.Add(Convert.ToString(param));
-        PushEvent(eventEvent, p);
+        vParam.Add(Convert.ToString(param));
+        PushEvent(eventEvent, vParam);
     }
 
     public void PushEvent(GAME_EVENT_ID eventEvent, float param1, float param2, float param3)
     {
-        List<string> p = new List<string>();
-        p.Add(Convert.ToString(param1));
-        p.Add(Convert.ToString(param2));
-        p.Add(Convert.ToString(param3));
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        vParam.Add(Convert.ToString(param1));
+        vParam.Add(Convert.ToString(param2));
+        vParam.Add(Convert.ToString(param3));
+        PushEvent(eventEvent, vParam);
     }
     public void PushEvent(GAME_EVENT_ID eventEvent)
     {
-        List<string> p = new List<string>();
-        PushEvent(eventEvent, p);
+        List<string> vParam = new List<string>();
+        PushEvent(eventEvent, vParam);
     }
 }
 
@@ -202,9 +202,9 @@ public class EVENT_DEFINE
     public GAME_EVENT_ID idEvent;         // 事件ID
     public bool delayProcess;           // 延迟加载
     /// <summary>
-    /// funcNotify mirrors the handlers combined into funcHandler and is used to detect duplicates.
+    /// handlerList mirrors the handlers combined into funcHandler and is used to detect duplicates.
     /// </summary>
-    List<CEventSystem.EventHandler> funcNotify;
+    List<CEventSystem.EventHandler> handlerList;
     CEventSystem.EventHandler funcHandler;
 
     public EVENT_DEFINE(GAME_EVENT_ID id)
@@ -223,36 +223,36 @@ public class EVENT_DEFINE
     //注册事件处理
     public void RegistEvent(CEventSystem.EventHandler evtHandler )
     {
-        if (funcNotify != null)
+        if (handlerList != null)
         {
             // Delegate equality compares target and method, so the same method of the same object
             // is ignored on a second registration, even through a new delegate instance.
-            if (!funcNotify.Contains(evtHandler))
+            if (!handlerList.Contains(evtHandler))
             {
-                funcNotify.Add(evtHandler);
+                handlerList.Add(evtHandler);
                 funcHandler += evtHandler;
             }
         }
         else
         {
-            funcNotify = new List<CEventSystem.EventHandler>();
-            funcNotify.Add(evtHandler);
+            handlerList = new List<CEventSystem.EventHandler>();
+            handlerList.Add(evtHandler);
             funcHandler += evtHandler;
         }
     }
 
     //取消注册事件处理
-    public void UnRegistEvent(CEventSystem.EventHandler evtHanlder )
+    public void UnRegistEvent(CEventSystem.EventHandler evtHandler )
     {
-        if (funcNotify != null)
+        if (handlerList != null)
         {
-            if (funcNotify.Contains(evtHanlder))
+            if (handlerList.Contains(evtHandler))
             {
-                funcNotify.Remove(evtHanlder);
+                handlerList.Remove(evtHandler);
             }
             // Subtracting a delegate that was never combined leaves funcHandler unchanged;
             // removing the last handler makes it null, which Tick checks before invoking.
-            funcHandler -= evtHanlder;
+            funcHandler -= evtHandler;
         }
     }
 }

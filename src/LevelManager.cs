@@ -109,7 +109,7 @@ public class LevelManager
 
     public void loadLevelConfig()
     {
-        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase(0);
+        levelConfigs = DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
         if (levelConfigs == null)
         {
             LogManager.Log("找不到关卡配置文件...");
@@ -242,8 +242,8 @@ public class LevelManager
 
     public bool NextWave(int waveIndex)
     {
-        bool res = ReadWaveInfo(waveIndex);
-        if (res == false) //当前关卡所有波次刷新完毕，等待所有怪物死亡
+        bool waveFound = ReadWaveInfo(waveIndex);
+        if (waveFound == false) //当前关卡所有波次刷新完毕，等待所有怪物死亡
         {
             // CurrentWaveIndex was already advanced and is not rolled back, so later calls keep
             // moving past the last wave.
@@ -310,13 +310,11 @@ public class LevelManager
         }
         // The list is replaced on every call, so GenCollider sees only this wave's rows.
         CurrentWaveInfo = new List<DBC_SCENE_MONSTERS_CFG>();
-        foreach (var levelRaw in LevelWaves)
+        foreach (var cfg in LevelWaves)
         {
-            DBC_SCENE_MONSTERS_CFG level = levelRaw;
-
-            if (level.waveId == waveIndex)
+            if (cfg.waveId == waveIndex)
             {
-                CurrentWaveInfo.Add(level);
+                CurrentWaveInfo.Add(cfg);
             }
         }
 
