@@ -18,6 +18,6 @@ public class LightScript : MonoBehaviour
         {
             return;
         }
-        base.light.intensity = (Mathf.Cos(Time.time * 3.14159274f * 2f / this.CycleTime) + 1f) * 0.5f * (this.MaxIntensity - this.MinIntensity) + this.MinIntensity;
+        base.light.intensity = (Mathf.Cos(Time.time * Mathf.PI * 2f / this.CycleTime) + 1f) * 0.5f * (this.MaxIntensity - this.MinIntensity) + this.MinIntensity;
     }
 }

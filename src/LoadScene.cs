@@ -172,7 +172,7 @@ public class LoadScene : MonoBehaviour
     /// </summary>
     private bool SkipLoadScene()
     {
-        return Time.realtimeSinceStartup - startTime > 10.0f;
+        return Time.realtimeSinceStartup - startTime > Define.MinLoadSceneTime;
     }
 
     /// <summary>

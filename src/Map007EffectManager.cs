@@ -13,7 +13,7 @@ public class Map007EffectManager : MonoBehaviour
 
     private GameObject currentEffect;
 
-    private float time = 7f;
+    private float time = interval;
 
     private void Start()
     {
@@ -23,7 +23,7 @@ public class Map007EffectManager : MonoBehaviour
     private void Update()
     {
         this.time += TimeSystem.Instance.GetDeltaTime();
-        if (this.time > 7f && this.currentEffect == null)
+        if (this.time > interval && this.currentEffect == null)
         {
             int num = UnityEngine.Random.Range(0, this.allEffects.Length);
             this.currentEffect = this.allEffects[num];
@@ -37,7 +37,7 @@ public class Map007EffectManager : MonoBehaviour
         if (this.currentEffect != null)
         {
             this.effectLife += TimeSystem.Instance.GetDeltaTime();
-            if (this.effectLife > 6f)
+            if (this.effectLife > effectMaxLife)
             {
                 this.currentEffect.GetComponent<ParticleSystem>().Stop();
                 this.currentEffect.SetActive(false);

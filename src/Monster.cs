@@ -882,16 +882,16 @@ public class Monster : Character
 		Transform[] allTrans = gameObject.GetComponentsInChildren<Transform>();
 		foreach(Transform child in allTrans)
 		{
-			child.gameObject.layer = 9;
+			child.gameObject.layer = LayerManager.PlayerLayer;
 		}
 		
-		gameObject.layer = 9;
+		gameObject.layer = LayerManager.PlayerLayer;
 		
 		foreach(WeaponAttach wa in mWeaponList)
 		{
 			if( null != wa)
 			{
-				wa.gameObject.layer = 13;
+				wa.gameObject.layer = LayerManager.AttackMonster;
 			}
 		}
 

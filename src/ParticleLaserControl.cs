@@ -37,7 +37,7 @@ public class ParticleLaserControl : MonoBehaviour {
         RaycastHit hit;
         Vector3 fwd = transform.TransformDirection(Vector3.forward);
         // The mask covers only layers 0 and 10; objects on other layers don't shorten the beam.
-        if (Physics.Raycast(transform.position + new Vector3(0, 1.5f, 0), fwd, out hit, DefaultLength, 1 << 0 | 1 << 10)) {
+        if (Physics.Raycast(transform.position + new Vector3(0, 1.5f, 0), fwd, out hit, DefaultLength, 1 << LayerManager.DefaultLayer | 1 << LayerManager.MonsterLayer)) {
             ChangeLength(hit.distance);
         } else {
             ChangeLength(DefaultLength);

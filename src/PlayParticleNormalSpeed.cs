@@ -50,12 +50,12 @@ public class PlayParticleNormalSpeed : MonoBehaviour {
             foreach (Animation elem in allAnim) {
                 foreach (AnimationState state in elem) {
                     // This component never sets these speeds back after bullet time ends.
-                    state.speed = 10;
+                    state.speed = BulletTimeSystem.NormalInverBulletTimeScale;
                 }
             }
 
             foreach (Animator elem in allAnimator) {
-                elem.speed = 10;
+                elem.speed = BulletTimeSystem.NormalInverBulletTimeScale;
             }
         }
 

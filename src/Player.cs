@@ -324,7 +324,7 @@ public class Player : Character
         if (BulletTimeSystem.Instance.IsPlaying)
         {
             // While BulletTimeSystem reports IsPlaying, the step is ten times larger.
-            mController.Move(GetCalcMoveSpeed() * moveDir * Time.deltaTime * 10);
+            mController.Move(GetCalcMoveSpeed() * moveDir * Time.deltaTime * BulletTimeSystem.NormalInverBulletTimeScale);
         }
         else
         {
@@ -376,8 +376,8 @@ public class Player : Character
         {
             // A successful parry queues a counter command built from skill entry 32 of database 3,
             // looked up on every parry.
-            COMMON_DBC skillDBC = CDataBaseSystem.Instance.GetDataBase(3);
-            DBC_SKILL_CFG skillCfg1 = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(32);
+            COMMON_DBC skillDBC = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL);
+            DBC_SKILL_CFG skillCfg1 = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(Define.Skill_ParryFight);
             CommandParryFight parryCmd = new CommandParryFight(skillCfg1, this);
             aiManager.AddNewCmd(parryCmd);
             damage = 0;
@@ -405,7 +405,7 @@ public class Player : Character
             }
             else if (skillCfg.isStun())
             {
-                StunState stunState = new StunState(this, 5f);
+                StunState stunState = new StunState(this, Define.StunTime);
                 aiManager.BreakWithState(stunState);
             }
             else if (skillCfg.IsFloating())
@@ -520,7 +520,7 @@ public class Player : Character
     {
         // Searches in front of the hero with an angle argument of 2π/3 (120 degrees); the result
         // may be null.
-        currentEnemy = MonsterGenerator.Instance.findMonsterForAttack(transform.position, transform.forward, 2 * Mathf.PI / 3);
+        currentEnemy = MonsterGenerator.Instance.findMonsterForAttack(transform.position, transform.forward, Define.LockAttackAngle);
         return currentEnemy;
     }
 
@@ -1012,8 +1012,8 @@ public class Player : Character
     public override void RestoreRagdoll()
     {
         base.RestoreRagdoll();
-        // Adds buff 5 every time the ragdoll is restored.
-        buffManager.AddBuff(5);
+        // Adds buff 5, the invincibility buff, every time the ragdoll is restored.
+        buffManager.AddBuff(Define.BuffInvincible);
     }
 
     private void UpdateMonsterDirGuide()

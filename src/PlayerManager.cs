@@ -28,7 +28,7 @@ public class PlayerManager
     /// </summary>
     const float DeadShowTime = 2f;
 
-    public bool[] RolesEnable = new bool[4];
+    public bool[] RolesEnable = new bool[Define.MaxPlayerType];
 
     public Player CurrentPlayer { get; private set; }
     public PlayerType CurrentPlayerType { get; private set; }
@@ -36,7 +36,7 @@ public class PlayerManager
     /// <summary>
     /// The spawned heroes of the level, indexed by PlayerType; null for heroes not picked.
     /// </summary>
-    Player[] players = new Player[4];
+    Player[] players = new Player[Define.MaxPlayerType];
     float deadTime;
     bool deathHandled;
 

@@ -17,7 +17,7 @@ public class PushByController : MonoBehaviour {
 
         int layer = hit.collider.gameObject.layer;
         // Bodies on any other layer are left alone.
-        if (layer == 15 || layer == 17) {
+        if (layer == LayerManager.DeadBody || layer == LayerManager.RagDoll) {
 
             Vector3 forwardDir = transform.forward.normalized;
             Vector3 pushDir = forwardDir * body.mass / 5f;

@@ -71,27 +71,27 @@ public class RubbishBoxSystem
     /// <returns>废品箱数量</returns>
     internal int GetWhiteNum()
     {
-        return rubbishNums[0];
+        return rubbishNums[(int)EquipQuality.White];
     }
 
     internal int GetBlueNum()
     {
-        return rubbishNums[1];
+        return rubbishNums[(int)EquipQuality.Blue];
     }
 
     internal int GetYellowNum()
     {
-        return rubbishNums[2];
+        return rubbishNums[(int)EquipQuality.Yellow];
     }
 
     internal int GetDarkGoldNum()
     {
-        return rubbishNums[3];
+        return rubbishNums[(int)EquipQuality.DarkGold];
     }
 
     internal int GetPurpleNum()
     {
-        return rubbishNums[4];
+        return rubbishNums[(int)EquipQuality.Purple];
     }
 
     // 合成关卡给出的装备
@@ -129,18 +129,18 @@ public class RubbishBoxSystem
     {
         int qualityNum = (int)currQuality;
         // 判断当前废品箱是否满
-        if (rubbishNums[qualityNum] < 5)
+        if (rubbishNums[qualityNum] < Define.MinCombineNum)
         {
             return null;
         }
 
         // E.g. 7 items of quality 0 leave 2 in the box and yield one item of quality 1.
-        rubbishNums[qualityNum] -= 5;
+        rubbishNums[qualityNum] -= Define.MinCombineNum;
 
         // 判断下一级废品箱是否可将对应的装备返回
         EquipQuality nextQuality = EquipQuality.White;
         // Index 4 or above merges into Purple instead of a next level.
-        if (qualityNum >= 4)
+        if (qualityNum >= (int)EquipQuality.Purple)
             nextQuality = EquipQuality.Purple;
         else
             nextQuality = (EquipQuality)(++qualityNum);
@@ -167,7 +167,7 @@ public class RubbishBoxSystem
     public int StartCombineAll(EquipQuality currQuality)
     {
         // 判断当前废品箱是否满
-        if (rubbishNums[(int)currQuality] < 5)
+        if (rubbishNums[(int)currQuality] < Define.MinCombineNum)
         {
             return 0;
         }
@@ -175,15 +175,15 @@ public class RubbishBoxSystem
         int qualityNum = (int)currQuality;
         // E.g. 13 items give 2 merges and leave 3 behind; the bag is saved once, after all new
         // items are added.
-        int combineNum = rubbishNums[qualityNum] / 5;
+        int combineNum = rubbishNums[qualityNum] / Define.MinCombineNum;
         // 判断下一级废品箱是否可将对应的装备返回
         EquipQuality nextQuality = EquipQuality.White;
-        if (qualityNum >= 4)
+        if (qualityNum >= (int)EquipQuality.Purple)
             nextQuality = EquipQuality.Purple;
         else
             nextQuality = (EquipQuality)(++qualityNum);
 
-        rubbishNums[(int)currQuality] -= 5 * combineNum;
+        rubbishNums[(int)currQuality] -= Define.MinCombineNum * combineNum;
         for (int i = 0; i < combineNum; i++)
         {
             // 创建装备
