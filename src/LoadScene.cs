@@ -270,9 +270,9 @@ public class LoadScene : MonoBehaviour
 
         List<int> monstersIds = new List<int>();
         COMMON_DBC dbcMonsters = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
-        for (int count = (int)dbcMonsters.Dicts.Count, i = 0; i < count; i++)
+        for (int count = dbcMonsters.Dicts.Count, i = 0; i < count; i++)
         {
-            DBC_SCENE_MONSTERS_CFG iter = (DBC_SCENE_MONSTERS_CFG)dbcMonsters.Dicts[(object)i];
+            DBC_SCENE_MONSTERS_CFG iter = (DBC_SCENE_MONSTERS_CFG)dbcMonsters.Dicts[i];
             // A null row raises the loop bound by one, so the scan goes one index further for each
             // gap.
             if (iter == null)

@@ -227,7 +227,7 @@ public class Monster : Character
     {
         //读取身体属性数据
         DBC.COMMON_DBC db = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER);
-        MonsterConfig = db.Search_Index_EQU<DBC_MONSTER_CFG>((int) MonsterId);
+        MonsterConfig = db.Search_Index_EQU<DBC_MONSTER_CFG>(MonsterId);
         MonsterConfig.Initial(Level);
         CurrentHP = MonsterConfig.HP;
     }
@@ -367,8 +367,7 @@ public class Monster : Character
     {
         mAgent.enabled = true;
         NavMeshPath path = new NavMeshPath();
-        bool isReachAble = mAgent.CalculatePath(targetPos, path);
-        return isReachAble;
+        return mAgent.CalculatePath(targetPos, path);
     }
 
     public override void StopMove()
@@ -623,7 +622,7 @@ public class Monster : Character
         ShowText(text, Color.white);
         CurrentHP -= realDamage;
    
-		float incHpPer = CurrentHP / (float)MaxHp;
+		float incHpPer = CurrentHP / MaxHp;
         ShowHp();
         if(Utility.Probability(0.1f))
         {
@@ -666,7 +665,7 @@ public class Monster : Character
     #region 仇恨不同
     public void AskForHelp(int distance)
     {
-		CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_M_ASK4HELP,transform.position.x, transform.position.z, (float)distance);
+		CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_M_ASK4HELP,transform.position.x, transform.position.z, distance);
     }
 
     public void AskForHelp()
@@ -798,8 +797,7 @@ public class Monster : Character
                 return PlayerManager.Instance.CurrentPlayer;
             case AttackTargetType.MONSTER:
                 {
-                    Monster target = MonsterGenerator.Instance.getRandomMonster(transform.position, 5f);
-                    return target;
+                    return MonsterGenerator.Instance.getRandomMonster(transform.position, 5f);
                 }
             default:
                 return null;
@@ -1004,7 +1002,6 @@ public class Monster : Character
 
     public DBC_SKILL_CFG GetAttackableSkill(Vector3 attackPos)
     {
-        float level = this.MonsterConfig.Level;
         float distance = GetDistance(attackPos);
         float hp =  GetCurrHpPer();
 

@@ -10,7 +10,6 @@ public class MyGuidSystem {
     static uint currentCount = 0;
 
     public string NewGuid() {
-        string strKeyEntry = DateTime.UtcNow.ToBinary().ToString() + currentCount++;
-        return strKeyEntry;
+        return DateTime.UtcNow.ToBinary().ToString() + currentCount++;
     }
 }

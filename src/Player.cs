@@ -729,7 +729,7 @@ public class Player : Character
 
         // Summons Define.PuppetID for the hero with a 0.5 argument and monsters as its attack
         // targets.
-        CallPuppet skillCommand = new CallPuppet(PlayerManager.Instance.summonerCallPuppet, (this as Character), Define.PuppetID, 0.5f, AttackTargetType.MONSTER);
+        CallPuppet skillCommand = new CallPuppet(PlayerManager.Instance.summonerCallPuppet, this, Define.PuppetID, 0.5f, AttackTargetType.MONSTER);
         aiManager.AddNewCmd(skillCommand);
     }
 
@@ -850,8 +850,7 @@ public class Player : Character
         {
             return;
         }
-        Equipment weapon = Attribute.Weapon;
-        ShowWeapon(weapon);
+        ShowWeapon(Attribute.Weapon);
     }
 
     /// <summary>
