@@ -14,11 +14,11 @@ public class LifeTimeWithCombine : MonoBehaviour
         try
         {
             this.startTime = TimeSystem.Instance.GetTimeNow();
-            MeshRenderer[] componentsInChildren = base.gameObject.GetComponentsInChildren<MeshRenderer>();
-            this.allGo = new GameObject[componentsInChildren.Length];
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            MeshRenderer[] meshRenderers = base.gameObject.GetComponentsInChildren<MeshRenderer>();
+            this.allGo = new GameObject[meshRenderers.Length];
+            for (int i = 0; i < meshRenderers.Length; i++)
             {
-                this.allGo[i] = componentsInChildren[i].gameObject;
+                this.allGo[i] = meshRenderers[i].gameObject;
             }
             DynamicCombineMonster.Instance.DynamicAddDeadBody(this.allGo);
         }

@@ -272,16 +272,16 @@ public class LoadScene : MonoBehaviour
         COMMON_DBC dbcMonsters = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS);
         for (int count = dbcMonsters.Dicts.Count, i = 0; i < count; i++)
         {
-            DBC_SCENE_MONSTERS_CFG iter = (DBC_SCENE_MONSTERS_CFG)dbcMonsters.Dicts[i];
+            DBC_SCENE_MONSTERS_CFG sceneMonsterCfg = (DBC_SCENE_MONSTERS_CFG)dbcMonsters.Dicts[i];
             // A null row raises the loop bound by one, so the scan goes one index further for each
             // gap.
-            if (iter == null)
+            if (sceneMonsterCfg == null)
             {
                 count++;
             }
-            else if (iter.levelId == levelIndex)
+            else if (sceneMonsterCfg.levelId == levelIndex)
             {
-                int[] iEnemyIds = iter.GetAllEnemyIds();
+                int[] iEnemyIds = sceneMonsterCfg.GetAllEnemyIds();
                 foreach (int iId in iEnemyIds)
                 {
                     if (!monstersIds.Contains(iId))
@@ -306,14 +306,14 @@ public class LoadScene : MonoBehaviour
     {
         if (mLoadIndex < monstersResPath.Count)
         {
-            string p = monstersResPath[mLoadIndex++];
+            string resPath = monstersResPath[mLoadIndex++];
             try
             {
-                Resources.Load(p);
+                Resources.Load(resPath);
             }
             catch (System.Exception)
             {
-                LogManager.LogError("预加载出错：" + p);
+                LogManager.LogError("预加载出错：" + resPath);
             }
         }
     }

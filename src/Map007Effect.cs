@@ -14,13 +14,13 @@ public class Map007Effect : MonoBehaviour
 
     private void OnTriggerStay(Collider other)
     {
-        Character component = other.gameObject.GetComponent<Character>();
+        Character character = other.gameObject.GetComponent<Character>();
         if (this.timeElapsed > 0.1f)
         {
             this.timeElapsed = 0f;
-            if (component != null && !component.buffManager.BuffExist(300))
+            if (character != null && !character.buffManager.BuffExist(300))
             {
-                component.buffManager.AddBuff(300);
+                character.buffManager.AddBuff(300);
             }
         }
         this.timeElapsed += TimeSystem.Instance.GetDeltaTime();

@@ -25,12 +25,12 @@ public class Map007EffectManager : MonoBehaviour
         this.time += TimeSystem.Instance.GetDeltaTime();
         if (this.time > interval && this.currentEffect == null)
         {
-            int num = UnityEngine.Random.Range(0, this.allEffects.Length);
-            this.currentEffect = this.allEffects[num];
+            int index = UnityEngine.Random.Range(0, this.allEffects.Length);
+            this.currentEffect = this.allEffects[index];
             this.currentEffect.SetActive(true);
-            ParticleSystem component = this.currentEffect.GetComponent<ParticleSystem>();
-            component.Simulate(0f);
-            component.Play();
+            ParticleSystem particle = this.currentEffect.GetComponent<ParticleSystem>();
+            particle.Simulate(0f);
+            particle.Play();
             this.time = 0f;
             this.effectLife = 0f;
         }
@@ -48,11 +48,11 @@ public class Map007EffectManager : MonoBehaviour
 
     private void disableAllEffect()
     {
-        GameObject[] array = this.allEffects;
-        for (int i = 0; i < array.Length; i++)
+        GameObject[] effects = this.allEffects;
+        for (int i = 0; i < effects.Length; i++)
         {
-            GameObject gameObject = array[i];
-            gameObject.SetActive(false);
+            GameObject effect = effects[i];
+            effect.SetActive(false);
         }
     }
 }

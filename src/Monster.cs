@@ -135,8 +135,8 @@ public class Monster : Character
              LogManager.LogWarning("Can not get NavMeshAgent");
         }
 
-        CapsuleCollider cc = collider as CapsuleCollider;
-        mAgent.radius = cc.radius - 0.1f;
+        CapsuleCollider capsule = collider as CapsuleCollider;
+        mAgent.radius = capsule.radius - 0.1f;
 
         mAnimator = gameObject.GetComponent<Animator>();
         if (null == mAnimator)
@@ -622,14 +622,14 @@ public class Monster : Character
         ShowText(text, Color.white);
         CurrentHP -= realDamage;
    
-		float incHpPer = CurrentHP / MaxHp;
+		float hpRatio = CurrentHP / MaxHp;
         ShowHp();
         if(Utility.Probability(0.1f))
         {
             Utility.generateRandomBlood(getRealPosition());
         }
 
-        if(incHpPer < 0.5f)
+        if(hpRatio < 0.5f)
         {
             AskForHelp();
         }
@@ -637,7 +637,7 @@ public class Monster : Character
 
         if(!OutOfControl)
         {
-            brokenSystem.BrokenByHp(incHpPer, MonsterConfig.Level);
+            brokenSystem.BrokenByHp(hpRatio, MonsterConfig.Level);
         }
     }
 
@@ -902,10 +902,10 @@ public class Monster : Character
 	{
 		GameObject go = GameGoManager.Instance.GenerateEffect("zhs_Ce_Fan_Tag", transform, Vector3.zero, -1);
 		float y = 0.2f;
-		CapsuleCollider cc = collider as CapsuleCollider;
-        if (null != cc)
+		CapsuleCollider capsule = collider as CapsuleCollider;
+        if (null != capsule)
         {
-            y += cc.height;
+            y += capsule.height;
         }
         else
         {
@@ -922,19 +922,19 @@ public class Monster : Character
 
     public void OnPlayerChange(Character origPlayer, Character newPlayer)
     {
-        bool have = false;
+        bool found = false;
         float hate = 0;
         foreach (Character key in mHateValueList.Keys)
         {
             if (key == origPlayer)
             {
-                have = true; 
+                found = true; 
                 hate = mHateValueList[key];
                 break;
             }
         }
 
-        if (have)
+        if (found)
         {
             mHateValueList.Remove(origPlayer);
             mHateValueList.Add(newPlayer, hate);
@@ -1028,8 +1028,8 @@ public class Monster : Character
             return null;
         }
 
-        int key = UnityEngine.Random.Range(0, allAttackable.Count);
-        return allAttackable[key];
+        int index = UnityEngine.Random.Range(0, allAttackable.Count);
+        return allAttackable[index];
     }
 
 	#region 动画
@@ -1160,20 +1160,20 @@ public class Monster : Character
     {
         M_Type = mType;
 
-        Color c = Color.black;
+        Color rimColor = Color.black;
         switch (M_Type)
         {
            case Type_JingYing:
-            c = Color.red;
+            rimColor = Color.red;
             break;
            case Type_Boss:
-            c = Color.magenta;
+            rimColor = Color.magenta;
             break;
             default:
             break;
         }
 
-        if(c == Color.black)
+        if(rimColor == Color.black)
         {
             return;
         }
@@ -1184,7 +1184,7 @@ public class Monster : Character
         foreach (SkinnedMeshRenderer r in renders)
         {
             r.material.shader = shader;
-            r.material.SetColor("_RimColor", c);
+            r.material.SetColor("_RimColor", rimColor);
             r.material.SetFloat("_RimPower", 3f);
         }
     }

@@ -377,8 +377,8 @@ public class Player : Character
             // A successful parry queues a counter command built from skill entry 32 of database 3,
             // looked up on every parry.
             COMMON_DBC skillDBC = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL);
-            DBC_SKILL_CFG skillCfg1 = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(Define.Skill_ParryFight);
-            CommandParryFight parryCmd = new CommandParryFight(skillCfg1, this);
+            DBC_SKILL_CFG parryFightCfg = skillDBC.Search_Index_EQU<DBC_SKILL_CFG>(Define.Skill_ParryFight);
+            CommandParryFight parryCmd = new CommandParryFight(parryFightCfg, this);
             aiManager.AddNewCmd(parryCmd);
             damage = 0;
         }

@@ -63,12 +63,12 @@ public class SkillExplosion : MonoBehaviour {
     private void Crash(GameObject obj)
     {
         //碰撞对象
-        Character chObj = obj.GetComponent<Character>();
+        Character character = obj.GetComponent<Character>();
         // Characters already in ragdoll are skipped; after the first hit the collider is turned
         // off, so only one character takes the damage.
-        if (chObj != null && !chObj.EnableRagdoll)
+        if (character != null && !character.EnableRagdoll)
         {
-            chObj.OnSkillEnter(SkillCfg, this.Owner);
+            character.OnSkillEnter(SkillCfg, this.Owner);
 
             //碰撞导致停止攻击(爆炸攻击只会碰撞一次, 碰撞前就禁用collider 防止连续碰撞)
             if(collider != null)
