@@ -7,7 +7,7 @@ using UnityEngine;
 using System.Collections.Generic;
 
 public class PlayParticleNormalSpeed : MonoBehaviour {
-    float lastInterval;
+    float lastRealTime;
     float deltaTime;
     List<ParticleEmitter> emitters;
     List<Particle> allParticles;
@@ -17,7 +17,7 @@ public class PlayParticleNormalSpeed : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
         // Seeding with the start time makes the first step measure time since Start.
-        lastInterval = Time.realtimeSinceStartup;
+        lastRealTime = Time.realtimeSinceStartup;
         emitters = new List<ParticleEmitter>();
         allParticles = new List<Particle>();
         allSystem = this.gameObject.GetComponentsInChildren<ParticleSystem>();
@@ -29,14 +29,14 @@ public class PlayParticleNormalSpeed : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        // While paused lastInterval still follows the clock, so the first frame after the game
+        // While paused lastRealTime still follows the clock, so the first frame after the game
         // resumes simulates one frame, not the whole paused span.
         if (!GameInfoManager.Instance.IsGameRuning()) {
-            lastInterval = Time.realtimeSinceStartup;
+            lastRealTime = Time.realtimeSinceStartup;
             return;
         }
 
-        deltaTime = Time.realtimeSinceStartup - lastInterval;
+        deltaTime = Time.realtimeSinceStartup - lastRealTime;
         if (allSystem != null) {
             foreach (ParticleSystem elem in allSystem) {
                 // withChildren true and restart false: systems continue from their current state
@@ -59,6 +59,6 @@ public class PlayParticleNormalSpeed : MonoBehaviour {
             }
         }
 
-        lastInterval = Time.realtimeSinceStartup;
+        lastRealTime = Time.realtimeSinceStartup;
 	}
 }

@@ -13,11 +13,11 @@ public class RandomWeather : MonoBehaviour {
 
     private void Start() {
         if (Utility.Probability(0.1f)) {
-            RWeather();
+            SpawnRandomWeather();
         }
     }
 
-    void RWeather() {
+    void SpawnRandomWeather() {
         // The integer Range excludes its upper bound, so each of the three entries is equally
         // likely.
         string name = "Weather/" + allWeathers[UnityEngine.Random.Range(0, allWeathers.Length)];

@@ -53,13 +53,13 @@ public class RatingSystem
 
     public void StartRating()
     {
-        Rest();
+        Reset();
         // realtimeSinceStartup ignores Time.timeScale, so slow motion and pauses still count
         // toward the level time.
         startTime = Time.realtimeSinceStartup;
     }
 
-    public void Rest()
+    public void Reset()
     {
         starNum = 0;
         startTime = 0;
