@@ -135,8 +135,8 @@ public class Monster : Character
              LogManager.LogWarning("Can not get NavMeshAgent");
         }
 
-        CapsuleCollider cc = collider as CapsuleCollider;
-        mAgent.radius = cc.radius - 0.1f;
+        CapsuleCollider capsule = collider as CapsuleCollider;
+        mAgent.radius = capsule.radius - 0.1f;
 
         mAnimator = gameObject.GetComponent<Animator>();
         if (null == mAnimator)
@@ -227,7 +227,7 @@ public class Monster : Character
     {
         //读取身体属性数据
         DBC.COMMON_DBC db = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER);
-        MonsterConfig = db.Search_Index_EQU<DBC_MONSTER_CFG>((int) MonsterId);
+        MonsterConfig = db.Search_Index_EQU<DBC_MONSTER_CFG>(MonsterId);
         MonsterConfig.Initial(Level);
         CurrentHP = MonsterConfig.HP;
     }
@@ -367,8 +367,7 @@ public class Monster : Character
     {
         mAgent.enabled = true;
         NavMeshPath path = new NavMeshPath();
-        bool isReachAble = mAgent.CalculatePath(targetPos, path);
-        return isReachAble;
+        return mAgent.CalculatePath(targetPos, path);
     }
 
     public override void StopMove()
@@ -623,14 +622,14 @@ public class Monster : Character
         ShowText(text, Color.white);
         CurrentHP -= realDamage;
    
-		float incHpPer = CurrentHP / (float)MaxHp;
+		float hpRatio = CurrentHP / MaxHp;
         ShowHp();
         if(Utility.Probability(0.1f))
         {
             Utility.generateRandomBlood(getRealPosition());
         }
 
-        if(incHpPer < 0.5f)
+        if(hpRatio < 0.5f)
         {
             AskForHelp();
         }
@@ -638,7 +637,7 @@ public class Monster : Character
 
         if(!OutOfControl)
         {
-            brokenSystem.BrokenByHp(incHpPer, MonsterConfig.Level);
+            brokenSystem.BrokenByHp(hpRatio, MonsterConfig.Level);
         }
     }
 
@@ -666,7 +665,7 @@ public class Monster : Character
     #region 仇恨不同
     public void AskForHelp(int distance)
     {
-		CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_M_ASK4HELP,transform.position.x, transform.position.z, (float)distance);
+		CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_M_ASK4HELP,transform.position.x, transform.position.z, distance);
     }
 
     public void AskForHelp()
@@ -798,8 +797,7 @@ public class Monster : Character
                 return PlayerManager.Instance.CurrentPlayer;
             case AttackTargetType.MONSTER:
                 {
-                    Monster target = MonsterGenerator.Instance.getRandomMonster(transform.position, 5f);
-                    return target;
+                    return MonsterGenerator.Instance.getRandomMonster(transform.position, 5f);
                 }
             default:
                 return null;
@@ -882,16 +880,16 @@ public class Monster : Character
 		Transform[] allTrans = gameObject.GetComponentsInChildren<Transform>();
 		foreach(Transform child in allTrans)
 		{
-			child.gameObject.layer = 9;
+			child.gameObject.layer = LayerManager.PlayerLayer;
 		}
 		
-		gameObject.layer = 9;
+		gameObject.layer = LayerManager.PlayerLayer;
 		
 		foreach(WeaponAttach wa in mWeaponList)
 		{
 			if( null != wa)
 			{
-				wa.gameObject.layer = 13;
+				wa.gameObject.layer = LayerManager.AttackMonster;
 			}
 		}
 
@@ -904,10 +902,10 @@ public class Monster : Character
 	{
 		GameObject go = GameGoManager.Instance.GenerateEffect("zhs_Ce_Fan_Tag", transform, Vector3.zero, -1);
 		float y = 0.2f;
-		CapsuleCollider cc = collider as CapsuleCollider;
-        if (null != cc)
+		CapsuleCollider capsule = collider as CapsuleCollider;
+        if (null != capsule)
         {
-            y += cc.height;
+            y += capsule.height;
         }
         else
         {
@@ -924,19 +922,19 @@ public class Monster : Character
 
     public void OnPlayerChange(Character origPlayer, Character newPlayer)
     {
-        bool have = false;
+        bool found = false;
         float hate = 0;
         foreach (Character key in mHateValueList.Keys)
         {
             if (key == origPlayer)
             {
-                have = true; 
+                found = true; 
                 hate = mHateValueList[key];
                 break;
             }
         }
 
-        if (have)
+        if (found)
         {
             mHateValueList.Remove(origPlayer);
             mHateValueList.Add(newPlayer, hate);
@@ -1004,7 +1002,6 @@ public class Monster : Character
 
     public DBC_SKILL_CFG GetAttackableSkill(Vector3 attackPos)
     {
-        float level = this.MonsterConfig.Level;
         float distance = GetDistance(attackPos);
         float hp =  GetCurrHpPer();
 
@@ -1031,8 +1028,8 @@ public class Monster : Character
             return null;
         }
 
-        int key = UnityEngine.Random.Range(0, allAttackable.Count);
-        return allAttackable[key];
+        int index = UnityEngine.Random.Range(0, allAttackable.Count);
+        return allAttackable[index];
     }
 
 	#region 动画
@@ -1163,20 +1160,20 @@ public class Monster : Character
     {
         M_Type = mType;
 
-        Color c = Color.black;
+        Color rimColor = Color.black;
         switch (M_Type)
         {
            case Type_JingYing:
-            c = Color.red;
+            rimColor = Color.red;
             break;
            case Type_Boss:
-            c = Color.magenta;
+            rimColor = Color.magenta;
             break;
             default:
             break;
         }
 
-        if(c == Color.black)
+        if(rimColor == Color.black)
         {
             return;
         }
@@ -1187,7 +1184,7 @@ public class Monster : Character
         foreach (SkinnedMeshRenderer r in renders)
         {
             r.material.shader = shader;
-            r.material.SetColor("_RimColor", c);
+            r.material.SetColor("_RimColor", rimColor);
             r.material.SetFloat("_RimPower", 3f);
         }
     }
