@@ -61,8 +61,8 @@ public class UI_LevelHudInfo : MonoBehaviour
         starIcon = go.GetComponentInChildren<UISprite>();
         starIcon.depth = -1;
 
-        UIFollowTarget uIFollowTarget = go.AddComponent<UIFollowTarget>();
-        uIFollowTarget.target = HudTarget.transform;
+        UIFollowTarget followTarget = go.AddComponent<UIFollowTarget>();
+        followTarget.target = HudTarget.transform;
 
         ShowText(Localization.instance.Get(SceneCfg.name));
 

@@ -112,38 +112,38 @@ public class UI_Loading : MonoBehaviour
 		COMMON_DBC dataBase = CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_MONSTER);
 		// The integer Random.Range excludes its upper bound, so index runs from 0 to Count-1.
 		int index = Random.Range(0, dataBase.Dicts.Count);
-		DBC_MONSTER_CFG dBC_MONSTER_CFG = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(index);
-		if (dBC_MONSTER_CFG == null)
+		DBC_MONSTER_CFG monsterCfg = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(index);
+		if (monsterCfg == null)
 		{
-			dBC_MONSTER_CFG = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(0);
+			monsterCfg = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(0);
 		}
-		Object @object = Resources.Load(dBC_MONSTER_CFG.prefabPath);
-		if (@object == null)
+		Object prefab = Resources.Load(monsterCfg.prefabPath);
+		if (prefab == null)
 		{
-			dBC_MONSTER_CFG = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(0);
-			@object = Resources.Load(dBC_MONSTER_CFG.prefabPath);
+			monsterCfg = dataBase.Search_Index_EQU<DBC_MONSTER_CFG>(0);
+			prefab = Resources.Load(monsterCfg.prefabPath);
 		}
-		monster = (Object.Instantiate(@object) as GameObject);
+		monster = (Object.Instantiate(prefab) as GameObject);
 		monster.transform.parent = modelOriginalRoot2;
 		monster.transform.localPosition = Vector3.zero;
 		monster.transform.localScale = Vector3.one;
 		monster.transform.localRotation = Quaternion.identity;
-		SkinnedMeshRenderer componentInChildren = monster.GetComponentInChildren<SkinnedMeshRenderer>();
-		if (componentInChildren != null)
+		SkinnedMeshRenderer skinnedMesh = monster.GetComponentInChildren<SkinnedMeshRenderer>();
+		if (skinnedMesh != null)
 		{
-			componentInChildren.useLightProbes = false;
+			skinnedMesh.useLightProbes = false;
 		}
 		// NavMeshAgent and Rigidbody are removed so the display copy neither navigates nor
 		// simulates physics.
-		NavMeshAgent component = monster.GetComponent<NavMeshAgent>();
-		if (component != null)
+		NavMeshAgent navAgent = monster.GetComponent<NavMeshAgent>();
+		if (navAgent != null)
 		{
-			Object.Destroy(component);
+			Object.Destroy(navAgent);
 		}
-		Rigidbody component2 = monster.GetComponent<Rigidbody>();
-		if (component2 != null)
+		Rigidbody body = monster.GetComponent<Rigidbody>();
+		if (body != null)
 		{
-			Object.Destroy(component2);
+			Object.Destroy(body);
 		}
 	}
 
@@ -156,8 +156,8 @@ public class UI_Loading : MonoBehaviour
 	private void ShowPreLoading()
 	{
 		modelParent.SetActive(true);
-		Object @object = Resources.Load("Others/PreLoadMonster");
-		goPreLoad = (Object.Instantiate(@object) as GameObject);
+		Object prefab = Resources.Load("Others/PreLoadMonster");
+		goPreLoad = (Object.Instantiate(prefab) as GameObject);
 		goPreLoad.transform.parent = modelOriginalRoot2;
 		goPreLoad.transform.localPosition = Vector3.zero;
 		goPreLoad.transform.localScale = Vector3.one;
@@ -177,13 +177,13 @@ public class UI_Loading : MonoBehaviour
 
 	private void ChangeTips()
 	{
-		string text = Utility.I18NText("Tips_Count");
+		string countText = Utility.I18NText("Tips_Count");
 		// An empty result, or the key returned unchanged, is treated as having no tips, and the
 		// label is left as it is. A non-numeric count makes Convert.ToInt32 throw.
-		if (!string.IsNullOrEmpty(text) && !(text == "Tips_Count"))
+		if (!string.IsNullOrEmpty(countText) && !(countText == "Tips_Count"))
 		{
-			int num = System.Convert.ToInt32(text);
-			int index = Random.Range(0, num);
+			int count = System.Convert.ToInt32(countText);
+			int index = Random.Range(0, count);
 			// With a count of 12, index is 0 to 11 and D2 pads it, e.g. 7 becomes "Tips_07".
 			string text2 = Utility.I18NText("Tips_" + index.ToString("D2"));
 			lblTips.text = text2;

@@ -55,8 +55,8 @@ public class UI_Map : MonoBehaviour
     {
         if(currentMap != null)
         {
-            TweenPosition tween2 = TweenPosition.Begin(currentMap, 1, to);
-            EventDelegate.Add(tween2.onFinished, HideWhenFinish, true);
+            TweenPosition hideTween = TweenPosition.Begin(currentMap, 1, to);
+            EventDelegate.Add(hideTween.onFinished, HideWhenFinish, true);
         }
         nextMap.SetActive(true);
         nextMap.transform.localScale = Vector3.one;

@@ -133,7 +133,7 @@ public class UI_MapItem : MonoBehaviour
         labelName.color = new Color(0.45f,0.15f,0.09f);
         ToggleSetEffect(true);
         if (levelIsBoss(SceneCfg.id))
-            IsBossSelect(true);
+            ToggleBossMark(true);
         UI_Level.Instance.SelectedScene(SceneCfg);
     }
 
@@ -142,7 +142,7 @@ public class UI_MapItem : MonoBehaviour
         labelName.color = new Color(0.45f, 0.45f, 0.45f);
         ToggleSetEffect(false);
         if (levelIsBoss(SceneCfg.id))
-            IsBossSelect(false);
+            ToggleBossMark(false);
         UI_Level.Instance.UnSelectedScene();
     }
 
@@ -207,7 +207,7 @@ public class UI_MapItem : MonoBehaviour
     /// last placed.
     /// </summary>
     static GameObject setEffect;
-    static GameObject bs;
+    static GameObject bossMark;
     private void ToggleSetEffect(bool isShow)
     {
         if (setEffect == null)
@@ -223,18 +223,18 @@ public class UI_MapItem : MonoBehaviour
         }
     }
 
-    private void IsBossSelect(bool isShow)
+    private void ToggleBossMark(bool isShow)
     {
-        if (bs == null)
+        if (bossMark == null)
         {
-            bs = UIManager.Instance.GetMapbs();
-            bs.SetActive(true);
+            bossMark = UIManager.Instance.GetMapbs();
+            bossMark.SetActive(true);
         }
         if (isShow)
         {
-            bs.transform.parent = this.gameObject.transform;
-            bs.transform.localPosition = Vector3.zero;
-            bs.GetComponent<UISprite>().depth = 5;
+            bossMark.transform.parent = this.gameObject.transform;
+            bossMark.transform.localPosition = Vector3.zero;
+            bossMark.GetComponent<UISprite>().depth = 5;
         }
     }
 

@@ -75,8 +75,8 @@ public class UI_RubbishBox : MonoBehaviour{
     /// 开始合成某个颜色的装备
     /// </summary>
     public void StartCombine(){
-        int num = GetCurrentNum();
-        if (num >= 5){
+        int count = GetCurrentNum();
+        if (count >= 5){
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
             combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
@@ -101,10 +101,10 @@ public class UI_RubbishBox : MonoBehaviour{
     /// 开始批量合成某个颜色的装备
     /// </summary>
     public void StartCombineAll(){
-        int num = GetCurrentNum();
-        if (num >= 5){
+        int count = GetCurrentNum();
+        if (count >= 5){
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
-            int totalNum = num / 5;
+            int totalNum = count / 5;
             combineCostGold *= totalNum;
             combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
@@ -138,10 +138,10 @@ public class UI_RubbishBox : MonoBehaviour{
     }
 
     void FinishCombineAll(){
-        int num = RubbishBoxSystem.Instance.StartCombineAll(combineQuality);
-        if (num > 0){
+        int combinedCount = RubbishBoxSystem.Instance.StartCombineAll(combineQuality);
+        if (combinedCount > 0){
             GameInfoManager.Instance.ReduceGold(combineCostGold);
-            UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_038"), num));
+            UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_003"), string.Format(Utility.I18NText("Msg_038"), combinedCount));
         }
         UpdateAllInfo();
         UpdateCurrRubbishs();
@@ -152,27 +152,27 @@ public class UI_RubbishBox : MonoBehaviour{
     }
 
     int GetCurrentNum(){
-        int num = 0;
+        int count = 0;
         switch (currQuality){
             case EquipQuality.White:
-                num = RubbishBoxSystem.Instance.GetWhiteNum();
+                count = RubbishBoxSystem.Instance.GetWhiteNum();
                 break;
             case EquipQuality.Blue:
-                num = RubbishBoxSystem.Instance.GetBlueNum();
+                count = RubbishBoxSystem.Instance.GetBlueNum();
                 break;
             case EquipQuality.Yellow:
-                num = RubbishBoxSystem.Instance.GetYellowNum();
+                count = RubbishBoxSystem.Instance.GetYellowNum();
                 break;
             case EquipQuality.DarkGold:
-                num = RubbishBoxSystem.Instance.GetDarkGoldNum();
+                count = RubbishBoxSystem.Instance.GetDarkGoldNum();
                 break;
             case EquipQuality.Purple:
-                num = RubbishBoxSystem.Instance.GetPurpleNum();
+                count = RubbishBoxSystem.Instance.GetPurpleNum();
                 break;
             default:
                 break;
         }
-        return num;
+        return count;
     }
 
     string GetRubbishSpriteName(EquipQuality quality){
@@ -210,10 +210,10 @@ public class UI_RubbishBox : MonoBehaviour{
 
 
     void UpdateCurrRubbishs(){
-        int num = GetCurrentNum();
+        int count = GetCurrentNum();
         string spriteName = GetRubbishSpriteName(currQuality);
         for (int i = 0; i < ExistRubbishs.Length; ++i){
-            if (i < num){
+            if (i < count){
                 ExistRubbishs[i].spriteName = spriteName;
             } else{
                 ExistRubbishs[i].spriteName = string.Empty;

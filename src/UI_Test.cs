@@ -19,20 +19,20 @@ public class UI_Test : MonoBehaviour
     {
         Equipment equip = EquipManager.Instance.NewEquip(PlayerType.BOXER, ItemType.Clothes, EquipQuality.White);
 
-        string str = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(equip);
+        string json = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(equip);
 
-        Print(str);
+        Print(json);
     }
 
     public void ReadJsonEquipment()
     {
         Equipment equip = EquipManager.Instance.NewEquip(PlayerType.BOXER, ItemType.Clothes, EquipQuality.White);
 
-        string str = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(equip);
+        string json = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(equip);
 
-        Equipment em2 = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<Equipment>(str);
+        Equipment readEquip = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<Equipment>(json);
 
-        Print(em2 == null ? "失败！" : ("成功，GUID:" + em2.Guid));
+        Print(readEquip == null ? "失败！" : ("成功，GUID:" + readEquip.Guid));
 
     }
 }

@@ -26,20 +26,20 @@ public class UpdateBulletTime : MonoBehaviour {
         UpdateEnergy(minEngery);
     }
 
-    public void UpdateEnergy(float minEngery)
+    public void UpdateEnergy(float energy)
     {
         // The argument is used as the current energy and is divided only by the stored maximum:
         // after Reset(0, 100), a value of 25 gives 0.25.
-        slider.sliderValue =minEngery / maxEngery;
+        slider.sliderValue =energy / maxEngery;
     }
 
-    public void AddEngery(float minEngery)
+    public void AddEngery(float energy)
     {
         if (anim != null)
         {
             anim.Play();
         }
-        UpdateEnergy(minEngery);
+        UpdateEnergy(energy);
     }
 
 

@@ -44,11 +44,11 @@ public class Utility
     public static float getSceneHeight(float x, float z)
     {
         float rtnY = -MAX_SCENE_HEIGHT;
-        RaycastHit ray;
+        RaycastHit hit;
         if (Physics.Raycast(new Ray { direction = -Vector3.up, origin = new Vector3(x, MAX_SCENE_HEIGHT, z) }
-            , out ray, float.PositiveInfinity, 1 << 22))
+            , out hit, float.PositiveInfinity, 1 << 22))
         {
-            rtnY = ray.point.y;
+            rtnY = hit.point.y;
         }
         return rtnY;
     }
@@ -302,8 +302,8 @@ public class Utility
         // Vector3.Angle is unsigned (0 to 180), so angle is half the sector width: with 60, an
         // enemy 50° to either side is inside, giving a 120° sector.
         Vector3 meDirection = enemy.getRealPosition() - me.getRealPosition();
-        float isInAngle = Vector3.Angle(me.transform.forward, meDirection);
-        return isInAngle < angle;
+        float enemyAngle = Vector3.Angle(me.transform.forward, meDirection);
+        return enemyAngle < angle;
     }
 
     /// <summary>
@@ -382,10 +382,10 @@ public class Utility
     internal static bool NearTagPos(Vector3 myPos, out Vector3 targetPos)
     {
         targetPos = Vector3.zero;
-        Monster ml = MonsterGenerator.Instance.getNearestMonster(myPos);
-        if (ml!=null)
+        Monster nearest = MonsterGenerator.Instance.getNearestMonster(myPos);
+        if (nearest!=null)
         {
-            targetPos = ml.getRealPosition();
+            targetPos = nearest.getRealPosition();
         }
         else
         {
