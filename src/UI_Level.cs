@@ -90,8 +90,7 @@ public class UI_Level : MonoBehaviour {
             // Only levels with a record get the typed text and, through the callback, the star
             // icon; other levels show a fixed message with the effect stopped.
             if (GameInfoManager.Instance.IsLevelHaveRecord(SceneCfg.id)) {
-                string text = GameInfoManager.Instance.GetLevelRecordDesc(SceneCfg.id);
-                infoDetail.text = text;
+                infoDetail.text = GameInfoManager.Instance.GetLevelRecordDesc(SceneCfg.id);
                 typeWrite.Play();
             } else {
                 infoDetail.text = Utility.I18NText("Msg_060");
@@ -103,8 +102,7 @@ public class UI_Level : MonoBehaviour {
     public void ShowStarIcon()
     {
         int star = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
-        string str = Utility.GetSpriteName4StarInLevel(star);
-        starIcon.spriteName = str;
+        starIcon.spriteName = Utility.GetSpriteName4StarInLevel(star);
         starIcon.gameObject.SetActive(true);
     }
 

@@ -185,8 +185,7 @@ public class UI_Loading : MonoBehaviour
 			int count = System.Convert.ToInt32(countText);
 			int index = Random.Range(0, count);
 			// With a count of 12, index is 0 to 11 and D2 pads it, e.g. 7 becomes "Tips_07".
-			string text2 = Utility.I18NText("Tips_" + index.ToString("D2"));
-			lblTips.text = text2;
+			lblTips.text = Utility.I18NText("Tips_" + index.ToString("D2"));
 		}
 	}
 

@@ -68,8 +68,7 @@ public class UI_RoleState : MonoBehaviour {
         }
         if (expBar != null)
         {
-            float value = (float)attr.CurrentExp / (float)attr.MaxExp;
-            expBar.value = value;
+            expBar.value = (float)attr.CurrentExp / (float)attr.MaxExp;
         }
         if (lv != null)
         {
@@ -77,8 +76,7 @@ public class UI_RoleState : MonoBehaviour {
         }
         if (icon != null)
         {
-            string icName = GetPlayerHeadIcon();
-            icon.spriteName = icName;
+            icon.spriteName = GetPlayerHeadIcon();
         }
     }
     string GetPlayerHeadIcon()

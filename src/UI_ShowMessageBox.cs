@@ -39,16 +39,14 @@ public class UI_ShowMessageBox : MonoBehaviour {
                 return;
             }
 
-            string textContent = Localization.instance.Get(vParam[0]);
-            msgTxt.text = textContent;
+            msgTxt.text = Localization.instance.Get(vParam[0]);
             ShowMsg();
         }
         else if (gameEventId == GAME_EVENT_ID.GE_SHOW_MSG_TEXT) {
             if (vParam.Count == 0) {
                 return;
             }
-            string textContent = vParam[0];
-            msgTxt.text = textContent;
+            msgTxt.text = vParam[0];
             ShowMsg();
         }
     }

@@ -34,8 +34,7 @@ public class Utility
     public static Vector3 getRandomHorizonDir()
     {
         float angle = UnityEngine.Random.Range(0f, 360f);
-        Vector3 result = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
-        return result;
+        return new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
     }
     /// <summary>
     /// Casts down from height 100000 against layer 22 only; with no hit it returns -100000, which
@@ -63,13 +62,11 @@ public class Utility
             Vector3 dir = Utility.getRandomHorizonDir();
             Vector3 distance = dir * 5 * (UnityEngine.Random.Range(0.3f, 1f));
             Vector3 result = monster.transform.position + distance;
-            CommandMoveTo cmd = new CommandMoveTo(monster, result);
-            return cmd;
+            return new CommandMoveTo(monster, result);
         }
         else
         {
-            CommandIdle cmd = new CommandIdle(monster);
-            return cmd;
+            return new CommandIdle(monster);
         }
     }
     public static GameObject createGameObject(string prefabPath)
@@ -82,11 +79,9 @@ public class Utility
     /// </summary>
     public static bool CanReach(Vector3 srcPos, Vector3 destPos)
     {
-        Vector3 sp = srcPos;
-        Vector3 dp = destPos;
         NavMeshPath path = new NavMeshPath();
         
-        return NavMesh.CalculatePath(sp, dp, 1 << 22, path) && path.status == NavMeshPathStatus.PathComplete;
+        return NavMesh.CalculatePath(srcPos, destPos, 1 << 22, path) && path.status == NavMeshPathStatus.PathComplete;
     }
 
     /// <summary>
@@ -163,8 +158,7 @@ public class Utility
         // "1.5,0,-2" gives (1.5, 0, -2); parts after the third are ignored, fewer than three throw
         // IndexOutOfRangeException, and non-numeric parts throw FormatException.
         string[] sps = oldPos.Split(',');
-        Vector3 position = new Vector3(Convert.ToSingle(sps[0]), Convert.ToSingle(sps[1]), Convert.ToSingle(sps[2]));
-        return position;
+        return new Vector3(Convert.ToSingle(sps[0]), Convert.ToSingle(sps[1]), Convert.ToSingle(sps[2]));
     }
 
     /// <summary>
@@ -188,8 +182,7 @@ public class Utility
     {
         StackTrace st = new StackTrace(ex, true);
         StackFrame sf = st.GetFrame(0);
-        int line = sf.GetFileLineNumber();
-        return line;
+        return sf.GetFileLineNumber();
     }
 
     internal static string RandomDeadBloodName()
@@ -511,8 +504,7 @@ public class Utility
         // Unity appends " (Instance)" to the names of per-renderer material copies, so stripping
         // it gives the asset name under Resources/Materials; null if not found.
         matName = matName.Replace(" (Instance)", string.Empty);
-        Material mat =  Resources.Load("Materials/" + matName) as Material;
-        return mat;
+        return Resources.Load("Materials/" + matName) as Material;
     }
 
     /// <summary>
