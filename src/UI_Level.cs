@@ -265,10 +265,10 @@ public class UI_Level : MonoBehaviour {
     /// Array index follows toggle order: warrior 0, wizard 1, summoner 2, boxer 3.
     /// </summary>
     private void SetRoleEnable() {
-        PlayerManager.Instance.RolesEnable[0] = tgWarrior.value;
-        PlayerManager.Instance.RolesEnable[1] = tgWizard.value;
-        PlayerManager.Instance.RolesEnable[2] = tgSummoner.value;
-        PlayerManager.Instance.RolesEnable[3] = tgBoxer.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.WARRIOR] = tgWarrior.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.WIZARD] = tgWizard.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.SUMMONER] = tgSummoner.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.BOXER] = tgBoxer.value;
     }
 
     public void ChangeHardType() {

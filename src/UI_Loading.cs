@@ -193,6 +193,6 @@ public class UI_Loading : MonoBehaviour
 	{
 		upateTime += Time.deltaTime;
 		// Fills linearly: 2.5 s gives 0.25, and it reaches 1 at 10 s.
-		slider.value = upateTime / 10f;
+		slider.value = upateTime / MaxTime;
 	}
 }

@@ -354,7 +354,7 @@ public class UI_Login : MonoBehaviour
 		// Each tween's callback starts the next: desc1, FadeIn2, FadeIn3, FadeIn4, then
 		// FinisTweenIn, at 0.5 s each. The start x is half the screen width, e.g. 640 on a
 		// 1280-wide screen.
-		TweenDesc(desc1.gameObject, new Vector3(Screen.width / 2, 222f, 0f), new Vector3(-350f, 222f, 0f), 0.5f, FadeIn2);
+		TweenDesc(desc1.gameObject, new Vector3(Screen.width / 2, 222f, 0f), new Vector3(-350f, 222f, 0f), fadeInSpeed, FadeIn2);
 		Utility.FinishGuide(GuideType.RoleDesc01);
 		Utility.NeedGuide(GuideType.LoginBtns);
 	}
@@ -362,19 +362,19 @@ public class UI_Login : MonoBehaviour
 	public void FadeIn2()
 	{
 		desc2.gameObject.SetActive(true);
-		TweenDesc(desc2.gameObject, new Vector3(Screen.width / 2, 158f, 0f), new Vector3(-250f, 150f, 0f), 0.5f, FadeIn3);
+		TweenDesc(desc2.gameObject, new Vector3(Screen.width / 2, 158f, 0f), new Vector3(-250f, 150f, 0f), fadeInSpeed, FadeIn3);
 	}
 
 	public void FadeIn3()
 	{
 		desc3.gameObject.SetActive(true);
-		TweenDesc(desc3.gameObject, new Vector3(Screen.width / 2, 116f, 0f), new Vector3(-200f, 100f, 0f), 0.5f, FadeIn4);
+		TweenDesc(desc3.gameObject, new Vector3(Screen.width / 2, 116f, 0f), new Vector3(-200f, 100f, 0f), fadeInSpeed, FadeIn4);
 	}
 
 	public void FadeIn4()
 	{
 		desc4.gameObject.SetActive(true);
-		TweenDesc(desc4.gameObject, new Vector3(Screen.width / 2, 74f, 0f), new Vector3(-150f, 50f, 0f), 0.5f, FinisTweenIn);
+		TweenDesc(desc4.gameObject, new Vector3(Screen.width / 2, 74f, 0f), new Vector3(-150f, 50f, 0f), fadeInSpeed, FinisTweenIn);
 	}
 
 	public void FinisTweenIn()
@@ -399,22 +399,22 @@ public class UI_Login : MonoBehaviour
 		autoFadeOutTime = 0f;
 		// The end x lies past the left edge by twice the label width, computed in integers before
 		// the cast: with 1280 and 200, that is -640 - 400 = -1040.
-		TweenDesc(desc1.gameObject, new Vector3(-300f, 222f, 0f), new Vector3((float)(-Screen.width / 2 - desc1.width * 2), 222f, 0f), 0.2f, FadeOut2);
+		TweenDesc(desc1.gameObject, new Vector3(-300f, 222f, 0f), new Vector3((float)(-Screen.width / 2 - desc1.width * 2), 222f, 0f), fadeOutSpeed, FadeOut2);
 	}
 
 	public void FadeOut2()
 	{
-		TweenDesc(desc2.gameObject, new Vector3(-250f, 158f, 0f), new Vector3((float)(-Screen.width / 2 - desc2.width * 2), 158f, 0f), 0.2f, FadeOut3);
+		TweenDesc(desc2.gameObject, new Vector3(-250f, 158f, 0f), new Vector3((float)(-Screen.width / 2 - desc2.width * 2), 158f, 0f), fadeOutSpeed, FadeOut3);
 	}
 
 	public void FadeOut3()
 	{
-		TweenDesc(desc3.gameObject, new Vector3(-200f, 116f, 0f), new Vector3((float)(-Screen.width / 2 - desc3.width * 2), 116f, 0f), 0.2f, FadeOut4);
+		TweenDesc(desc3.gameObject, new Vector3(-200f, 116f, 0f), new Vector3((float)(-Screen.width / 2 - desc3.width * 2), 116f, 0f), fadeOutSpeed, FadeOut4);
 	}
 
 	public void FadeOut4()
 	{
-		TweenDesc(desc4.gameObject, new Vector3(-150f, 74f, 0f), new Vector3((float)(-Screen.width / 2 - desc4.width * 2), 74f, 0f), 0.2f, FinisTweenOut);
+		TweenDesc(desc4.gameObject, new Vector3(-150f, 74f, 0f), new Vector3((float)(-Screen.width / 2 - desc4.width * 2), 74f, 0f), fadeOutSpeed, FinisTweenOut);
 	}
 
 	public void FinisTweenOut()
@@ -468,16 +468,16 @@ public class UI_Login : MonoBehaviour
 		// The system language is the default and a stored choice overrides it. UpdateGameLanguage
 		// writes the choice back at once.
 		language = Application.systemLanguage;
-		if (PlayerPrefs.HasKey("LastLanguage"))
+		if (PlayerPrefs.HasKey(langKey))
 		{
-			language = (SystemLanguage)PlayerPrefs.GetInt("LastLanguage");
+			language = (SystemLanguage)PlayerPrefs.GetInt(langKey);
 		}
 		UpdateGameLanguage(language);
 	}
 
 	private void UpdateGameLanguage(SystemLanguage language)
 	{
-		PlayerPrefs.SetInt("LastLanguage", (int)language);
+		PlayerPrefs.SetInt(langKey, (int)language);
 		// Both the icon sprite and the Localization language use the enum name, e.g. "English".
 		CurrentLanguageIcon.spriteName = language.ToString();
 		Localization.instance.currentLanguage = language.ToString();

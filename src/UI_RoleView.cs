@@ -279,7 +279,7 @@ public class UI_RoleView : MonoBehaviour {
     public void ChangeRoleRight()
     {
         roleIndex++;
-        if(roleIndex >= 4)
+        if(roleIndex >= Define.MaxPlayerType)
         {
             roleIndex = 0;
         }

@@ -194,7 +194,7 @@ public class UI_SetStone : MonoBehaviour
 
 
     void UpdateStones(){
-        for (int i = 0; i < 5; ++i){
+        for (int i = 0; i < Define.MaxSlotNum; ++i){
             string spriteName = string.Empty;
             bool isValidate = (i < equip.Stones.Length);
             if (isValidate){
@@ -241,10 +241,10 @@ public class UI_SetStone : MonoBehaviour
     }
 
     void ResetToggle(){
-        for (int i = 0; i < 5; ++i){
+        for (int i = 0; i < Define.MaxSlotNum; ++i){
             toggleSlots[i].value = false;
         }
-        for (int i = 0; i < 10; ++i){
+        for (int i = 0; i < Define.MaxStoneType; ++i){
             toggleStones[i].value = false;
         }
 

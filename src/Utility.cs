@@ -45,7 +45,7 @@ public class Utility
         float rtnY = -MAX_SCENE_HEIGHT;
         RaycastHit hit;
         if (Physics.Raycast(new Ray { direction = -Vector3.up, origin = new Vector3(x, MAX_SCENE_HEIGHT, z) }
-            , out hit, float.PositiveInfinity, 1 << 22))
+            , out hit, float.PositiveInfinity, LayerManager.GroundLayerMask))
         {
             rtnY = hit.point.y;
         }
@@ -96,7 +96,7 @@ public class Utility
         position.y++;
         r.origin = position;
         RaycastHit hit;
-        return Physics.Raycast(r, out hit, float.PositiveInfinity, 1 << 22);
+        return Physics.Raycast(r, out hit, float.PositiveInfinity, LayerManager.GroundLayerMask);
     }
 
     /// <summary>
@@ -203,7 +203,7 @@ public class Utility
         foreach (Transform child in trans)
         {
             child.gameObject.tag = tagName;
-            child.gameObject.layer = 15;
+            child.gameObject.layer = LayerManager.DeadBody;
             ChangeTagsRecursively(child, tagName);
         }
     }
@@ -491,7 +491,7 @@ public class Utility
 
     internal static void TurnInvincible(Character p)
     {
-        p.buffManager.AddBuff(5);
+        p.buffManager.AddBuff(Define.BuffInvincible);
     }
 
     /// <summary>
