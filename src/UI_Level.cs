@@ -90,8 +90,7 @@ public class UI_Level : MonoBehaviour {
             // Only levels with a record get the typed text and, through the callback, the star
             // icon; other levels show a fixed message with the effect stopped.
             if (GameInfoManager.Instance.IsLevelHaveRecord(SceneCfg.id)) {
-                string text = GameInfoManager.Instance.GetLevelRecordDesc(SceneCfg.id);
-                infoDetail.text = text;
+                infoDetail.text = GameInfoManager.Instance.GetLevelRecordDesc(SceneCfg.id);
                 typeWrite.Play();
             } else {
                 infoDetail.text = Utility.I18NText("Msg_060");
@@ -103,8 +102,7 @@ public class UI_Level : MonoBehaviour {
     public void ShowStarIcon()
     {
         int star = GameInfoManager.Instance.GetLevelStar(SceneCfg.id);
-        string str = Utility.GetSpriteName4StarInLevel(star);
-        starIcon.spriteName = str;
+        starIcon.spriteName = Utility.GetSpriteName4StarInLevel(star);
         starIcon.gameObject.SetActive(true);
     }
 
@@ -267,10 +265,10 @@ public class UI_Level : MonoBehaviour {
     /// Array index follows toggle order: warrior 0, wizard 1, summoner 2, boxer 3.
     /// </summary>
     private void SetRoleEnable() {
-        PlayerManager.Instance.RolesEnable[0] = tgWarrior.value;
-        PlayerManager.Instance.RolesEnable[1] = tgWizard.value;
-        PlayerManager.Instance.RolesEnable[2] = tgSummoner.value;
-        PlayerManager.Instance.RolesEnable[3] = tgBoxer.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.WARRIOR] = tgWarrior.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.WIZARD] = tgWizard.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.SUMMONER] = tgSummoner.value;
+        PlayerManager.Instance.RolesEnable[(int)PlayerType.BOXER] = tgBoxer.value;
     }
 
     public void ChangeHardType() {

@@ -34,8 +34,7 @@ public class Utility
     public static Vector3 getRandomHorizonDir()
     {
         float angle = UnityEngine.Random.Range(0f, 360f);
-        Vector3 result = new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
-        return result;
+        return new Vector3(Mathf.Cos(angle), 0, Mathf.Sin(angle));
     }
     /// <summary>
     /// Casts down from height 100000 against layer 22 only; with no hit it returns -100000, which
@@ -44,11 +43,11 @@ public class Utility
     public static float getSceneHeight(float x, float z)
     {
         float rtnY = -MAX_SCENE_HEIGHT;
-        RaycastHit ray;
+        RaycastHit hit;
         if (Physics.Raycast(new Ray { direction = -Vector3.up, origin = new Vector3(x, MAX_SCENE_HEIGHT, z) }
-            , out ray, float.PositiveInfinity, 1 << 22))
+            , out hit, float.PositiveInfinity, LayerManager.GroundLayerMask))
         {
-            rtnY = ray.point.y;
+            rtnY = hit.point.y;
         }
         return rtnY;
     }
@@ -63,13 +62,11 @@ public class Utility
             Vector3 dir = Utility.getRandomHorizonDir();
             Vector3 distance = dir * 5 * (UnityEngine.Random.Range(0.3f, 1f));
             Vector3 result = monster.transform.position + distance;
-            CommandMoveTo cmd = new CommandMoveTo(monster, result);
-            return cmd;
+            return new CommandMoveTo(monster, result);
         }
         else
         {
-            CommandIdle cmd = new CommandIdle(monster);
-            return cmd;
+            return new CommandIdle(monster);
         }
     }
     public static GameObject createGameObject(string prefabPath)
@@ -82,11 +79,9 @@ public class Utility
     /// </summary>
     public static bool CanReach(Vector3 srcPos, Vector3 destPos)
     {
-        Vector3 sp = srcPos;
-        Vector3 dp = destPos;
         NavMeshPath path = new NavMeshPath();
         
-        return NavMesh.CalculatePath(sp, dp, 1 << 22, path) && path.status == NavMeshPathStatus.PathComplete;
+        return NavMesh.CalculatePath(srcPos, destPos, 1 << 22, path) && path.status == NavMeshPathStatus.PathComplete;
     }
 
     /// <summary>
@@ -101,7 +96,7 @@ public class Utility
         position.y++;
         r.origin = position;
         RaycastHit hit;
-        return Physics.Raycast(r, out hit, float.PositiveInfinity, 1 << 22);
+        return Physics.Raycast(r, out hit, float.PositiveInfinity, LayerManager.GroundLayerMask);
     }
 
     /// <summary>
@@ -163,8 +158,7 @@ public class Utility
         // "1.5,0,-2" gives (1.5, 0, -2); parts after the third are ignored, fewer than three throw
         // IndexOutOfRangeException, and non-numeric parts throw FormatException.
         string[] sps = oldPos.Split(',');
-        Vector3 position = new Vector3(Convert.ToSingle(sps[0]), Convert.ToSingle(sps[1]), Convert.ToSingle(sps[2]));
-        return position;
+        return new Vector3(Convert.ToSingle(sps[0]), Convert.ToSingle(sps[1]), Convert.ToSingle(sps[2]));
     }
 
     /// <summary>
@@ -188,8 +182,7 @@ public class Utility
     {
         StackTrace st = new StackTrace(ex, true);
         StackFrame sf = st.GetFrame(0);
-        int line = sf.GetFileLineNumber();
-        return line;
+        return sf.GetFileLineNumber();
     }
 
     internal static string RandomDeadBloodName()
@@ -210,7 +203,7 @@ public class Utility
         foreach (Transform child in trans)
         {
             child.gameObject.tag = tagName;
-            child.gameObject.layer = 15;
+            child.gameObject.layer = LayerManager.DeadBody;
             ChangeTagsRecursively(child, tagName);
         }
     }
@@ -302,8 +295,8 @@ public class Utility
         // Vector3.Angle is unsigned (0 to 180), so angle is half the sector width: with 60, an
         // enemy 50° to either side is inside, giving a 120° sector.
         Vector3 meDirection = enemy.getRealPosition() - me.getRealPosition();
-        float isInAngle = Vector3.Angle(me.transform.forward, meDirection);
-        return isInAngle < angle;
+        float enemyAngle = Vector3.Angle(me.transform.forward, meDirection);
+        return enemyAngle < angle;
     }
 
     /// <summary>
@@ -382,10 +375,10 @@ public class Utility
     internal static bool NearTagPos(Vector3 myPos, out Vector3 targetPos)
     {
         targetPos = Vector3.zero;
-        Monster ml = MonsterGenerator.Instance.getNearestMonster(myPos);
-        if (ml!=null)
+        Monster nearest = MonsterGenerator.Instance.getNearestMonster(myPos);
+        if (nearest!=null)
         {
-            targetPos = ml.getRealPosition();
+            targetPos = nearest.getRealPosition();
         }
         else
         {
@@ -498,7 +491,7 @@ public class Utility
 
     internal static void TurnInvincible(Character p)
     {
-        p.buffManager.AddBuff(5);
+        p.buffManager.AddBuff(Define.BuffInvincible);
     }
 
     /// <summary>
@@ -511,8 +504,7 @@ public class Utility
         // Unity appends " (Instance)" to the names of per-renderer material copies, so stripping
         // it gives the asset name under Resources/Materials; null if not found.
         matName = matName.Replace(" (Instance)", string.Empty);
-        Material mat =  Resources.Load("Materials/" + matName) as Material;
-        return mat;
+        return Resources.Load("Materials/" + matName) as Material;
     }
 
     /// <summary>
