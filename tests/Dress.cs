@@ -2,7 +2,7 @@ using DBC;
 using DBSystem;
 using UnityEngine;
 
-// Dresses the blank Resources placeholders as the art would (PLAN.md "Art"): a hero model carries
+// Dresses the blank Resources placeholders as the art would: a hero model carries
 // its Player script, Animator, CharacterController, hand bones and a ragdoll bone; a weapon model
 // its WeaponAttach and trigger collider tagged "Weapon"; the hero's objective arrow its particle
 // system; a monster prefab its Monster script, Animator, NavMeshAgent, capsule, ragdoll bone and

@@ -4,7 +4,7 @@ using DBSystem;
 using UnityEngine;
 using Xunit;
 
-// The menu-side economy (issue 4), driven through the systems the screens call: GameInfoManager,
+// The menu-side economy, driven through the systems the screens call: GameInfoManager,
 // GameBagInfo, EquipManager, RubbishBoxSystem, TempBagSystem and the heroes' PlayerAttribute.
 public class EconomyTests
 {
@@ -88,7 +88,7 @@ public class EconomyTests
         Assert.Equal(1134, game.Infos.Gold);
         Assert.Equal(1, RubbishBoxSystem.Instance.GetMaxBoxNum());
         Assert.Same(game.Bags.GetEquip(warriorWeapon), game.Infos.W_Attribute.Weapon);
-        // Rings and necklaces are worn by the hero kept in EquipedRoleType (GameBagInfo.cs:77).
+        // Rings and necklaces are worn by the hero kept in EquipedRoleType (GameBagInfo.RefreshEquipInfo).
         Assert.Same(game.Bags.GetEquip(ring.Guid), game.Infos.Wi_Attribute.Ring);
         Assert.Same(game.Bags.GetEquip(necklace.Guid), game.Infos.B_Attribute.Necklace);
         Assert.Equal(5, game.Infos.Wi_Attribute.Ring.Stones[0].StoneType);
@@ -351,7 +351,6 @@ public class EconomyTests
         Assert.False(Game.CheckNeedGuide(GuideType.StartGame));
     }
 
-    // Equipment the table has no row for, a corrupt save loaded.
     [Fact]
     public void AHeroAndSlotWithoutTableRowsGiveNoEquipment()
     {

@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-// The first commit's core running on the engine stand-in (issue 2): the event system, the procedure
+// The game's core running on the engine from stubs/: the event system, the procedure
 // switch, a script's frame callbacks, a coroutine job and the save kept in PlayerPrefs.
 public class EngineTests
 {
@@ -240,7 +240,6 @@ public class EngineTests
         Assert.Equal(100, game.Infos.W_Attribute.Clothes.EquipCfg.id);
     }
 
-    // A delayed definition's events.
     [Fact]
     public void DelayedEventsRunOnceEachInPushOrder()
     {

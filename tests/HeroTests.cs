@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Heroes and their fight (issue 5): heroes spawned by PlayerManager on the level start from their
+// Heroes and their fight: heroes spawned by PlayerManager on the level start from their
 // dressed models, driven by events and their attack methods, fighting monsters spawned as
 // MonsterGenerator does.
 public class HeroTests
@@ -427,7 +427,6 @@ public class HeroTests
         return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(id);
     }
 
-    // The boxer's roll.
     [Fact]
     public void BoxersRollIsHisOwnSkill()
     {

@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Monsters and the level (issue 6): a level loaded as the level screen does, its waves opened by the
+// Monsters and the level: a level loaded as the level screen does, its waves opened by the
 // triggers the scene holds (physics messages sent as the engine would), the monsters' fight, loot,
 // the level's end and its hazards.
 public class LevelTests
@@ -394,7 +394,6 @@ public class LevelTests
         Assert.Equal(4, combine.meshbakerMonster.meshCombiner.GetBones().Length);
     }
 
-    // A trap with a wall in it, the drops' labels.
     [Fact]
     public void TrapPassesOverAColliderThatIsNoCharacter()
     {

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The menu screens (issue 7): title screen, settings, main-menu tabs through the UIPassing curtain,
+// The menu screens: title screen, settings, main-menu tabs through the UIPassing curtain,
 // level select and hero choice, the loading screen and the results screen. Each screen is wired as
 // the scene holds it (tests/Screens.cs) and driven through the handler its button calls.
 public class MenuScreenTests
@@ -331,7 +331,6 @@ public class MenuScreenTests
         Assert.False(RatingSystem.Instance.IsNewRecord);
     }
 
-    // The curtain, the difficulty and the gems a level start sends and spends.
     [Fact]
     public void ATabTappedWhileTheCurtainOpensClosesItAgainAndSwitches()
     {

@@ -2,8 +2,8 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The bag, gem, rubbish-box and shop screens, purchases and revive, guides and the message box
-// (issue 7). Each screen is wired as the scene holds it (tests/Screens.cs) and driven through the
+// The bag, gem, rubbish-box and shop screens, purchases and revive, guides and the message box.
+// Each screen is wired as the scene holds it (tests/Screens.cs) and driven through the
 // handler its button calls.
 public class ShopScreenTests
 {
@@ -464,8 +464,6 @@ public class ShopScreenTests
         Assert.Equal(hero.MaxHp, hero.CurrentHP);
     }
 
-    // The equipment detail, a guide with nothing to highlight, the rubbish box's spin and
-    // the gem screen's slots.
     [Fact]
     public void AnyHeroJewelleryIsNotComparedWithTheLastShownHerosWhileTheHeroViewIsClosed()
     {

@@ -2,7 +2,7 @@ using DBSystem;
 using UnityEngine;
 using Xunit;
 
-// The start (issue 8): the boot scene's MainBehaviour loads the tables, initialises the systems and
+// The start: the boot scene's MainBehaviour loads the tables, initialises the systems and
 // enters the menu; a configured level pushed as the level screen does loads into the main procedure.
 public class StartTests
 {
