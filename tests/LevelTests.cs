@@ -21,7 +21,7 @@ public class LevelTests
         foreach (int id in new[] { 0, 1, 2, 3 }) Weapon(Dress.Monster(id));
         Screens.Add<UI_Loading>(false);
         Screens.Add<UI_InGameUI>(false);
-        UI_EndGame end = Screens.EndGame();
+        Screens.EndGame();
         GameObject root = new GameObject("Scene");
         scene?.Invoke(root);
         PlayerManager.Instance.RolesEnable[(int)PlayerType.WARRIOR] = true;

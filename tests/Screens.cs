@@ -30,11 +30,11 @@ public static class Screens
             Type type = f.FieldType;
             if (type.IsArray)
             {
-                Array array = (Array)f.GetValue(screen);
-                if (array == null || !Wireable(type.GetElementType())) continue;
-                for (int i = 0; i < array.Length; i++)
-                    if (array.GetValue(i) as UnityEngine.Object == null)
-                        array.SetValue(Make(screen, f.Name + i, type.GetElementType()), i);
+                Array widgets = (Array)f.GetValue(screen);
+                if (widgets == null || !Wireable(type.GetElementType())) continue;
+                for (int i = 0; i < widgets.Length; i++)
+                    if (widgets.GetValue(i) as UnityEngine.Object == null)
+                        widgets.SetValue(Make(screen, f.Name + i, type.GetElementType()), i);
             }
             else if (Wireable(type) && f.GetValue(screen) as UnityEngine.Object == null)
                 f.SetValue(screen, Make(screen, f.Name, type));
