@@ -199,7 +199,7 @@ public class HeroTests
         Assert.IsType<CommandParry>(hero.aiManager.GetCurrentCmd());
         Strike(monster, hero);
         Assert.Equal(hp, hero.CurrentHP);
-        Assert.Equal(32, Assert.IsType<CommandParryFight>(hero.aiManager.GetCurrentCmd()).Skill().id);
+        Assert.Equal(Define.Skill_ParryFight, Assert.IsType<CommandParryFight>(hero.aiManager.GetCurrentCmd()).Skill().id);
         Assert.True(hero.Invincible);
         Assert.Equal(0.3f, Time.timeScale);
         Engine.Seconds(0.7f);
