@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Heroes and their fight (issue 5): heroes spawned by PlayerManager on the level start from their
+// Heroes and their fight: heroes spawned by PlayerManager on the level start from their
 // dressed models, driven by events and their attack methods, fighting monsters spawned as
 // MonsterGenerator does.
 public class HeroTests
@@ -199,7 +199,7 @@ public class HeroTests
         Assert.IsType<CommandParry>(hero.aiManager.GetCurrentCmd());
         Strike(monster, hero);
         Assert.Equal(hp, hero.CurrentHP);
-        Assert.Equal(32, Assert.IsType<CommandParryFight>(hero.aiManager.GetCurrentCmd()).Skill().id);
+        Assert.Equal(Define.Skill_ParryFight, Assert.IsType<CommandParryFight>(hero.aiManager.GetCurrentCmd()).Skill().id);
         Assert.True(hero.Invincible);
         Assert.Equal(0.3f, Time.timeScale);
         Engine.Seconds(0.7f);
@@ -427,7 +427,6 @@ public class HeroTests
         return DBSystem.CDataBaseSystem.Instance.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(id);
     }
 
-    // The boxer's roll.
     [Fact]
     public void BoxersRollIsHisOwnSkill()
     {

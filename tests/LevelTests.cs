@@ -6,7 +6,7 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Monsters and the level (issue 6): a level loaded as the level screen does, its waves opened by the
+// Monsters and the level: a level loaded as the level screen does, its waves opened by the
 // triggers the scene holds (physics messages sent as the engine would), the monsters' fight, loot,
 // the level's end and its hazards.
 public class LevelTests
@@ -21,7 +21,7 @@ public class LevelTests
         foreach (int id in new[] { 0, 1, 2, 3 }) Weapon(Dress.Monster(id));
         Screens.Add<UI_Loading>(false);
         Screens.Add<UI_InGameUI>(false);
-        UI_EndGame end = Screens.EndGame();
+        Screens.EndGame();
         GameObject root = new GameObject("Scene");
         scene?.Invoke(root);
         PlayerManager.Instance.RolesEnable[(int)PlayerType.WARRIOR] = true;
@@ -394,7 +394,6 @@ public class LevelTests
         Assert.Equal(4, combine.meshbakerMonster.meshCombiner.GetBones().Length);
     }
 
-    // A trap with a wall in it, the drops' labels.
     [Fact]
     public void TrapPassesOverAColliderThatIsNoCharacter()
     {
