@@ -125,7 +125,7 @@ public class GameInfoManager
                 this.Infos.recordStar[levelIndex] = RatingSystem.Instance.LevelStar;
                 this.Infos.recordDoubleHit[levelIndex] = (int)RatingSystem.Instance.maxDoubleHit;
                 this.Infos.recordCostTime[levelIndex] = RatingSystem.Instance.costTime;
-                this.Infos.recordBehit[levelIndex] = (int)RatingSystem.Instance.maxBehitDamage;
+                this.Infos.recordBehit[levelIndex] = (int)RatingSystem.Instance.totalBehitDamage;
                 this.Infos.recordTime[levelIndex] = DateTime.Now.ToString();
                 return true;
             }

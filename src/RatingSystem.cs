@@ -18,7 +18,7 @@ public class RatingSystem
     // 最大连击数
     public uint maxDoubleHit;
     // 累计受到的伤害
-    public uint maxBehitDamage;
+    public uint totalBehitDamage;
     // 玩家完成关卡的时间
     public float costTime;
     // 每个关卡开始前都要重置这个变量，以此作为关卡的起始时间
@@ -64,7 +64,7 @@ public class RatingSystem
         starNum = 0;
         startTime = 0;
         maxDoubleHit = 0;
-        maxBehitDamage = 0;
+        totalBehitDamage = 0;
 
         TimeStar = 0;
         DoubleHitStar = 0;
@@ -74,7 +74,7 @@ public class RatingSystem
 
     public void AddBeHitDamage(uint damage)
     {
-        maxBehitDamage += damage;
+        totalBehitDamage += damage;
     }
 
     public void ChangeMaxDoubleHit(uint num)
@@ -102,9 +102,9 @@ public class RatingSystem
     uint CalcDamageStar()
     {
         // Below 500 damage gives 3 stars, below 800 gives 2, and anything else gives 1.
-        if (maxBehitDamage < behitDamage3Star)
+        if (totalBehitDamage < behitDamage3Star)
             return 3;
-        else if (maxBehitDamage < behitDamage2Star)
+        else if (totalBehitDamage < behitDamage2Star)
             return 2;
         else 
             return 1;
@@ -157,7 +157,7 @@ public class RatingSystem
     // 获取累计受到的伤害
     public uint GetHitDamage()
     {
-        return maxBehitDamage;
+        return totalBehitDamage;
     }
 
     internal string GetCostTimeDesc()
