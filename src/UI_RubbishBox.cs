@@ -76,7 +76,7 @@ public class UI_RubbishBox : MonoBehaviour{
     /// </summary>
     public void StartCombine(){
         int count = GetCurrentNum();
-        if (count >= 5){
+        if (count >= Define.MinCombineNum){
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
             combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
@@ -102,9 +102,9 @@ public class UI_RubbishBox : MonoBehaviour{
     /// </summary>
     public void StartCombineAll(){
         int count = GetCurrentNum();
-        if (count >= 5){
+        if (count >= Define.MinCombineNum){
             combineCostGold = GameInfoManager.Instance.GetRubbishBoxGold(currQuality);
-            int totalNum = count / 5;
+            int totalNum = count / Define.MinCombineNum;
             combineCostGold *= totalNum;
             combineQuality = currQuality;
             if (Utility.CheckGoldEnough(combineCostGold)){
@@ -261,7 +261,7 @@ public class UI_RubbishBox : MonoBehaviour{
         numPurple.text = RubbishBoxSystem.Instance.GetPurpleNum().ToString();
 
         //由开户引导来开启白色装备合成
-        if (RubbishBoxSystem.Instance.GetWhiteNum() >= 5 && Utility.IsFinishGuide(GuideType.RubbishOpen)){
+        if (RubbishBoxSystem.Instance.GetWhiteNum() >= Define.MinCombineNum && Utility.IsFinishGuide(GuideType.RubbishOpen)){
             Utility.NeedGuide(GuideType.RubbishSelectWhite);
         }
     }
