@@ -20,13 +20,12 @@ public class DatabaseTests
         {
             Assert.True(db.GetDataBase(define.StructEnum).Dicts.Count > 0, define.FileName);
         }
-        // Literal ids in the callers: 0 scene monsters, 3 skills, 5 buffs, 10 particles, 11 equipment, 15 quality.
-        Assert.IsType<DBC_SCENE_MONSTERS_CFG>(db.GetDataBase(0).Dicts[0]);
-        Assert.NotNull(db.GetDataBase(3).Search_Index_EQU<DBC_SKILL_CFG>(Define.Skill_ParryFight));
-        Assert.NotNull(db.GetDataBase(5).Search_Index_EQU<DBC_BUFF_CFG>(Define.BuffStun));
-        Assert.NotNull(db.GetDataBase(10).Search_Index_EQU<DBC_PARTICLE>(5));
-        Assert.NotNull(db.GetDataBase(11).Search_Index_EQU<DBC_EQUIP>(100));
-        Assert.Equal(20, db.GetDataBase(15).Dicts.Count);
+        Assert.IsType<DBC_SCENE_MONSTERS_CFG>(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SCENE_MONSTERS).Dicts[0]);
+        Assert.NotNull(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>(Define.Skill_ParryFight));
+        Assert.NotNull(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_BUFF).Search_Index_EQU<DBC_BUFF_CFG>(Define.BuffStun));
+        Assert.NotNull(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_PARTICLE).Search_Index_EQU<DBC_PARTICLE>(5));
+        Assert.NotNull(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP).Search_Index_EQU<DBC_EQUIP>(100));
+        Assert.Equal(20, db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_EQUIP_QUALITH).Dicts.Count);
         Assert.NotNull(db.GetDataBase((int)DB_TABLE_STRUCT.TABLE_SKILL).Search_Index_EQU<DBC_SKILL_CFG>((int)SceneSkill.SCENE_SKILL_THORN_LEVEL_PLANE));
     }
 

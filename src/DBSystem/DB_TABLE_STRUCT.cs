@@ -1,7 +1,6 @@
 /*
- * Ids of the configuration tables. Every caller names a table through this enum or through the
- * same number written out (0 scene monsters, 3 skills, 5 buffs, 10 particles, 11 equipment,
- * 15 equipment quality), so the values are fixed and some numbers are left unused.
+ * Ids of the configuration tables, as DBStruct loads them and every caller names them. The values
+ * are fixed, and some numbers are left unused.
  */
 public enum DB_TABLE_STRUCT
 {
