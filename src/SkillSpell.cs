@@ -12,7 +12,7 @@ public class SkillSpell : MonoBehaviour
     /// <summary>
     /// Minimum real-time gap, in seconds, between repeated hits from a lingering trigger contact.
     /// </summary>
-    private const float statyDelta = 0.5f;
+    private const float stayDelta = 0.5f;
 
     public Character Owner { get; set; }
 	
@@ -85,7 +85,7 @@ public class SkillSpell : MonoBehaviour
     {
         // lastStay starts at zero, so the first stay hits at once. Later stays are throttled: one
         // 0.3 s after the last is ignored, one 0.6 s after fires.
-        if (Time.realtimeSinceStartup - lastStay > statyDelta)
+        if (Time.realtimeSinceStartup - lastStay > stayDelta)
         {
             lastStay = Time.realtimeSinceStartup;
             Crash(other.gameObject);
@@ -110,14 +110,14 @@ public class SkillSpell : MonoBehaviour
         else
         {
             //碰撞对象
-            Character chObj = obj.GetComponent<Character>();
-            if (chObj != null && this.Owner != null && !chObj.EnableRagdoll)
+            Character character = obj.GetComponent<Character>();
+            if (character != null && this.Owner != null && !character.EnableRagdoll)
             {
-                chObj.OnSkillEnter(SkillCfg, Owner);
+                character.OnSkillEnter(SkillCfg, Owner);
                 
                 // Only a hit on a Player disables the collider; monsters keep being hit on later
                 // contacts.
-                if (chObj is Player)
+                if (character is Player)
                 {
                     //释放者碰撞后，禁用collider 防止连续碰撞
                     collider.enabled = false;

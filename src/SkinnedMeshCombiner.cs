@@ -17,16 +17,16 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         SkinnedMeshRenderer[] meshes = this.GetComponentsInChildren<SkinnedMeshRenderer>();
         List<Transform> bones = new List<Transform>();
         List<BoneWeight> weights = new List<BoneWeight>();
-        List<CombineInstance> CIs = new List<CombineInstance>();
+        List<CombineInstance> combineInstances = new List<CombineInstance>();
         List<Texture2D> textures = new List<Texture2D>();
 
-        int vertexCount = 0;
+        int subMeshCount = 0;
         // This sums submesh counts, not vertices. Only one slot per mesh is used below, which fits
         // when every mesh has at least one submesh.
         foreach (SkinnedMeshRenderer smr in meshes)
-            vertexCount += smr.sharedMesh.subMeshCount;
+            subMeshCount += smr.sharedMesh.subMeshCount;
 
-        int[] vertexCounts = new int[vertexCount];
+        int[] vertexCounts = new int[subMeshCount];
         int boneOffset = 0;
         for (int i = 0; i < meshes.Length; i++) {
             SkinnedMeshRenderer smr = meshes[i];
@@ -60,7 +60,7 @@ public class SkinnedMeshCombiner : MonoBehaviour {
             combiner.mesh = smr.sharedMesh;
             vertexCounts[i] = combiner.mesh.vertexCount;
             combiner.transform = transform.worldToLocalMatrix * smr.transform.localToWorldMatrix;
-            CIs.Add(combiner);
+            combineInstances.Add(combiner);
 
             // Destroy is deferred to the end of the frame, so smr's data stays readable for the
             // rest of this loop.
@@ -76,7 +76,7 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         r.sharedMesh = new Mesh();
         // mergeSubMeshes and useMatrices are true: all vertices go into one submesh, moved into
         // this object's space by each instance's matrix and appended in mesh order.
-        r.sharedMesh.CombineMeshes(CIs.ToArray(), true, true);
+        r.sharedMesh.CombineMeshes(combineInstances.ToArray(), true, true);
 
         // PackTextures resizes this texture as needed with zero padding. It returns one normalized
         // rect per input texture, in input order.
@@ -87,18 +87,18 @@ public class SkinnedMeshCombiner : MonoBehaviour {
         Vector2[] atlasUVs = new Vector2[uvs.Length];
 
 
-        int ii = 0;
-        int iii = 0;
-        // ii is the current mesh and its atlas rect; iii counts the vertices of earlier meshes,
-        // and both advance when i passes the end of mesh ii, before its UV is lerped. Each UV is
-        // lerped into its rect: rect x 0.5 to 1 with uv x 0.2 gives 0.6.
+        int meshIndex = 0;
+        int verticesBefore = 0;
+        // meshIndex is the current mesh and its atlas rect; verticesBefore counts the vertices of
+        // earlier meshes, and both advance when i passes the end of that mesh, before its UV is
+        // lerped. Each UV is lerped into its rect: rect x 0.5 to 1 with uv x 0.2 gives 0.6.
         for (int i = 0; i < atlasUVs.Length; i++) {
-            if (i >= (vertexCounts[ii] + iii)) {
-                iii += vertexCounts[ii];
-                ii++;
+            if (i >= (vertexCounts[meshIndex] + verticesBefore)) {
+                verticesBefore += vertexCounts[meshIndex];
+                meshIndex++;
             }
-            atlasUVs[i].x = Mathf.Lerp(rects[ii].xMin, rects[ii].xMax, uvs[i].x);
-            atlasUVs[i].y = Mathf.Lerp(rects[ii].yMin, rects[ii].yMax, uvs[i].y);
+            atlasUVs[i].x = Mathf.Lerp(rects[meshIndex].xMin, rects[meshIndex].xMax, uvs[i].x);
+            atlasUVs[i].y = Mathf.Lerp(rects[meshIndex].yMin, rects[meshIndex].yMax, uvs[i].y);
         }
 
         Material newMaterial = new Material(Shader.Find("Diffuse"));

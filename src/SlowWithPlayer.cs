@@ -21,8 +21,8 @@ public class SlowWithPlayer : MonoBehaviour {
     }
 
     void UpdateSpeed(float speed) {
-		foreach(Animator an in animators) {
-			an.speed = speed;
+		foreach(Animator animator in animators) {
+			animator.speed = speed;
 		}
     }
 }

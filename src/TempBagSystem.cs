@@ -78,10 +78,10 @@ public class TempBagSystem
         GameInfoManager.Instance.SaveGameInfo();
     }
 
-    public void AddStone(int sType)
+    public void AddStone(int stoneType)
     {
-        // sType indexes Stones, so it must be 0 to 9; other values throw IndexOutOfRangeException.
-        Stones[sType]++;
+        // stoneType indexes Stones, so it must be 0 to 9; other values throw IndexOutOfRangeException.
+        Stones[stoneType]++;
     }
     public void AddGold(int money)
     {

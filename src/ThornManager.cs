@@ -11,10 +11,10 @@ using System.Collections.Generic;
 public class ThornManager : MonoBehaviour {
     /// <summary>
     /// Phase lengths in seconds of TimeSystem delta: warning 1, rise 0.2, stay 1 and fall 0.2, for
-    /// a 2.4 s cycle. Each move covers about speed × T = 2 units.
+    /// a 2.4 s cycle. Each move covers about speed × moveTime = 2 units.
     /// </summary>
     const float warnTime = 1f;
-    const float T = 0.2f;
+    const float moveTime = 0.2f;
     const float stayTime = 1;
     const float speed = 10f;
     public GameObject boxFencing;
@@ -41,8 +41,8 @@ public class ThornManager : MonoBehaviour {
             thornPosition[i] = thorns[i].transform.position;
         }
 
-        foreach (GameObject ob in thornEffects) {
-            ob.SetActive(false);
+        foreach (GameObject effect in thornEffects) {
+            effect.SetActive(false);
         }
     }
 
@@ -69,7 +69,7 @@ public class ThornManager : MonoBehaviour {
                 return;
             }
 
-            if (time < warnTime + T) {
+            if (time < warnTime + moveTime) {
                 thornEffects[currentIndex].SetActive(false);
                 currentThorn.transform.position += Vector3.up * speed * delta;
                 if (!particleActive) {
@@ -89,11 +89,11 @@ public class ThornManager : MonoBehaviour {
                 return;
             }
 
-            if (time < warnTime + T + stayTime) {
+            if (time < warnTime + moveTime + stayTime) {
                 return;
             }
 
-            if (time < warnTime + 2 * T + stayTime) {
+            if (time < warnTime + 2 * moveTime + stayTime) {
                 currentThorn.transform.position -= Vector3.up * speed * delta;
                 return;
             }

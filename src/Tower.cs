@@ -118,10 +118,10 @@ public class Tower : Character
     /// <summary>
     /// 按难度设置塔的血量
     /// </summary>
-    public void reset(int levelhard)
+    public void reset(int difficulty)
     {
 
-            int type = levelhard;
+            int type = difficulty;
             // Difficulty 1 gives 2000 and 2 gives 9000, while any other value, including 0 or a
             // negative, falls to 17000.
             switch (type)

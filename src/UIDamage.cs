@@ -63,8 +63,8 @@ public class UIDamage
         }
         // Uses real time, so the half-second hold is unaffected by time scale; until it ends, the
         // label stays where NewDamage put it.
-        float deltaTime = Time.realtimeSinceStartup - this.startTime;
-        if (deltaTime <= 0.5f)
+        float elapsed = Time.realtimeSinceStartup - this.startTime;
+        if (elapsed <= 0.5f)
         {
             return true;
         }

@@ -28,8 +28,8 @@ public class UIDamageManager
         for (int i = 0; i < usedDamage.Count; i++)
         {
             UIDamage uiDmg = usedDamage[i];
-            bool ret = uiDmg.Tick();
-            if (!ret)
+            bool alive = uiDmg.Tick();
+            if (!alive)
             {
                 uiDmg.Disable();
                 this.usedDamage.Remove(uiDmg);
@@ -42,27 +42,27 @@ public class UIDamageManager
 
     public void NewDamage(GameObject srcGo, string num, Color numColor)
     {
-        UIDamage ui = NextDamageLabel();
+        UIDamage damage = NextDamageLabel();
 
-        ui.AttachGo = srcGo;
-        ui.Label.text = num;
-        ui.Label.color = numColor;
+        damage.AttachGo = srcGo;
+        damage.Label.text = num;
+        damage.Label.color = numColor;
         Vector3 pos = Camera.main.WorldToScreenPoint(srcGo.transform.position + new Vector3(0, 2, 0));
-        ui.RootNode.transform.localPosition = new Vector3(pos.x, pos.y, 0);
+        damage.RootNode.transform.localPosition = new Vector3(pos.x, pos.y, 0);
     }
 
 
     private UIDamage NextDamageLabel()
     {
-        UIDamage ret;
+        UIDamage damage;
         if (this.unUsedDamage.Count != 0)
         {
             // Reuses the first free entry and reactivates its root before moving it to the used
             // list.
-            ret = unUsedDamage[0];
-            ret.RootNode.SetActive(true);
-            this.unUsedDamage.Remove(ret);
-            this.usedDamage.Add(ret);
+            damage = unUsedDamage[0];
+            damage.RootNode.SetActive(true);
+            this.unUsedDamage.Remove(damage);
+            this.usedDamage.Add(damage);
         }
         else
         {
@@ -77,13 +77,13 @@ public class UIDamageManager
 
             UILabel newLabel = newBox.GetComponentInChildren(typeof(UILabel)) as UILabel;
 
-            ret = new UIDamage();
-            ret.Label = newLabel;
-            ret.RootNode = newBox;
-            this.usedDamage.Add(ret);
+            damage = new UIDamage();
+            damage.Label = newLabel;
+            damage.RootNode = newBox;
+            this.usedDamage.Add(damage);
         }
         // Both paths run Init, so reused labels restart their fade, scale tween and timer.
-        ret.Init();
-        return ret;
+        damage.Init();
+        return damage;
     }
 }

@@ -242,7 +242,7 @@ public class UIGoManager : MonoBehaviour
         newHp.transform.localPosition = UnityEngine.Vector3.zero;
         newHp.transform.localScale = UnityEngine.Vector3.one;
 
-        UISlider ret = newHp.GetComponent<UISlider>();
+        UISlider slider = newHp.GetComponent<UISlider>();
 
         // An existing id is rebound to the new bar; the earlier GameObject is not destroyed here
         // and can no longer be reached through DestroyUI or ClearAllUI.
@@ -254,7 +254,7 @@ public class UIGoManager : MonoBehaviour
         {
             allDynamicUI.Add(id, newHp);
         }
-        return ret;
+        return slider;
     }
 
     /// <summary>
@@ -299,7 +299,7 @@ public class UIGoManager : MonoBehaviour
     public Player GetShowModel(PlayerType type)
     {
 
-        Player ret = null;
+        Player model = null;
         string modelPath = "Character/Warrior";
         // Each hero type loads its own prefab from Resources and shows its weapon.
         switch (type)
@@ -307,22 +307,22 @@ public class UIGoManager : MonoBehaviour
             case PlayerType.WARRIOR:
                 {
                     modelPath = "Character/Warrior";
-                    ret = GetPlayerModel(modelPath);
-                    ret.ShowWeapon();
+                    model = GetPlayerModel(modelPath);
+                    model.ShowWeapon();
                     break;
                 }
             case PlayerType.WIZARD:
                 {
                     modelPath = "Character/Wizard";
-                    ret = GetPlayerModel(modelPath);
-                    ret.ShowWeapon();
+                    model = GetPlayerModel(modelPath);
+                    model.ShowWeapon();
                     break;
                 }
             case PlayerType.SUMMONER:
                 {
                     modelPath = "Character/Summoner";
-                    ret = GetPlayerModel(modelPath);
-                    ret.ShowWeapon();
+                    model = GetPlayerModel(modelPath);
+                    model.ShowWeapon();
                     break;
                 }
             default:
@@ -330,39 +330,39 @@ public class UIGoManager : MonoBehaviour
         }
         // Scale follows screen height with integer division: at 1080 pixels the model is scaled by
         // 270 on every axis, and at 720 by 180.
-        ret.transform.localScale = (Screen.height / 4) * UnityEngine.Vector3.one;
-        ret.transform.eulerAngles = new UnityEngine.Vector3(0, 180, 0);//不加这句人物猛一看是背对的
-        Transform[] ts = ret.gameObject.GetComponentsInChildren<Transform>();
-        foreach (Transform t in ts)
+        model.transform.localScale = (Screen.height / 4) * UnityEngine.Vector3.one;
+        model.transform.eulerAngles = new UnityEngine.Vector3(0, 180, 0);//不加这句人物猛一看是背对的
+        Transform[] children = model.gameObject.GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
             // Every child is moved, not just the root, so no part of the model stays on its
             // original layer.
-            t.gameObject.layer = 8;//UI Model Layer
+            child.gameObject.layer = 8;//UI Model Layer
         }
 
         // A listener on the preview would add a second AudioListener beside the scene's own, so it
         // is removed.
-        AudioListener al = ret.gameObject.GetComponent<AudioListener>();
-        if (al != null)
+        AudioListener listener = model.gameObject.GetComponent<AudioListener>();
+        if (listener != null)
         {
-            UnityEngine.Object.Destroy(al);
+            UnityEngine.Object.Destroy(listener);
         }
 
-        ParticleSystem[] pss = ret.gameObject.GetComponentsInChildren<ParticleSystem>();
-        foreach (ParticleSystem ps in pss)
+        ParticleSystem[] particles = model.gameObject.GetComponentsInChildren<ParticleSystem>();
+        foreach (ParticleSystem particle in particles)
         {
             // Start size is divided by 4, so a size of 2 becomes 0.5.
-            ps.startSize = ps.startSize / 4f;
+            particle.startSize = particle.startSize / 4f;
         }
 
         // GetPlayerModel already destroys the agent, but Destroy only takes effect at the end of
         // the frame, so the component can still be found here and is destroyed again.
-        UnityEngine.NavMeshAgent nma = ret.gameObject.GetComponent<UnityEngine.NavMeshAgent>();
-        if (nma != null)
+        UnityEngine.NavMeshAgent agent = model.gameObject.GetComponent<UnityEngine.NavMeshAgent>();
+        if (agent != null)
         {
-            UnityEngine.Object.Destroy(nma);
+            UnityEngine.Object.Destroy(agent);
         }
-        return ret;
+        return model;
     }
 
     /// <summary>
@@ -375,25 +375,25 @@ public class UIGoManager : MonoBehaviour
         // Loads the prefab by its Resources path and instantiates it at the origin; a result that
         // is not a GameObject returns null.
         UnityEngine.Object original = UnityEngine.Resources.Load(modelPath);
-        UnityEngine.GameObject charter = UnityEngine.GameObject.Instantiate(original, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
-        if (charter == null)
+        UnityEngine.GameObject modelGo = UnityEngine.GameObject.Instantiate(original, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+        if (modelGo == null)
         {
             return null;
         }
-        UnityEngine.NavMeshAgent nav = charter.GetComponent<UnityEngine.NavMeshAgent>();
-        if (nav != null)
+        UnityEngine.NavMeshAgent agent = modelGo.GetComponent<UnityEngine.NavMeshAgent>();
+        if (agent != null)
         {
-            UnityEngine.Object.Destroy(nav);
+            UnityEngine.Object.Destroy(agent);
         }
-        Player ret = charter.GetComponent<Player>();
+        Player player = modelGo.GetComponent<Player>();
 
-        if (ret != null)
+        if (player != null)
         {
             // Ragdoll setup runs only when the prefab carries a Player component; otherwise null
             // is returned.
-            ret.initRagdoll();
+            player.initRagdoll();
         }
-        return ret;
+        return player;
     }
 
 
