@@ -108,11 +108,11 @@ public class UI_Bag : MonoBehaviour
                 if (Utility.NeedGuide(GuideType.RubbishSelectItem))
                 {
                     UI_Guide[] guides = gameObject.GetComponentsInChildren<UI_Guide>();
-                    foreach (UI_Guide g in guides)
+                    foreach (UI_Guide guide in guides)
                     {
-                        if (g.GuideID == GuideType.RubbishSelectItem)
+                        if (guide.GuideID == GuideType.RubbishSelectItem)
                         {
-                            g.HightLightUI = firstItem;
+                            guide.HightLightUI = firstItem;
                         }
                     }
                 }
@@ -175,30 +175,30 @@ public class UI_Bag : MonoBehaviour
         Dictionary<string, Equipment> items = GameInfoManager.Instance.Bags.Items;
         foreach (Item item in items.Values)
         {
-            Equipment eqq = item as Equipment;
-            if (eqq != null)
+            Equipment equip = item as Equipment;
+            if (equip != null)
             {
-                if (eqq.IsEquiped)//装备上的不显示
+                if (equip.IsEquiped)//装备上的不显示
                 {
                     continue;
                 }
             }
             //build or update
-            if (!oldItems.ContainsKey(eqq.Guid))
+            if (!oldItems.ContainsKey(equip.Guid))
             {
-                GameObject gObj = UnityEngine.Object.Instantiate(ItemTemplate) as GameObject;
-                gObj.name = ((int)eqq.Quality + 10).ToString()+"."+((int)eqq.IType).ToString()+"." + item.Guid;//为了区分最后一个物品选中行优化而添加的标签名
-                gObj.transform.parent = itemParent.transform;
-                gObj.transform.localPosition = Vector3.zero;
-                gObj.transform.localScale = Vector3.one;
-                gObj.SetActive(true);
+                GameObject itemGo = UnityEngine.Object.Instantiate(ItemTemplate) as GameObject;
+                itemGo.name = ((int)equip.Quality + 10).ToString()+"."+((int)equip.IType).ToString()+"." + item.Guid;//为了区分最后一个物品选中行优化而添加的标签名
+                itemGo.transform.parent = itemParent.transform;
+                itemGo.transform.localPosition = Vector3.zero;
+                itemGo.transform.localScale = Vector3.one;
+                itemGo.SetActive(true);
 
                 //init
-                UI_ItemDetail itemDetail = gObj.GetComponent<UI_ItemDetail>();
+                UI_ItemDetail itemDetail = itemGo.GetComponent<UI_ItemDetail>();
                 itemDetail.UpdateInfo(item);
-                oldItems.Add(eqq.Guid, gObj);
+                oldItems.Add(equip.Guid, itemGo);
             }
-            itemInNew.Add(eqq.Guid);
+            itemInNew.Add(equip.Guid);
         }
         //delete useless item
         List<string> removedKeys = new List<string>();
@@ -209,8 +209,8 @@ public class UI_Bag : MonoBehaviour
                 continue;
             }
 
-            GameObject item = oldItems[key];
-            UnityEngine.Object.DestroyImmediate(item);
+            GameObject itemGo = oldItems[key];
+            UnityEngine.Object.DestroyImmediate(itemGo);
             removedKeys.Add(key);
         }
         foreach (string key in removedKeys)
@@ -220,23 +220,23 @@ public class UI_Bag : MonoBehaviour
         //寻找第一个物品
         if (firstItem == null)
         {
-            List<Transform> tr = new List<Transform>();
+            List<Transform> activeItems = new List<Transform>();
             for (int i = 0; i < itemParent.transform.childCount; ++i)
             {
-                Transform t = itemParent.transform.GetChild(i);
-                bool active = t && NGUITools.GetActive(t.gameObject);
+                Transform child = itemParent.transform.GetChild(i);
+                bool active = child && NGUITools.GetActive(child.gameObject);
                 if (active)
                 {
-                    tr.Add(t);
+                    activeItems.Add(child);
                 }
             }
-            tr.Sort(UIGrid.SortByName);
-            if (tr.Count > 2)//最少要有两个物品，一个多功能按钮占位，一个物品占位
+            activeItems.Sort(UIGrid.SortByName);
+            if (activeItems.Count > 2)//最少要有两个物品，一个多功能按钮占位，一个物品占位
             {
-                UI_ItemDetail targetItem = tr[2].GetComponent<UI_ItemDetail>();
+                UI_ItemDetail targetItem = activeItems[2].GetComponent<UI_ItemDetail>();
                 if (targetItem != null)
                 {
-                    firstItem = tr[2].gameObject;
+                    firstItem = activeItems[2].gameObject;
                 }
             }
             
@@ -355,14 +355,14 @@ public class UI_Bag : MonoBehaviour
 
     private void UpdateRubbishBox()
     {
-        int rbNum = RubbishBoxSystem.Instance.GetMaxBoxNum();
-        RBoxNum.gameObject.SetActive(rbNum>0);
-        RBoxFull.gameObject.SetActive(rbNum>4);
-        if (rbNum <= 0)
+        int boxNum = RubbishBoxSystem.Instance.GetMaxBoxNum();
+        RBoxNum.gameObject.SetActive(boxNum>0);
+        RBoxFull.gameObject.SetActive(boxNum>4);
+        if (boxNum <= 0)
         {
             return;
         }
-        switch(rbNum)
+        switch(boxNum)
         {
             case 1:
                 RBoxNum.fillAmount = 0.2f;
@@ -429,10 +429,10 @@ public class UI_Bag : MonoBehaviour
         {
             if (ItemNotLocked())
             {
-                Equipment eqq = lastSelectedItem.itemInfo as Equipment;
+                Equipment equip = lastSelectedItem.itemInfo as Equipment;
                 UI_MsgBox.Instance.ShowType4(Utility.I18NText("Msg_020"),//Are You Sure
                     string.Format(Utility.I18NText("Msg_021"), lastSelectedItem.itemInfo.Name),//这个道具放在你的垃圾箱将会保留30分钟
-                    string.Format(Utility.I18NText("Msg_023"), Utility.I18NText(eqq.Quality.ToString())), //或者选择使用3个白色的道具获取同类型的装备
+                    string.Format(Utility.I18NText("Msg_023"), Utility.I18NText(equip.Quality.ToString())), //或者选择使用3个白色的道具获取同类型的装备
                     gameObject, "ThrowToRubbishBoxConfirm",
                     "AskThrowAllToEquip");
                 Utility.FinishGuide(GuideType.RubbishThrow);
@@ -458,18 +458,18 @@ public class UI_Bag : MonoBehaviour
 
     public void AskThrowAllToEquip()
     {
-        Equipment eqq = lastSelectedItem.itemInfo as Equipment;
+        Equipment equip = lastSelectedItem.itemInfo as Equipment;
         UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_024"),//Unsave Items
-                    string.Format(Utility.I18NText("Msg_022"), Utility.I18NText(eqq.Quality.ToString())),//扔进垃圾箱中30分钟,
+                    string.Format(Utility.I18NText("Msg_022"), Utility.I18NText(equip.Quality.ToString())),//扔进垃圾箱中30分钟,
                     gameObject, "ThrowAllToEquipConfirm");
     }
 
     public void ThrowAllToEquipConfirm()
     {
-        Equipment eqq = lastSelectedItem.itemInfo as Equipment;
-        EquipQuality _quality = eqq.Quality;
+        Equipment equip = lastSelectedItem.itemInfo as Equipment;
+        EquipQuality quality = equip.Quality;
         ResetLastItem(); //修正一次扔掉多个物品，ui变换问题
-        ThrowAllEquipToRubbishBox(_quality);
+        ThrowAllEquipToRubbishBox(quality);
         ResetItemPanel();
     }
 
@@ -479,10 +479,10 @@ public class UI_Bag : MonoBehaviour
         {
             if (ItemNotLocked())
             {
-                Equipment eqq = lastSelectedItem.itemInfo as Equipment;
+                Equipment equip = lastSelectedItem.itemInfo as Equipment;
                 UI_MsgBox.Instance.ShowType4(Utility.I18NText("Msg_025"),//Are You Sure
                     string.Format(Utility.I18NText("Msg_026"), Utility.I18NText(lastSelectedItem.itemInfo.Name)),//卖出这件道具吗？
-                    string.Format(Utility.I18NText("Msg_027"),Utility.I18NText(eqq.Quality.ToString())),//卖掉所有的同种装备吗
+                    string.Format(Utility.I18NText("Msg_027"),Utility.I18NText(equip.Quality.ToString())),//卖掉所有的同种装备吗
                     gameObject, "SellItemConfirm",
                     "AskSellAllEquip");
             }
@@ -505,18 +505,18 @@ public class UI_Bag : MonoBehaviour
 
     public void AskSellAllEquip()
     {
-        Equipment eqq = lastSelectedItem.itemInfo as Equipment;
+        Equipment equip = lastSelectedItem.itemInfo as Equipment;
         UI_MsgBox.Instance.ShowType1(Utility.I18NText("Msg_024"),//Unsave Items
-                    string.Format(Utility.I18NText("Msg_029"),Utility.I18NText(eqq.Quality.ToString())),//你的所有装备会被出售
+                    string.Format(Utility.I18NText("Msg_029"),Utility.I18NText(equip.Quality.ToString())),//你的所有装备会被出售
                     gameObject, "SellAllEquipConfirm");
     }
 
     public void SellAllEquipConfirm()
     {
-        Equipment eqq = lastSelectedItem.itemInfo as Equipment;
-        EquipQuality _quality = eqq.Quality;
+        Equipment equip = lastSelectedItem.itemInfo as Equipment;
+        EquipQuality quality = equip.Quality;
         ResetLastItem();
-        SellAllEquip(_quality);
+        SellAllEquip(quality);
         ResetItemPanel();
     }
 
@@ -526,11 +526,11 @@ public class UI_Bag : MonoBehaviour
         {
             if (ItemNotLocked())
             {
-                Equipment eqq = lastSelectedItem.itemInfo as Equipment;
-                if (eqq.Stones.Length > 0)
+                Equipment equip = lastSelectedItem.itemInfo as Equipment;
+                if (equip.Stones.Length > 0)
                 {
                     UIManager.ShowSetStone();
-                    UI_SetStone.Instance.SetEquip(eqq);
+                    UI_SetStone.Instance.SetEquip(equip);
                 }
                 else
                 {
@@ -566,8 +566,8 @@ public class UI_Bag : MonoBehaviour
         if (IsSelectedItem())
         {
             UIManager.ShowEquipDetail();
-            Equipment eqq = lastSelectedItem.itemInfo as Equipment;
-            UI_EquipDetail.Instance.ShowEquip(ref eqq);
+            Equipment equip = lastSelectedItem.itemInfo as Equipment;
+            UI_EquipDetail.Instance.ShowEquip(ref equip);
         }
         else
         {
@@ -644,27 +644,27 @@ public class UI_Bag : MonoBehaviour
     void SellAllEquip(EquipQuality quality)
     {
         Dictionary<string, Equipment> items = GameInfoManager.Instance.Bags.Items;
-        List<Equipment> eqqs = new List<Equipment>();
+        List<Equipment> equips = new List<Equipment>();
         foreach (Item item in items.Values)
         {
-            Equipment eqq = item as Equipment;
-            if (eqq != null)
+            Equipment equip = item as Equipment;
+            if (equip != null)
             {
-                if (eqq.IsEquiped || eqq.Quality!=quality)
+                if (equip.IsEquiped || equip.Quality!=quality)
                 {
                     continue;
                 }
 
-                eqqs.Add(eqq);
+                equips.Add(equip);
             }
         }
 
-        int num = eqqs.Count;
-        foreach (Equipment eqq in eqqs)
+        int count = equips.Count;
+        foreach (Equipment equip in equips)
         {
-            GameInfoManager.Instance.SellItem(eqq);
+            GameInfoManager.Instance.SellItem(equip);
         }
-        UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_035"),num, Utility.I18NText(quality.ToString())));
+        UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_035"),count, Utility.I18NText(quality.ToString())));
         GameInfoManager.Instance.SaveGameInfo();
 
         AudioManager.PlaySoundUI(Define.Sound_UI_Sell);
@@ -673,27 +673,27 @@ public class UI_Bag : MonoBehaviour
     void ThrowAllEquipToRubbishBox(EquipQuality quality)
     {
         Dictionary<string, Equipment> items = GameInfoManager.Instance.Bags.Items;
-        List<Equipment> eqqs = new List<Equipment>();
+        List<Equipment> equips = new List<Equipment>();
         foreach (Item item in items.Values)
         {
-            Equipment eqq = item as Equipment;
-            if (eqq != null)
+            Equipment equip = item as Equipment;
+            if (equip != null)
             {
-                if (eqq.IsEquiped || eqq.Quality != quality)
+                if (equip.IsEquiped || equip.Quality != quality)
                 {
                     continue;
                 }
 
-                eqqs.Add(eqq);
+                equips.Add(equip);
             }
         }
 
-        int num = eqqs.Count;
-        foreach (Equipment eqq in eqqs)
+        int count = equips.Count;
+        foreach (Equipment equip in equips)
         {
-            RubbishBoxSystem.Instance.RecvRubbish(eqq);
+            RubbishBoxSystem.Instance.RecvRubbish(equip);
         }
-        UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_036"), num, Utility.I18NText(quality.ToString())));
+        UI_MsgBox.Instance.ShowType2(string.Format(Utility.I18NText("Msg_036"), count, Utility.I18NText(quality.ToString())));
         GameInfoManager.Instance.SaveGameInfo();
 
         AudioManager.PlaySoundUI(Define.Sound_UI_RubbishBox);

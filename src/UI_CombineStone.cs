@@ -109,11 +109,11 @@ public class UI_CombineStone : MonoBehaviour
 		if(currIndex == -1) return;
 
 		string icon = GetStoneIcon(currIndex);
-		int num = GameInfoManager.Instance.GetStoneNum(currIndex);
+		int stoneNum = GameInfoManager.Instance.GetStoneNum(currIndex);
 		
 		for (int i = 0; i < 3; i++)
 		{
-			if (i < num)
+			if (i < stoneNum)
 			{
 				stoneSources[i].spriteName = icon;
 			}
@@ -192,31 +192,31 @@ public class UI_CombineStone : MonoBehaviour
 
 	bool CheckEnable(int index)
 	{
-        bool enalbe = false;
+        bool enable = false;
 		if (index == -1)
 		{
 			UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_011"));
 		}
 		else
 		{
-            int num = GameInfoManager.Instance.GetStoneNum(index);
+            int stoneNum = GameInfoManager.Instance.GetStoneNum(index);
 			
-			if (num < Define.CombineStoneMinNum)
+			if (stoneNum < Define.CombineStoneMinNum)
 			{
 				UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_012"));
 			}
 			else
 			{
-                enalbe = true;
+                enable = true;
 			}
 		}
 
         if (index == 4 || index == 9)
         {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_014"));
-            enalbe = false;
+            enable = false;
         }
-        return enalbe;
+        return enable;
 	}
 
 	void StartProgress()
@@ -246,9 +246,9 @@ public class UI_CombineStone : MonoBehaviour
 
 	void FinishCombine()
 	{
-		bool result = GameInfoManager.Instance.CombineStone(currIndex);
+		bool combined = GameInfoManager.Instance.CombineStone(currIndex);
 
-		if (result)
+		if (combined)
 		{
 			ShowSuccessParticle();
 			PreviewCombinedStone();
@@ -266,11 +266,11 @@ public class UI_CombineStone : MonoBehaviour
 
 	void ShowSuccessParticle()
 	{
-		GameObject obj = GameGoManager.Instance.GetParticleByName("UI/CombinedStoneSuccess");
+		GameObject particle = GameGoManager.Instance.GetParticleByName("UI/CombinedStoneSuccess");
 
-        Utility.ChangeRQFront(obj);
+        Utility.ChangeRQFront(particle);
 
-		obj.transform.parent = stoneResult.transform;
-		obj.transform.localPosition = Vector3.zero;
+		particle.transform.parent = stoneResult.transform;
+		particle.transform.localPosition = Vector3.zero;
 	}
 }

@@ -124,14 +124,14 @@ public class UI_CommonTop : MonoBehaviour
 
 	public void UpdateGold()
 	{	
-		string str = GameInfoManager.Instance.Infos.Gold.ToString();
+		string goldText = GameInfoManager.Instance.Infos.Gold.ToString();
 		
-		if (gold.text == str)
+		if (gold.text == goldText)
 		{
 			return;
 		}
 
-        gold.text = str;
+        gold.text = goldText;
 		tweenScale.enabled = true;
 		tweenScale.Reset();
 	}

@@ -35,18 +35,18 @@ public class UI_DoubleHit : MonoBehaviour
 		if(lastHitTime <= 0f)
 			return;
 		
-		float time = TimeSystem.Instance.GetTimeNow() - lastHitTime;
+		float elapsed = TimeSystem.Instance.GetTimeNow() - lastHitTime;
 
-		if(time >= 5f)
+		if(elapsed >= 5f)
 		{
 			Hide();
 		}
 		else
 		{
-			float f = (1f - time/5f);
+			float alpha = (1f - elapsed/5f);
 
-			lblHitNum.alpha = f;
-			bg.alpha = f;	
+			lblHitNum.alpha = alpha;
+			bg.alpha = alpha;	
 		}
     }
 

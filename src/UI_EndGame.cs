@@ -98,7 +98,8 @@ public class UI_EndGame : MonoBehaviour
     {
         // Runs whenever this component is disabled. For recorded level index 19 or 39, or 59 when
         // GetLevelEnable is true for it, the matching difficulty map is tweened over 1.5 seconds
-        // from its current local position to a fixed point, and solve runs when the tween ends.
+        // from its current local position to a fixed point, and ShowMessageChenLun runs when the
+        // tween ends.
         if (LevelManager.Instance.RecordLevelIndex == 19 || LevelManager.Instance.RecordLevelIndex == 39 ||
             (LevelManager.Instance.RecordLevelIndex == 59 &&
              GameInfoManager.Instance.GetLevelEnable(LevelManager.Instance.RecordLevelIndex)))
@@ -121,17 +122,17 @@ public class UI_EndGame : MonoBehaviour
                 MapObj = UI_Map.Inst.mapHard;
                 MapVec3 = new Vector3(410, 114, 0);
             }
-            TweenPosition TP = TweenPosition.Begin(MapObj, 1.5f, MapVec3);
-            TP.from = MapObj.transform.localPosition;
-            TP.to = MapVec3;
-            TP.PlayForward();
-            // The true argument registers solve as a one-shot delegate, so it is removed after it
-            // fires once.
-            EventDelegate.Add(TP.onFinished, solve, true);
+            TweenPosition tween = TweenPosition.Begin(MapObj, 1.5f, MapVec3);
+            tween.from = MapObj.transform.localPosition;
+            tween.to = MapVec3;
+            tween.PlayForward();
+            // The true argument registers ShowMessageChenLun as a one-shot delegate, so it is
+            // removed after it fires once.
+            EventDelegate.Add(tween.onFinished, ShowMessageChenLun, true);
         }
     }
 
-    private void solve()
+    private void ShowMessageChenLun()
     {
         // Fetches the story message object from UIManager, shows it, and reparents it under the
         // map's message anchor, centred at local zero.

@@ -142,12 +142,12 @@ public class UI_EquipDetailInfo : MonoBehaviour {
 		}
 
 		//判断镶嵌数
-		int len = equip.Stones.Length;
+		int slotNum = equip.Stones.Length;
 		for (int i = 0; i < 5; i++)
 		{
-			slots[i].gameObject.SetActive(i < len);
+			slots[i].gameObject.SetActive(i < slotNum);
 
-			if (i < len && equip.Stones[i] != null)
+			if (i < slotNum && equip.Stones[i] != null)
 			{
 				stones[i].spriteName=equip.Stones[i].CFG.spriteName;
 				stones[i].gameObject.SetActive(true);

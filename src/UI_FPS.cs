@@ -6,12 +6,12 @@ public class UI_FPS : MonoBehaviour {
     public void TestJson()
     {
         Equipment equip = new Equipment();
-        string ss = GameInfoManager.Serialize<Equipment>(equip);
+        string json = GameInfoManager.Serialize<Equipment>(equip);
 
-        LogManager.Log(string.IsNullOrEmpty(ss) ? "序列化失败" : "序列化成功，结果：" + ss);
+        LogManager.Log(string.IsNullOrEmpty(json) ? "序列化失败" : "序列化成功，结果：" + json);
 
         Equipment newEquip = null;
-        newEquip = GameInfoManager.Desrialize<Equipment>(newEquip, ss);
+        newEquip = GameInfoManager.Desrialize<Equipment>(newEquip, json);
 
         LogManager.Log(newEquip == null ? "反序列化失败" : "反序列化成功");
 

@@ -42,17 +42,17 @@ public class UI_Guide : MonoBehaviour {
 
     void OnDisable()
     {
-        TweenAlpha[] ta = gameObject.GetComponentsInChildren<TweenAlpha>();
-        foreach (TweenAlpha t in ta)
+        TweenAlpha[] tweens = gameObject.GetComponentsInChildren<TweenAlpha>();
+        foreach (TweenAlpha tween in tweens)
         {
-            t.enabled = false;
+            tween.enabled = false;
         }
     }
 
     public void HandlerEvents(GAME_EVENT_ID gameEventId, List<string> vParam)
     {
-        GuideType gID = (GuideType)System.Convert.ToInt32(vParam[0]);
-        if (gID != GuideID) //处理都是自己的引导
+        GuideType guideId = (GuideType)System.Convert.ToInt32(vParam[0]);
+        if (guideId != GuideID) //处理都是自己的引导
             return;
 
         if (gameEventId == GAME_EVENT_ID.GE_SHOW_GUIDE)
@@ -90,19 +90,19 @@ public class UI_Guide : MonoBehaviour {
         alreadyShow = false;
         skipBtn.SetActive(false);
 
-        UISprite[] sp = GuideGo.GetComponentsInChildren<UISprite>();
-        foreach (UISprite spp in sp)
+        UISprite[] sprites = GuideGo.GetComponentsInChildren<UISprite>();
+        foreach (UISprite sprite in sprites)
         {
-            TweenAlpha spMvA = TweenAlpha.Begin(spp.gameObject, 2.0F, finalAlpha);
+            TweenAlpha spMvA = TweenAlpha.Begin(sprite.gameObject, 2.0F, finalAlpha);
         }
-        UILabel[] la = GuideGo.GetComponentsInChildren<UILabel>();
-        foreach (UILabel laa in la)
+        UILabel[] labels = GuideGo.GetComponentsInChildren<UILabel>();
+        foreach (UILabel label in labels)
         {
-            TweenAlpha laMvA = TweenAlpha.Begin(laa.gameObject, 2.0F, finalAlpha);
+            TweenAlpha laMvA = TweenAlpha.Begin(label.gameObject, 2.0F, finalAlpha);
         }
 
-        TweenAlpha MvA = TweenAlpha.Begin(GuideGo.gameObject, 2.0F, finalAlpha);
-        EventDelegate.Add(MvA.onFinished, HideWhenFinish, true);
+        TweenAlpha fade = TweenAlpha.Begin(GuideGo.gameObject, 2.0F, finalAlpha);
+        EventDelegate.Add(fade.onFinished, HideWhenFinish, true);
 
 
         HideHightLight();
@@ -209,8 +209,8 @@ public class UI_Guide : MonoBehaviour {
         {
             if (AutoGuides[i] == GuideID)
             {
-                GuideType nxGuideType=(GuideType)((int)GuideID + 1);
-                Utility.NeedGuide(nxGuideType);
+                GuideType nextGuide=(GuideType)((int)GuideID + 1);
+                Utility.NeedGuide(nextGuide);
                 return;
             }
         }

@@ -414,12 +414,12 @@ public class UI_InGameUI : MonoBehaviour {
 
         // Potion stock is a pooled amount, and a drink uses only what the hero is missing.
         // Example: MaxHp 100, CurrentHP 70 and stock 50 use 30, leaving 20.
-        float num = GameInfoManager.Instance.Infos.BloodBottle;
-        if (num > 0) {
-            float leftHp = player.MaxHp - player.CurrentHP;
+        float stock = GameInfoManager.Instance.Infos.BloodBottle;
+        if (stock > 0) {
+            float missingHp = player.MaxHp - player.CurrentHP;
             // At full HP nothing is used and no sound plays.
-            if (leftHp > 0) {
-                float reduce = Mathf.Min(leftHp, num);
+            if (missingHp > 0) {
+                float reduce = Mathf.Min(missingHp, stock);
                 GameInfoManager.Instance.ReduceBloodBottle(reduce);
                 player.AddHp(reduce);
                 UpdateBottles();
@@ -436,11 +436,11 @@ public class UI_InGameUI : MonoBehaviour {
             return;
 
         // Works like DrinkHpBottle, with mana and the mana stock.
-        float num = GameInfoManager.Instance.Infos.ManaBottle;
-        if (num > 0) {
-            float leftMp = player.MaxMp - player.CurrentMP;
-            if (leftMp > 0) {
-                float reduce = Mathf.Min(leftMp, num);
+        float stock = GameInfoManager.Instance.Infos.ManaBottle;
+        if (stock > 0) {
+            float missingMp = player.MaxMp - player.CurrentMP;
+            if (missingMp > 0) {
+                float reduce = Mathf.Min(missingMp, stock);
                 GameInfoManager.Instance.ReduceManaBottle(reduce);
                 player.AddMp(reduce);
                 UpdateBottles();
@@ -623,17 +623,17 @@ public class UI_InGameUI : MonoBehaviour {
         SceneName.alpha = 1f;
         // Starts stretched 50 times wide and shrinks to normal size over 0.2 s.
         SceneName.transform.localScale = new Vector3(50f, 1f, 1f);
-        TweenScale ts = TweenScale.Begin(SceneName.gameObject, 0.2f, Vector3.one);
-        ts.delay = 0f;
+        TweenScale scaleIn = TweenScale.Begin(SceneName.gameObject, 0.2f, Vector3.one);
+        scaleIn.delay = 0f;
         // The fade-out is added as a one-shot callback, so re-showing the name does not stack
         // callbacks.
-        EventDelegate.Add(ts.onFinished, SceneNameFadeOut, true);
+        EventDelegate.Add(scaleIn.onFinished, SceneNameFadeOut, true);
     }
 
     public void SceneNameFadeOut()
     {
         // Holds the name for 2 s, then fades it out over 1 s.
-        TweenAlpha ta = TweenAlpha.Begin(SceneName.gameObject, 1f, 0f);
-        ta.delay = 2f;
+        TweenAlpha fadeOut = TweenAlpha.Begin(SceneName.gameObject, 1f, 0f);
+        fadeOut.delay = 2f;
     }
 }
