@@ -14,7 +14,7 @@ public class TempBagSystem
     public static readonly TempBagSystem Instance = new TempBagSystem();
     
     public int Gold{ get; set; }
-    public int[] Stones = new int[10];
+    public int[] Stones = new int[Define.MaxStoneType];
     public List<Item> tempEquips = new List<Item>();
 
     public void Initial()

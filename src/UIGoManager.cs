@@ -337,7 +337,7 @@ public class UIGoManager : MonoBehaviour
         {
             // Every child is moved, not just the root, so no part of the model stays on its
             // original layer.
-            child.gameObject.layer = 8;//UI Model Layer
+            child.gameObject.layer = LayerManager.UILayer;//UI Model Layer
         }
 
         // A listener on the preview would add a second AudioListener beside the scene's own, so it

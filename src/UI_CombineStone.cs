@@ -44,7 +44,7 @@ public class UI_CombineStone : MonoBehaviour
 
 	private void UpdateStoneNum()
 	{
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < Define.MaxStoneType; i++)
 		{
 			if (lblNums[i] != null)
 				lblNums[i].text = GameInfoManager.Instance.GetStoneNum(i).ToString();
@@ -128,7 +128,7 @@ public class UI_CombineStone : MonoBehaviour
 	{
 		int index = -1;
 
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < Define.MaxStoneType; i++)
 		{
 			if (toggleStones[i] != null && toggleStones[i].value)
 			{

@@ -37,13 +37,13 @@ public class UI_DoubleHit : MonoBehaviour
 		
 		float elapsed = TimeSystem.Instance.GetTimeNow() - lastHitTime;
 
-		if(elapsed >= 5f)
+		if(elapsed >= Define.DoubleHitKeepTime)
 		{
 			Hide();
 		}
 		else
 		{
-			float alpha = (1f - elapsed/5f);
+			float alpha = (1f - elapsed/Define.DoubleHitKeepTime);
 
 			lblHitNum.alpha = alpha;
 			bg.alpha = alpha;	

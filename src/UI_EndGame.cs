@@ -425,7 +425,7 @@ public class UI_EndGame : MonoBehaviour
     {
         // Exactly ten gem counts are written to both label arrays, so each array and Stones need
         // at least ten entries.
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Define.MaxStoneType; i++)
         {
             winGems[i].text = TempBagSystem.Instance.Stones[i].ToString();
             failGems[i].text = TempBagSystem.Instance.Stones[i].ToString();
@@ -434,7 +434,7 @@ public class UI_EndGame : MonoBehaviour
 
     private void ClearGems()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Define.MaxStoneType; i++)
         {
             winGems[i].text = "0";
             failGems[i].text = "0";

@@ -143,7 +143,7 @@ public class UI_EquipDetailInfo : MonoBehaviour {
 
 		//判断镶嵌数
 		int slotNum = equip.Stones.Length;
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < Define.MaxSlotNum; i++)
 		{
 			slots[i].gameObject.SetActive(i < slotNum);
 

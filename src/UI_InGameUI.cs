@@ -71,7 +71,7 @@ public class UI_InGameUI : MonoBehaviour {
     /// Seconds of cooldown left, indexed by hero type and then skill slot 0 to 2, so each hero
     /// keeps its own timers after a swap.
     /// </summary>
-    float[,] cdTimes = new float[4, 3];
+    float[,] cdTimes = new float[Define.MaxPlayerType, 3];
 
     void Awake() {
         Instance = this;
@@ -195,9 +195,9 @@ public class UI_InGameUI : MonoBehaviour {
         int index = 0;
         int cur = (int)PlayerManager.Instance.CurrentPlayerType;
 
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < Define.MaxPlayerType; ++i) {
             // Wraps the walk back to type 0 after type 3.
-            if (cur >= 4) {
+            if (cur >= Define.MaxPlayerType) {
                 cur = 0;
             }
             if (!PlayerManager.Instance.RolesEnable[cur]) {
@@ -212,7 +212,7 @@ public class UI_InGameUI : MonoBehaviour {
             cur++;
         }
         // Hides panels left over when fewer than four heroes are enabled.
-        for (int i = index; i < 4; ++i) {
+        for (int i = index; i < Define.MaxPlayerType; ++i) {
             pStates[i].gameObject.SetActive(false);
         }
 
@@ -488,7 +488,7 @@ public class UI_InGameUI : MonoBehaviour {
 
     private void UpdateCooldDown() {
         // Every hero's timers run down each frame, including heroes not on screen.
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < Define.MaxPlayerType; ++i) {
             for (int j = 0; j < 3; ++j) {
                 if (cdTimes[i, j] > 0)
                     cdTimes[i, j] -= Time.deltaTime;
@@ -517,7 +517,7 @@ public class UI_InGameUI : MonoBehaviour {
 
     void UpdateSpecialSkill() {
         // 15 energy fills the bar; a larger value gives a fill above 1.
-        float fill = BulletTimeSystem.Instance.TimeEnergy / 15f;
+        float fill = BulletTimeSystem.Instance.TimeEnergy / Define.BulletTimeMaxEnergy;
         spriteSpecialSkill.fillAmount = fill;
     }
 
@@ -528,7 +528,7 @@ public class UI_InGameUI : MonoBehaviour {
     /// </summary>
     internal void CountDownFinish() {
         showText = Utility.I18NText("Msg_010");
-        timeLimit = 10f;
+        timeLimit = Define.GameEndCountDown;
         countDown.gameObject.SetActive(true);
     }
 
