@@ -133,11 +133,10 @@ public class SkillSpell : MonoBehaviour
             return false;
         }
 
-        GameObject go = GameGoManager.Instance.GetParticleByName(SkillParticle.particle2Name);
+        GameObject goExplosion = GameGoManager.Instance.GetParticleByName(SkillParticle.particle2Name);
 
-        if (go != null)
+        if (goExplosion != null)
         {
-            GameObject goExplosion = go;
             goExplosion.transform.position = this.gameObject.transform.position;
             // Copying the skill and owner lets the explosion apply damage the same way the spell
             // would.

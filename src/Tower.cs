@@ -121,10 +121,9 @@ public class Tower : Character
     public void reset(int difficulty)
     {
 
-            int type = difficulty;
             // Difficulty 1 gives 2000 and 2 gives 9000, while any other value, including 0 or a
             // negative, falls to 17000.
-            switch (type)
+            switch (difficulty)
             {
                 case 1:
                     {

@@ -185,9 +185,7 @@ public class UI_CombineStone : MonoBehaviour
 	{
 		int index = currIndex + 1;
 
-		string icon = GetStoneIcon(index);
-
-		stoneResult.spriteName = icon;
+		stoneResult.spriteName = GetStoneIcon(index);
 	}
 
 	bool CheckEnable(int index)

@@ -371,8 +371,7 @@ public class UI_EndGame : MonoBehaviour
 
         // The first typed text shows the gold before the bonus, which becomes the start of the
         // count-up.
-        string tmpDesc = preDesc + TempBagSystem.Instance.Gold;
-        lblWinScoreData.text = tmpDesc;
+        lblWinScoreData.text = preDesc + TempBagSystem.Instance.Gold;
         TypewriterEffect effect = lblWinScoreData.gameObject.AddComponent<TypewriterEffect>();
         effect.RegCallBack(this.gameObject, "FinishTypeWriteEffect");
 

@@ -93,12 +93,12 @@ public class UI_Guide : MonoBehaviour {
         UISprite[] sprites = GuideGo.GetComponentsInChildren<UISprite>();
         foreach (UISprite sprite in sprites)
         {
-            TweenAlpha spMvA = TweenAlpha.Begin(sprite.gameObject, 2.0F, finalAlpha);
+            TweenAlpha.Begin(sprite.gameObject, 2.0F, finalAlpha);
         }
         UILabel[] labels = GuideGo.GetComponentsInChildren<UILabel>();
         foreach (UILabel label in labels)
         {
-            TweenAlpha laMvA = TweenAlpha.Begin(label.gameObject, 2.0F, finalAlpha);
+            TweenAlpha.Begin(label.gameObject, 2.0F, finalAlpha);
         }
 
         TweenAlpha fade = TweenAlpha.Begin(GuideGo.gameObject, 2.0F, finalAlpha);

@@ -472,8 +472,7 @@ public class UI_InGameUI : MonoBehaviour {
 
         // Width is 30 at empty or full and 45 at half full. Example: fill 0.3 gives (0.5 - 0.2) *
         // 30 + 30 = 39.
-        int width = Convert.ToInt32((0.5 - Math.Abs(bottle.fillAmount - 0.5)) * 30 + 30);
-        line.width = width;
+        line.width = Convert.ToInt32((0.5 - Math.Abs(bottle.fillAmount - 0.5)) * 30 + 30);
     }
 
     private void UpdateSkillIcons() {
@@ -517,8 +516,7 @@ public class UI_InGameUI : MonoBehaviour {
 
     void UpdateSpecialSkill() {
         // 15 energy fills the bar; a larger value gives a fill above 1.
-        float fill = BulletTimeSystem.Instance.TimeEnergy / Define.BulletTimeMaxEnergy;
-        spriteSpecialSkill.fillAmount = fill;
+        spriteSpecialSkill.fillAmount = BulletTimeSystem.Instance.TimeEnergy / Define.BulletTimeMaxEnergy;
     }
 
     string showText = string.Empty;
