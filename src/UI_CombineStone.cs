@@ -44,7 +44,7 @@ public class UI_CombineStone : MonoBehaviour
 
 	private void UpdateStoneNum()
 	{
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < Define.MaxStoneType; i++)
 		{
 			if (lblNums[i] != null)
 				lblNums[i].text = GameInfoManager.Instance.GetStoneNum(i).ToString();
@@ -109,11 +109,11 @@ public class UI_CombineStone : MonoBehaviour
 		if(currIndex == -1) return;
 
 		string icon = GetStoneIcon(currIndex);
-		int num = GameInfoManager.Instance.GetStoneNum(currIndex);
+		int stoneNum = GameInfoManager.Instance.GetStoneNum(currIndex);
 		
 		for (int i = 0; i < 3; i++)
 		{
-			if (i < num)
+			if (i < stoneNum)
 			{
 				stoneSources[i].spriteName = icon;
 			}
@@ -128,7 +128,7 @@ public class UI_CombineStone : MonoBehaviour
 	{
 		int index = -1;
 
-		for (int i = 0; i < 10; i++)
+		for (int i = 0; i < Define.MaxStoneType; i++)
 		{
 			if (toggleStones[i] != null && toggleStones[i].value)
 			{
@@ -185,38 +185,36 @@ public class UI_CombineStone : MonoBehaviour
 	{
 		int index = currIndex + 1;
 
-		string icon = GetStoneIcon(index);
-
-		stoneResult.spriteName = icon;
+		stoneResult.spriteName = GetStoneIcon(index);
 	}
 
 	bool CheckEnable(int index)
 	{
-        bool enalbe = false;
+        bool enable = false;
 		if (index == -1)
 		{
 			UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_011"));
 		}
 		else
 		{
-            int num = GameInfoManager.Instance.GetStoneNum(index);
+            int stoneNum = GameInfoManager.Instance.GetStoneNum(index);
 			
-			if (num < Define.CombineStoneMinNum)
+			if (stoneNum < Define.CombineStoneMinNum)
 			{
 				UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_012"));
 			}
 			else
 			{
-                enalbe = true;
+                enable = true;
 			}
 		}
 
         if (index == 4 || index == 9)
         {
             UI_MsgBox.Instance.ShowType2(Utility.I18NText("Msg_014"));
-            enalbe = false;
+            enable = false;
         }
-        return enalbe;
+        return enable;
 	}
 
 	void StartProgress()
@@ -246,9 +244,9 @@ public class UI_CombineStone : MonoBehaviour
 
 	void FinishCombine()
 	{
-		bool result = GameInfoManager.Instance.CombineStone(currIndex);
+		bool combined = GameInfoManager.Instance.CombineStone(currIndex);
 
-		if (result)
+		if (combined)
 		{
 			ShowSuccessParticle();
 			PreviewCombinedStone();
@@ -266,11 +264,11 @@ public class UI_CombineStone : MonoBehaviour
 
 	void ShowSuccessParticle()
 	{
-		GameObject obj = GameGoManager.Instance.GetParticleByName("UI/CombinedStoneSuccess");
+		GameObject particle = GameGoManager.Instance.GetParticleByName("UI/CombinedStoneSuccess");
 
-        Utility.ChangeRQFront(obj);
+        Utility.ChangeRQFront(particle);
 
-		obj.transform.parent = stoneResult.transform;
-		obj.transform.localPosition = Vector3.zero;
+		particle.transform.parent = stoneResult.transform;
+		particle.transform.localPosition = Vector3.zero;
 	}
 }

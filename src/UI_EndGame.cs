@@ -98,7 +98,8 @@ public class UI_EndGame : MonoBehaviour
     {
         // Runs whenever this component is disabled. For recorded level index 19 or 39, or 59 when
         // GetLevelEnable is true for it, the matching difficulty map is tweened over 1.5 seconds
-        // from its current local position to a fixed point, and solve runs when the tween ends.
+        // from its current local position to a fixed point, and ShowMessageChenLun runs when the
+        // tween ends.
         if (LevelManager.Instance.RecordLevelIndex == 19 || LevelManager.Instance.RecordLevelIndex == 39 ||
             (LevelManager.Instance.RecordLevelIndex == 59 &&
              GameInfoManager.Instance.GetLevelEnable(LevelManager.Instance.RecordLevelIndex)))
@@ -121,17 +122,17 @@ public class UI_EndGame : MonoBehaviour
                 MapObj = UI_Map.Inst.mapHard;
                 MapVec3 = new Vector3(410, 114, 0);
             }
-            TweenPosition TP = TweenPosition.Begin(MapObj, 1.5f, MapVec3);
-            TP.from = MapObj.transform.localPosition;
-            TP.to = MapVec3;
-            TP.PlayForward();
-            // The true argument registers solve as a one-shot delegate, so it is removed after it
-            // fires once.
-            EventDelegate.Add(TP.onFinished, solve, true);
+            TweenPosition tween = TweenPosition.Begin(MapObj, 1.5f, MapVec3);
+            tween.from = MapObj.transform.localPosition;
+            tween.to = MapVec3;
+            tween.PlayForward();
+            // The true argument registers ShowMessageChenLun as a one-shot delegate, so it is
+            // removed after it fires once.
+            EventDelegate.Add(tween.onFinished, ShowMessageChenLun, true);
         }
     }
 
-    private void solve()
+    private void ShowMessageChenLun()
     {
         // Fetches the story message object from UIManager, shows it, and reparents it under the
         // map's message anchor, centred at local zero.
@@ -370,8 +371,7 @@ public class UI_EndGame : MonoBehaviour
 
         // The first typed text shows the gold before the bonus, which becomes the start of the
         // count-up.
-        string tmpDesc = preDesc + TempBagSystem.Instance.Gold;
-        lblWinScoreData.text = tmpDesc;
+        lblWinScoreData.text = preDesc + TempBagSystem.Instance.Gold;
         TypewriterEffect effect = lblWinScoreData.gameObject.AddComponent<TypewriterEffect>();
         effect.RegCallBack(this.gameObject, "FinishTypeWriteEffect");
 
@@ -424,7 +424,7 @@ public class UI_EndGame : MonoBehaviour
     {
         // Exactly ten gem counts are written to both label arrays, so each array and Stones need
         // at least ten entries.
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Define.MaxStoneType; i++)
         {
             winGems[i].text = TempBagSystem.Instance.Stones[i].ToString();
             failGems[i].text = TempBagSystem.Instance.Stones[i].ToString();
@@ -433,7 +433,7 @@ public class UI_EndGame : MonoBehaviour
 
     private void ClearGems()
     {
-        for (int i = 0; i < 10; i++)
+        for (int i = 0; i < Define.MaxStoneType; i++)
         {
             winGems[i].text = "0";
             failGems[i].text = "0";

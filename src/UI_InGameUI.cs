@@ -71,7 +71,7 @@ public class UI_InGameUI : MonoBehaviour {
     /// Seconds of cooldown left, indexed by hero type and then skill slot 0 to 2, so each hero
     /// keeps its own timers after a swap.
     /// </summary>
-    float[,] cdTimes = new float[4, 3];
+    float[,] cdTimes = new float[Define.MaxPlayerType, 3];
 
     void Awake() {
         Instance = this;
@@ -195,9 +195,9 @@ public class UI_InGameUI : MonoBehaviour {
         int index = 0;
         int cur = (int)PlayerManager.Instance.CurrentPlayerType;
 
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < Define.MaxPlayerType; ++i) {
             // Wraps the walk back to type 0 after type 3.
-            if (cur >= 4) {
+            if (cur >= Define.MaxPlayerType) {
                 cur = 0;
             }
             if (!PlayerManager.Instance.RolesEnable[cur]) {
@@ -212,7 +212,7 @@ public class UI_InGameUI : MonoBehaviour {
             cur++;
         }
         // Hides panels left over when fewer than four heroes are enabled.
-        for (int i = index; i < 4; ++i) {
+        for (int i = index; i < Define.MaxPlayerType; ++i) {
             pStates[i].gameObject.SetActive(false);
         }
 
@@ -414,12 +414,12 @@ public class UI_InGameUI : MonoBehaviour {
 
         // Potion stock is a pooled amount, and a drink uses only what the hero is missing.
         // Example: MaxHp 100, CurrentHP 70 and stock 50 use 30, leaving 20.
-        float num = GameInfoManager.Instance.Infos.BloodBottle;
-        if (num > 0) {
-            float leftHp = player.MaxHp - player.CurrentHP;
+        float stock = GameInfoManager.Instance.Infos.BloodBottle;
+        if (stock > 0) {
+            float missingHp = player.MaxHp - player.CurrentHP;
             // At full HP nothing is used and no sound plays.
-            if (leftHp > 0) {
-                float reduce = Mathf.Min(leftHp, num);
+            if (missingHp > 0) {
+                float reduce = Mathf.Min(missingHp, stock);
                 GameInfoManager.Instance.ReduceBloodBottle(reduce);
                 player.AddHp(reduce);
                 UpdateBottles();
@@ -436,11 +436,11 @@ public class UI_InGameUI : MonoBehaviour {
             return;
 
         // Works like DrinkHpBottle, with mana and the mana stock.
-        float num = GameInfoManager.Instance.Infos.ManaBottle;
-        if (num > 0) {
-            float leftMp = player.MaxMp - player.CurrentMP;
-            if (leftMp > 0) {
-                float reduce = Mathf.Min(leftMp, num);
+        float stock = GameInfoManager.Instance.Infos.ManaBottle;
+        if (stock > 0) {
+            float missingMp = player.MaxMp - player.CurrentMP;
+            if (missingMp > 0) {
+                float reduce = Mathf.Min(missingMp, stock);
                 GameInfoManager.Instance.ReduceManaBottle(reduce);
                 player.AddMp(reduce);
                 UpdateBottles();
@@ -472,8 +472,7 @@ public class UI_InGameUI : MonoBehaviour {
 
         // Width is 30 at empty or full and 45 at half full. Example: fill 0.3 gives (0.5 - 0.2) *
         // 30 + 30 = 39.
-        int width = Convert.ToInt32((0.5 - Math.Abs(bottle.fillAmount - 0.5)) * 30 + 30);
-        line.width = width;
+        line.width = Convert.ToInt32((0.5 - Math.Abs(bottle.fillAmount - 0.5)) * 30 + 30);
     }
 
     private void UpdateSkillIcons() {
@@ -488,7 +487,7 @@ public class UI_InGameUI : MonoBehaviour {
 
     private void UpdateCooldDown() {
         // Every hero's timers run down each frame, including heroes not on screen.
-        for (int i = 0; i < 4; ++i) {
+        for (int i = 0; i < Define.MaxPlayerType; ++i) {
             for (int j = 0; j < 3; ++j) {
                 if (cdTimes[i, j] > 0)
                     cdTimes[i, j] -= Time.deltaTime;
@@ -517,8 +516,7 @@ public class UI_InGameUI : MonoBehaviour {
 
     void UpdateSpecialSkill() {
         // 15 energy fills the bar; a larger value gives a fill above 1.
-        float fill = BulletTimeSystem.Instance.TimeEnergy / 15f;
-        spriteSpecialSkill.fillAmount = fill;
+        spriteSpecialSkill.fillAmount = BulletTimeSystem.Instance.TimeEnergy / Define.BulletTimeMaxEnergy;
     }
 
     string showText = string.Empty;
@@ -528,7 +526,7 @@ public class UI_InGameUI : MonoBehaviour {
     /// </summary>
     internal void CountDownFinish() {
         showText = Utility.I18NText("Msg_010");
-        timeLimit = 10f;
+        timeLimit = Define.GameEndCountDown;
         countDown.gameObject.SetActive(true);
     }
 
@@ -623,17 +621,17 @@ public class UI_InGameUI : MonoBehaviour {
         SceneName.alpha = 1f;
         // Starts stretched 50 times wide and shrinks to normal size over 0.2 s.
         SceneName.transform.localScale = new Vector3(50f, 1f, 1f);
-        TweenScale ts = TweenScale.Begin(SceneName.gameObject, 0.2f, Vector3.one);
-        ts.delay = 0f;
+        TweenScale scaleIn = TweenScale.Begin(SceneName.gameObject, 0.2f, Vector3.one);
+        scaleIn.delay = 0f;
         // The fade-out is added as a one-shot callback, so re-showing the name does not stack
         // callbacks.
-        EventDelegate.Add(ts.onFinished, SceneNameFadeOut, true);
+        EventDelegate.Add(scaleIn.onFinished, SceneNameFadeOut, true);
     }
 
     public void SceneNameFadeOut()
     {
         // Holds the name for 2 s, then fades it out over 1 s.
-        TweenAlpha ta = TweenAlpha.Begin(SceneName.gameObject, 1f, 0f);
-        ta.delay = 2f;
+        TweenAlpha fadeOut = TweenAlpha.Begin(SceneName.gameObject, 1f, 0f);
+        fadeOut.delay = 2f;
     }
 }
