@@ -119,7 +119,7 @@ public class DeathState:BaseCharacterState
     float mImpulse;
     bool mCutBody = false;
     int hitBehavior;
-    Monster m;
+    Monster monster;
 
     public DeathState(Character chara,float timeToDeath
         , int pHitBehavior,Vector3 forcePos , float impulse):base(chara)
@@ -129,7 +129,7 @@ public class DeathState:BaseCharacterState
         mForcePos = forcePos;
         mImpulse = impulse;
         hitBehavior = pHitBehavior;
-        m = mCharacter as Monster;
+        monster = mCharacter as Monster;
         mCutBody = BulletTimeSystem.Instance.IsPlaying;
         mCutBody |= hitBehavior == Define.BehaviorHitBroken;
         mCutBody |= (chara.EnableRagdoll && Utility.Probability(0.3f));
@@ -139,14 +139,14 @@ public class DeathState:BaseCharacterState
 
 	public override void init()
 	{
-        m.AskDeadHelp();
-        m.PlayAudioDead();
-        m.HideHp();
-        m.ClearBuffEffect();
+        monster.AskDeadHelp();
+        monster.PlayAudioDead();
+        monster.HideHp();
+        monster.ClearBuffEffect();
         DeadTrigger();
-        if (!string.IsNullOrEmpty(m.MonsterConfig.deadName))
+        if (!string.IsNullOrEmpty(monster.MonsterConfig.deadName))
         {
-            m.MyAnimator.SetBool(m.MonsterConfig.deadName, true);          
+            monster.MyAnimator.SetBool(monster.MonsterConfig.deadName, true);          
         }
         else if (mCutBody)
         {
@@ -156,50 +156,50 @@ public class DeathState:BaseCharacterState
         }
         else
         {
-            m.HitDown();
+            monster.HitDown();
             if (Utility.Probability(Define.CutHeadRate))
             {
-                m.CutHead();
+                monster.CutHead();
             }
         }
        
 	}
 	void DeadTrigger()
 	{
-        if (m != null)
+        if (monster != null)
         {
-            m.CheckReward();
-            if (m.IsEnemy() && !m.IsPuppet())
+            monster.CheckReward();
+            if (monster.IsEnemy() && !monster.IsPuppet())
             {
 
                 CEventSystem.Instance.PushEvent(GAME_EVENT_ID.GE_MONSTER_DEAD);
 
             }
-            MonsterGenerator.Instance.DestroyNPC(m);
+            MonsterGenerator.Instance.DestroyNPC(monster);
         }
 	}
 
 	void  ShowDeadBody()
 	{
-		if(m.ragdollRoot == null || m.ragdollRoot.rigidbody == null)
+		if(monster.ragdollRoot == null || monster.ragdollRoot.rigidbody == null)
 		{
 			return;
         }
 
-        Vector3 direction = m.gameObject.transform.position - mForcePos;
+        Vector3 direction = monster.gameObject.transform.position - mForcePos;
         direction.Normalize();
 
-		Vector3 force = direction * mImpulse * m.ragdollRoot.rigidbody.mass;
+		Vector3 force = direction * mImpulse * monster.ragdollRoot.rigidbody.mass;
 
         string modelRes;
 
 		if(UnityEngine.Random.Range(0f,1f) < 0.5f)
-			 modelRes = m.MonsterConfig.deadModel;
+			 modelRes = monster.MonsterConfig.deadModel;
 		else
 			modelRes = Define.DeadBodyModel; 
 
 	
-		GameGoManager.Instance.GenerateDeadBody(m.getRealPosition(),m.transform.rotation,force,modelRes); 
+		GameGoManager.Instance.GenerateDeadBody(monster.getRealPosition(),monster.transform.rotation,force,modelRes); 
 	}
 	float accuTime;
 	bool alreadyFade = false;
@@ -220,10 +220,10 @@ public class DeathState:BaseCharacterState
 		if( !alreadyFade && accuTime > mTimeToFadeOut)
 		{
             alreadyFade = true;
-            Utility.SetSkinnedMeshDissolve(m.gameObject, Color.white);
+            Utility.SetSkinnedMeshDissolve(monster.gameObject, Color.white);
 
-            m.DissolveBrokenBody();
-            GameGoManager.Instance.GenerateEffect(Define.Particle_DeadBats, m.getEffectParentTransform(),
+            monster.DissolveBrokenBody();
+            GameGoManager.Instance.GenerateEffect(Define.Particle_DeadBats, monster.getEffectParentTransform(),
                 Vector3.zero, 2f);
 
 		}
@@ -231,7 +231,7 @@ public class DeathState:BaseCharacterState
 
 	public override void release()
 	{
-        m.Destroy();
+        monster.Destroy();
     }
 }
 

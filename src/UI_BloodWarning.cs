@@ -11,11 +11,11 @@ public class UI_BloodWarning : MonoBehaviour
 {
 	public UISprite[] pics;
 	public GameObject root;
-	private AudioSource audio;
-	private GameObject setHpShineParent;
-	private GameObject setMpShineParent;
-	private static GameObject setHpShine;
-	private static GameObject setMpShine;
+	private AudioSource heartBeat;
+	private GameObject hpShineParent;
+	private GameObject mpShineParent;
+	private static GameObject hpShine;
+	private static GameObject mpShine;
 	/// <summary>
 	/// Fraction of a full bar below which a warning shows; health and mana both use it.
 	/// </summary>
@@ -31,14 +31,14 @@ public class UI_BloodWarning : MonoBehaviour
 	void Awake()
 	{
 		root.SetActive(false);
-		this.setHpShineParent = GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/InGameUI(Clone)/BottomRight/HpBottle");
-		this.setMpShineParent = GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/InGameUI(Clone)/BottomRight/MpBottle");
+		this.hpShineParent = GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/InGameUI(Clone)/BottomRight/HpBottle");
+		this.mpShineParent = GameObject.Find("UI Root (2D)/Camera/Anchor/Panel/InGameUI(Clone)/BottomRight/MpBottle");
 		
-		if (audio == null)
+		if (heartBeat == null)
 		{
-            audio = gameObject.AddComponent<AudioSource>();
-			audio.clip = Utility.GetAudioClip(Define.Sound_UI_HeartBeat);
-			audio.loop = true;
+            heartBeat = gameObject.AddComponent<AudioSource>();
+			heartBeat.clip = Utility.GetAudioClip(Define.Sound_UI_HeartBeat);
+			heartBeat.loop = true;
 		}
 		
 		CEventSystem.Instance.RegisterEventHandle(GAME_EVENT_ID.GE_SHOW_BLOODWARNING, HandlerEvents);
@@ -60,16 +60,16 @@ public class UI_BloodWarning : MonoBehaviour
 			if( vParam.Count == 0 )
 				return;
 
-			setHpShine = UIManager.Instance.GetHpShine();
+			hpShine = UIManager.Instance.GetHpShine();
 
 			// vParam[0] is read as a fraction, such as 0.15 for 15%.
 			float percent = System.Convert.ToSingle(vParam[0]);		
 			
 			if(percent < limitShowPercent)
 			{
-				setHpShine.SetActive(true);
-				setHpShine.transform.parent = setHpShineParent.transform;
-				setHpShine.transform.localPosition = new Vector3(-29 , 0 , 0);
+				hpShine.SetActive(true);
+				hpShine.transform.parent = hpShineParent.transform;
+				hpShine.transform.localPosition = new Vector3(-29 , 0 , 0);
 
 				// Alpha restarts from zero only on the first low reading, so later updates leave
 				// the running pulse alone.
@@ -84,44 +84,44 @@ public class UI_BloodWarning : MonoBehaviour
 				// and a percent of 0 gives 1.
 				baseAlpha = 1-(percent/limitShowPercent);
 
-				if (!audio.isPlaying)
-					audio.Play();
+				if (!heartBeat.isPlaying)
+					heartBeat.Play();
 			}
 			else
 			{
-				setHpShine.SetActive(false);
+				hpShine.SetActive(false);
 				startShowing = false;
 				root.SetActive(false);
 				// Pause rather than Stop, so Play picks up the loop again on the next low reading.
-				audio.Pause();
+				heartBeat.Pause();
 			}				
 		}
 		else if( gameEventId == GAME_EVENT_ID.GE_GAME_OVER )
 		{
 			startShowing = false;
 			root.SetActive(false);
-			if (setHpShine != null)
-				setHpShine.SetActive(false);
-			audio.Stop();
+			if (hpShine != null)
+				hpShine.SetActive(false);
+			heartBeat.Stop();
 		}
 		else if( gameEventId == GAME_EVENT_ID.GE_MPSHONE )
 		{			
 			if( vParam.Count == 0 )
 				return;
 
-			setMpShine = UIManager.Instance.GetMpShine();
+			mpShine = UIManager.Instance.GetMpShine();
 
 			float percent = System.Convert.ToSingle(vParam[0]);		
 			
 			if(percent < limitShowPercent)
 			{
-				setMpShine.SetActive(true);
-				setMpShine.transform.parent = setMpShineParent.transform;
-				setMpShine.transform.localPosition = new Vector3(-29 , 0 , 0);
+				mpShine.SetActive(true);
+				mpShine.transform.parent = mpShineParent.transform;
+				mpShine.transform.localPosition = new Vector3(-29 , 0 , 0);
 			}
 			else
 			{
-				setMpShine.SetActive(false);
+				mpShine.SetActive(false);
 			}
 		}
 	}
