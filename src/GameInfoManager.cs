@@ -204,12 +204,13 @@ public class GameInfoManager
     public void LoadGameInfo()
     {
         string savedInfo = PlayerPrefs.GetString(GameInfoManager.SaveInfoKey);
-        if (!this.CheckSaveExist())
+        GameBaseInfo savedInfos = GameInfoManager.Desrialize<GameBaseInfo>(null, savedInfo);
+        if (savedInfos == null)
         {
             LogManager.Log("没有存档可以读取.");
             return;
         }
-        this.Infos = GameInfoManager.Desrialize<GameBaseInfo>(this.Infos, savedInfo);
+        this.Infos = savedInfos;
         this.Bags.Load();
         RubbishBoxSystem.Instance.LoadData();
     }
